@@ -97,7 +97,7 @@ public class AndroidCloudCore : BaseCloudCore
         }
     }
 
-	public override void DeleteFromCloud(BaseCloudCore.CloudOperation op)
+	public override void DeleteFromCloud(CloudOperation op)
 	{
         throw new System.NotImplementedException("Android Delete not ready");
     }

@@ -1,0 +1,7 @@
+/*
+ * Something QuitWatcher tells when the application quits.
+ */
+public interface IOnApplicationQuit
+{
+    void OnApplicationQuit();
+}

@@ -1,0 +1,36 @@
+/*
+ * The senseis a creature can train with; invalid stands for none.
+ */
+public enum SenseiType
+{
+    invalid = -1,
+    AirStrike,
+    Ambush,
+    Aurora,
+    BadJuju,
+    Barbella,
+    BlasterTron,
+    BoomBloom,
+    Buckshot,
+    ChainReaction,
+    ChompyMage,
+    Chopscotch,
+    DrKrankcase,
+    Ember,
+    FlareWolf,
+    GoldenQueen,
+    GraveClobber,
+    Hoodsickle,
+    Kaos,
+    KingPen,
+    Mysticat,
+    Painyatta,
+    PitBoss,
+    RoBow,
+    Starcast,
+    TaeKwonCrow,
+    Tidepool,
+    TriTip,
+    WildStorm,
+    Wolfgang,
+}
