@@ -25,7 +25,7 @@ public class WELRITECSceneManager : SingletonBehavior<WELRITECSceneManager> {
     /// <summary>
     /// The float argument is not read.
     /// </summary>
-    public void SwitchScene(string sceneName, float ignored, Action onComplete = null) {
+    public void SwitchScene(string sceneName, float ignored = 0f, Action onComplete = null) {
         if (m_sceneTransitionRoutine == null) {
 
             m_sceneTransitionRoutine = StartCoroutine(TransitionBetweenScene(sceneName, onComplete));

@@ -57,6 +57,7 @@ namespace UnityEngine
         public Material(Material source) { if (source != null) { color = source.color; mainTexture = source.mainTexture; name = source.name; } }
         public Color color = Color.white;
         public Texture mainTexture;
+        public Shader shader = new Shader();
         readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
         public void SetColor(string n, Color c) { m_values[n] = c; }
         public Color GetColor(string n) => m_values.TryGetValue(n, out var v) ? (Color)v : Color.white;
@@ -67,7 +68,7 @@ namespace UnityEngine
         public bool HasProperty(string n) => true;
     }
 
-    public class Mesh : Object { }
+    public class Mesh : Object { public Vector3[] vertices = new Vector3[0]; }
 
     public class Renderer : Component
     {
@@ -107,7 +108,8 @@ namespace UnityEngine
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
-    public struct RaycastHit { public Vector3 point; public Transform transform; public float distance; }
+    public struct RaycastHit { public Vector3 point; public Transform transform; public float distance; public Collider collider; }
+    public class Collider : Component { }
     /// <summary>No physics runs, so a ray hits nothing.</summary>
     public static class Physics
     {

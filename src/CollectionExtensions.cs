@@ -1,0 +1,2 @@
+// Imported by PartsManager.cs.
+namespace CollectionExtensions { }
