@@ -3,6 +3,7 @@
 // is set on it, so the project's code runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -151,7 +152,15 @@ namespace UnityEngine
             set => m_overrides[clipName] = value;
         }
         public AnimationClip this[AnimationClip clip] { get => this[clip.name]; set => this[clip.name] = value; }
+        public AnimationClipPair[] clips => (runtimeAnimatorController?.animationClips ?? new AnimationClip[0])
+            .Select(c => new AnimationClipPair { originalClip = c, overrideClip = this[c] }).ToArray();
     }
+
+    public class AnimationClipPair { public AnimationClip originalClip, overrideClip; }
+    public struct AnimatorClipInfo { public AnimationClip clip; public float weight; }
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; public int nameHash => Animator.StringToHash(name); }
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
     public struct AnimatorStateInfo
     {
@@ -195,6 +204,14 @@ namespace UnityEngine
         public void Update(float deltaTime) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { m_hash = m_state, m_time = Time.time - m_stateStart };
         public bool isInitialized => true;
+        public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
+        public void SetTime(double time) { m_stateStart = Time.time - (float)time; }
+        /// <summary>The clip of the state last played, named as the state, when one was played.</summary>
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer)
+        {
+            var clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => StringToHash(c.name) == m_state);
+            return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = clip, weight = 1f } };
+        }
         public bool hasBoundPlayables => runtimeAnimatorController != null;
     }
 

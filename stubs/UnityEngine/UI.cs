@@ -17,7 +17,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class Font : Object { }
+    public class Font : Object { public int fontSize = 14; public int lineHeight = 16; }
 
     public abstract class Graphic : UIBehaviour
     {
