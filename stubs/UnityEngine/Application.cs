@@ -124,6 +124,12 @@ namespace UnityEngine
             if (file != null && (type == typeof(TextAsset) || type == typeof(Object)))
                 return new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
             if (type == typeof(TextAsset)) return null;
+            return Blank(path, type);
+        }
+
+        /// <summary>A placeholder prefab, or a blank asset of the type asked for; null for components.</summary>
+        internal static Object Blank(string path, Type type)
+        {
             if (type == typeof(GameObject) || type == typeof(Object)) return Prefab(path);
             if (type.GetConstructor(Type.EmptyTypes) == null || type.IsAbstract || typeof(Component).IsAssignableFrom(type)) return null;
             var asset = (Object)Activator.CreateInstance(type);
