@@ -20,7 +20,7 @@ public class AssetManager : SingletonBehavior<AssetManager>
     /// Chooses the base location that LoadBundle builds the URL from. The Source field is the
     /// default used by the overloads that take no source argument.
     /// </summary>
-    public enum LoadSource { Cloud, StreamingAssets }
+    public enum LoadSource { Cloud, StreamingAssets, Resources }
     /// <summary>
     /// FailCouldNotLoad is reported when a cache download returns no bundle. FailUncached is
     /// reported when UncacheBundle ends a handler that holds a loaded bundle.

@@ -78,6 +78,10 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
         StartCoroutine(DeleteInternal(filename, onDeleted));
     }
 
+    public void DeleteLocal(string filename, Action<OperationStatus> onDeleted) {
+        StartCoroutine(DeleteLocalFile(filename, onDeleted));
+    }
+
     public void MergeLoad(string filename, Func<byte[], byte[], byte[]> mergeFunction, Action<OperationStatus, byte[]> onLoaded) {
         StartCoroutine(MergeLoadInternal(filename, mergeFunction, onLoaded));
     }

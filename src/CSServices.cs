@@ -11,7 +11,8 @@ using System.Collections.Generic;
 public class CSServices
 {
 	const string APIKEY = "<CLEANSPEAK_API_KEY>";
-	const string APIENDPOINT = "https://cleanspeak-api.example/";
+	// The filter server comes from the ContentFilterEndpoint setting in Config/Services.
+	static readonly string APIENDPOINT = ConfigInfoFramework.LoadString("Config/Services", "ContentFilterEndpoint") ?? "https://cleanspeak-api.example/";
 	private static CSServices _instance;
 	
 	private CSServices()

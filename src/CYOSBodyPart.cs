@@ -1011,7 +1011,7 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
 				OnPostChange();
 			}
 			
-			if (partScope == Creature.PartChangeScope.root)
+			if (partScope == Creature.PartChangeScope.SinglePart)
 			{
 				SoundPlayer.Play(part);
 			}

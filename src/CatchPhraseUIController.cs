@@ -119,8 +119,8 @@ public class CatchPhraseUIController : MonoBehaviour
 
         // Moves the icons to the restored selections without animation, so the UI matches the
         // indices set above.
-        VoiceDraggable.SelectIcon(voiceI, snapIntoPlace: true);
-        StyleDraggable.SelectIcon(styleI, snapIntoPlace: true);
+        VoiceDraggable.SelectIcon(voiceI, play: false);
+        StyleDraggable.SelectIcon(styleI, play: false);
 
         Debug.LogFormat("CatchPhrase Voice: {0} Style: {1} Prefix: {2} Suffix: {3}"
                                 , m_CurrentVoiceIndex

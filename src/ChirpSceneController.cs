@@ -125,7 +125,7 @@ public class ChirpSceneController : MonoBehaviour
 
         reader.ReadByteBuffer(bytes, recipe);
 
-        if (recipe.Class == (int)FightingClass.Mystic)
+        if (recipe.Class == (int)FightingClass.Mage)
             recipe.Torso = 1033; // Force default torso for Mystic, since they don't have one
 
         // A creature sent without a name is called after its element and class: the element's enum

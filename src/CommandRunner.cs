@@ -8,6 +8,7 @@
 using UnityEngine;
 using System.Reflection;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Holds the public properties and methods reflected from one type, either its static or its

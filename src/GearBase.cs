@@ -403,12 +403,12 @@ public abstract class GearBase : IPartFactory
                 }
 
                 // play attach sound
-                if(partScope == Creature.PartChangeScope.Default)
+                if(partScope == Creature.PartChangeScope.SinglePart)
                 {
                     soundPlayer.Play( part );
 				}
 
-				SingletonBehavior<AssetManager>.Instance.AssetCleanup( AssetManager.PrefabCache.ThrowAway );
+				SingletonBehavior<AssetManager>.Instance.AssetCleanup();
 
 			}, item);
 		}

@@ -16,6 +16,8 @@ namespace UnityEngine
     public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+
     public static class Application
     {
         static string Home
@@ -36,6 +38,8 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return false; } }
+        // No device asks the user here: nothing is authorised.
+        public static bool HasUserAuthorization(UserAuthorization mode) { return false; }
         public static string version { get { return "1.0"; } }
         public static string unityVersion { get { return "stand-in"; } }
         public static string productName { get { return "Game"; } }

@@ -47,7 +47,7 @@ namespace UnityEngine
     {
         public Texture2D texture;
         public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite { texture = texture, rect = rect };
     }
 
     public class Shader : Object { }
@@ -73,6 +73,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, transform.lossyScale);
         public bool enabled = true;
         Material[] m_materials = { new Material() };
         public Material material { get => m_materials[0]; set => m_materials[0] = value; }
@@ -90,6 +91,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        public float aspect = 16f / 9f;
         public float orthographicSize = 5f;
         public Color backgroundColor;
         public RenderTexture targetTexture;
@@ -173,12 +175,19 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps parameters and the state last played; no animation is evaluated.</summary>
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
         int m_state; float m_stateStart;
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
+        public AnimatorCullingMode cullingMode;
+        public int layerCount = 1;
+        readonly Dictionary<int, float> m_layerWeights = new Dictionary<int, float>();
+        public string GetLayerName(int layer) => layer == 0 ? "Base Layer" : null;
+        public void SetLayerWeight(int layer, float weight) { m_layerWeights[layer] = weight; }
+        public void Stop() { speed = 0f; }
         public bool applyRootMotion;
         public static int StringToHash(string name) => name == null ? 0 : name.GetHashCode();
         public void SetTrigger(string n) { m_params[StringToHash(n)] = true; }
@@ -282,10 +291,10 @@ namespace UnityEngine
     public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
     public class AudioReverbFilter : Behaviour { public AudioReverbPreset reverbPreset; public float decayTime = 1f, reverbDelay = 0.04f; }
     public class AudioDistortionFilter : Behaviour { public float distortionLevel; }
-    public class AudioLowPassFilter : Behaviour { public float cutoffFrequency = 5000f; }
-    public class AudioHighPassFilter : Behaviour { public float cutoffFrequency = 5000f; }
-    public class AudioChorusFilter : Behaviour { }
-    public class AudioEchoFilter : Behaviour { public float delay = 500f, decayRatio = 0.5f; }
+    public class AudioLowPassFilter : Behaviour { public float cutoffFrequency = 5000f, lowpassResonanceQ = 1f; }
+    public class AudioHighPassFilter : Behaviour { public float cutoffFrequency = 5000f, highpassResonanceQ = 1f; }
+    public class AudioChorusFilter : Behaviour { public float delay = 40f, rate = 0.8f, depth = 0.03f; }
+    public class AudioEchoFilter : Behaviour { public float delay = 500f, decayRatio = 0.5f, dryMix = 1f, wetMix = 1f; }
 
     public struct Touch
     {
@@ -312,6 +321,12 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => false;
         /// <summary>Called after each frame: presses last one frame.</summary>
         internal static void EndFrame() { KeysDown.Clear(); MouseDown = new bool[3]; MouseUp = new bool[3]; }
+    }
+
+    // Immediate-mode GUI draws nothing here.
+    public static class GUI
+    {
+        public static void Label(Rect position, string text) { }
     }
 
     public static class Screen

@@ -99,6 +99,15 @@ namespace UnityEngine
     }
 
     [Serializable]
+    // Only translation, rotation and scale, which is all a renderer's local-to-world matrix holds.
+    public struct Matrix4x4
+    {
+        Vector3 m_position, m_scale;
+        Quaternion m_rotation;
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { m_position = pos, m_rotation = q, m_scale = s };
+        public Vector3 MultiplyPoint(Vector3 p) => m_position + m_rotation * Vector3.Scale(m_scale, p);
+    }
+
     public struct Quaternion
     {
         public float x, y, z, w;

@@ -102,9 +102,25 @@ namespace UnityEngine
         }
         public void Translate(Vector3 d) { localPosition += d; }
         public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
+        public void LookAt(Vector3 target, Vector3 worldUp) { rotation = Quaternion.LookRotation(target - position, worldUp); }
         public void LookAt(Transform target) { LookAt(target.position); }
     }
 
+    // Screen points are taken as the rectangle's own coordinates around its position (no canvas scaling).
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = screenPoint - (Vector2)rect.position;
+            return true;
+        }
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+        {
+            Vector2 local;
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, null, out local);
+            return rect.rect.Contains(local);
+        }
+    }
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get; set; }

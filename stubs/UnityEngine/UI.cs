@@ -6,6 +6,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
+    public class CanvasRenderer : Component
+    {
+        float m_alpha = 1f;
+        public void SetAlpha(float alpha) { m_alpha = alpha; }
+        public float GetAlpha() => m_alpha;
+    }
+
     public class Canvas : Behaviour { public int sortingOrder; public Camera worldCamera; public float planeDistance = 100; public bool overrideSorting; }
 
     public class CanvasGroup : Component
@@ -26,6 +33,7 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public Canvas canvas => GetComponentInParent<Canvas>();
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
         public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
         public virtual void SetAllDirty() { foreach (var e in GetComponents<BaseMeshEffect>()) e.ModifyMesh(new VertexHelper()); }
@@ -156,7 +164,7 @@ namespace UnityEngine.UI
         public void StopMovement() { velocity = Vector2.zero; }
     }
 
-    public class RectMask2D : UIBehaviour { }
+    public class RectMask2D : UIBehaviour { public RectTransform rectTransform => GetComponent<RectTransform>(); }
     public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
 
     public abstract class LayoutGroup : UIBehaviour { }
