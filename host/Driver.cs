@@ -1,0 +1,72 @@
+// The host's input and output: typed lines press a named button (or call the handler that the
+// scene would have wired to it) or type into a named field of the open scene, and what is shown
+// is the open scene with the labels of its UI.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Driver
+{
+    /// <summary>Loads the bootstrap scene, as the player does at launch, and runs until it is done.</summary>
+    public static void Start()
+    {
+        Scenes.Register();
+        EngineHost.LoadFirstScene(Scenes.Bootstrap);
+        for (int i = 0; i < 6000 && !EngineHost.QuitRequested && !(BootstrapSceneController.Instance.Finished && Idle()); i++) EngineHost.Frame();
+        Settle();
+    }
+
+    static bool Idle() { return SceneManager.sceneCount == 2 && SceneManager.GetSceneAt(1).isLoaded; }
+
+    /// <summary>Runs two seconds of frames, so what a line set off can finish.</summary>
+    public static void Settle() { EngineHost.Run(120); }
+
+    /// <summary>Carries out one typed line: "press Name", "type Name text", "wait seconds" or "quit".</summary>
+    public static string Do(string line)
+    {
+        var words = line.Trim().Split(new[] { ' ' }, 3);
+        string verb = words[0].ToLowerInvariant(), name = words.Length > 1 ? words[1] : "";
+        if (verb == "quit") { Application.Quit(); return "quit"; }
+        if (verb == "press" && !Press(name)) return "no button or handler named " + name;
+        if (verb == "type")
+        {
+            var field = Find<InputField>(name);
+            if (field == null) return "no field named " + name;
+            field.Type(words.Length > 2 ? words[2] : "");
+        }
+        if (verb == "wait") EngineHost.Run((int)(float.Parse(name) * 60));
+        Settle();
+        return Show();
+    }
+
+    static T Find<T>(string name) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.name == name && c.gameObject.activeInHierarchy);
+    }
+
+    static bool Press(string name)
+    {
+        var button = Find<Button>(name);
+        if (button != null) { button.OnPointerClick(null); return true; }
+        // A handler that the scene file would have wired to a button.
+        foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+        {
+            var method = b.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+            if (method != null && b.isActiveAndEnabled) { method.Invoke(b, null); return true; }
+        }
+        return false;
+    }
+
+    /// <summary>The open scene and the labels of the active UI.</summary>
+    public static string Show()
+    {
+        var text = new StringBuilder("scene: " + SceneManager.GetActiveScene().name);
+        foreach (var label in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+            text.Append("\n  " + label.gameObject.name + ": " + label.text);
+        return text.ToString();
+    }
+}

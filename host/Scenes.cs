@@ -1,0 +1,41 @@
+// The host's stand-in for the engine scenes, which are not written: each scene name that the code
+// loads builds the objects that the scene would hold. The bootstrap scene holds the managers that
+// stay loaded at index 0; every other scene holds its controller, whose fields the engine
+// stand-in fills as the scene would have set them.
+using System;
+using UnityEngine;
+
+public static class Scenes
+{
+    public const string Bootstrap = "BootstrapScene";
+
+    static readonly Type[] Managers =
+    {
+        typeof(QuitWatcher), typeof(AsyncFS), typeof(CloudBridge), typeof(DeviceTagManager), typeof(LanguageManager),
+        typeof(LocalizationManager), typeof(AssetManager), typeof(AnimationCacheManager), typeof(ColorDatabase),
+        typeof(PartsManager), typeof(UnlocksManager), typeof(GameManager), typeof(CreaturesManager),
+        typeof(AudioUIManager), typeof(MusicManager), typeof(AuraManager), typeof(GameToastManager),
+        typeof(SaveIndicator), typeof(SharingBridge), typeof(AndroidUtils), typeof(CommandRunner),
+        typeof(OrientationNotificationManager), typeof(WELRITECSceneManager), typeof(BootstrapSceneController),
+    };
+
+    public static void Register()
+    {
+        EngineHost.RegisterScene(Bootstrap, () => { foreach (var type in Managers) new GameObject(type.Name).AddComponent(type); });
+        Controller<StartSceneController>("StartScene");
+        Controller<ElementFightingClassSceneController>("ElementFightingClassScene");
+        Controller<CYOSSceneController>("CYOSScene");
+        Controller<MyCreationsSceneController>("MyCreations");
+        Controller<ChirpSceneController>("ChirpScene");
+        Controller<CollectionSetsSceneController>("CollectionSetsScene");
+        Controller<ChestsSceneController>("ChestsScene");
+        Controller<ChestPanelController>("ChestOpeningScene");
+        Controller<PlayerInfoSceneController>("PlayerInfoScene");
+        Controller<SettingsSceneController>("SettingsScene");
+    }
+
+    static void Controller<T>(string scene) where T : Component
+    {
+        EngineHost.RegisterScene(scene, () => new GameObject(scene).AddComponent<T>());
+    }
+}
