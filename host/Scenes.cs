@@ -21,7 +21,7 @@ public static class Scenes
 
     public static void Register()
     {
-        EngineHost.RegisterScene(Bootstrap, () => { foreach (var type in Managers) new GameObject(type.Name).AddComponent(type); });
+        EngineHost.RegisterScene(Bootstrap, BuildBootstrap);
         Controller<StartSceneController>("StartScene");
         Controller<ElementFightingClassSceneController>("ElementFightingClassScene");
         Controller<CYOSSceneController>("CYOSScene");
@@ -32,6 +32,27 @@ public static class Scenes
         Controller<ChestPanelController>("ChestOpeningScene");
         Controller<PlayerInfoSceneController>("PlayerInfoScene");
         Controller<SettingsSceneController>("SettingsScene");
+    }
+
+    /// <summary>
+    /// The managers wake together when their scene root activates, as a loaded scene's objects do,
+    /// after the fields that the scene sets: the default language, the online localization folder
+    /// (a setting that points at this machine) and the music manager's album.
+    /// </summary>
+    static void BuildBootstrap()
+    {
+        var root = new GameObject("Managers");
+        root.SetActive(false);
+        foreach (var type in Managers)
+        {
+            var manager = new GameObject(type.Name);
+            manager.transform.SetParent(root.transform);
+            manager.AddComponent(type);
+        }
+        root.GetComponentInChildren<LanguageManager>(true).DefaultLanguage = AppLanguage.English;
+        root.GetComponentInChildren<LocalizationManager>(true).CloudPath = ConfigInfoFramework.LoadString("Config/Services", "LocalizationCloudPath");
+        root.GetComponentInChildren<MusicManager>(true).gameObject.AddComponent<MusicAlbum>();
+        root.SetActive(true);
     }
 
     static void Controller<T>(string scene) where T : Component

@@ -106,6 +106,7 @@ namespace UnityEngine
         public TextAsset(string text) { bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         public byte[] bytes { get; internal set; } = new byte[0];
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
+        public override string ToString() { return text; }
     }
 
     public static class Resources
