@@ -178,8 +178,10 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || IsSingleton(type)) return null;
-                var g = new GameObject(f.Name);
+                var g = new GameObject(f.Name) { m_placeholder = true };
                 g.transform.SetParent(owner.transform, false);
+                // A scene keeps its modal dialogs hidden until they are shown.
+                if (f.Name.IndexOf("modal", StringComparison.OrdinalIgnoreCase) >= 0) g.SetActive(false);
                 return type == typeof(Transform) || type == typeof(RectTransform) ? g.transform : g.AddComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute)))

@@ -54,7 +54,9 @@ namespace UnityEngine
             {
                 Transform next = null;
                 foreach (var c in t.Children) if (c.name == part || c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
+                if (next == null && !t.gameObject.m_placeholder) return null;
+                // A stand-in for a scene object holds the children that the scene gave it.
+                if (next == null) { next = new GameObject(part) { m_placeholder = true }.transform; next.SetParent(t, false); }
                 t = next;
             }
             return t;

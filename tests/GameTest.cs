@@ -1,0 +1,36 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// Each test plays the game through the host example, as a user does: every start is a new
+/// process in the test's own home folder, fed typed lines, and each shown scene comes back.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Home = Directory.CreateTempSubdirectory("game").FullName;
+
+    /// <summary>Starts the game, types the lines and quits; gives the scene shown at the start and after each line.</summary>
+    protected string[] Play(params string[] lines)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+        };
+        start.Environment["GAME_HOME"] = Home;
+        using var game = Process.Start(start);
+        game.ErrorDataReceived += (s, e) => { };
+        game.BeginErrorReadLine();
+        foreach (var line in lines) game.StandardInput.WriteLine(line);
+        game.StandardInput.Close();
+        string output = game.StandardOutput.ReadToEnd();
+        game.WaitForExit();
+        return output.Split("scene: ", StringSplitOptions.RemoveEmptyEntries).Select(s => "scene: " + s.TrimEnd()).ToArray();
+    }
+
+    /// <summary>The lines that take a new player past the terms and the name to the start scene.</summary>
+    protected static readonly string[] KnownPlayer = { "press AcceptButtonclicked", "type NameField Bob", "press SaveButtonClicked" };
+
+    public void Dispose() { Directory.Delete(Home, true); }
+}
