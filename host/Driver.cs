@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -25,13 +26,14 @@ public static class Driver
     /// <summary>Runs two seconds of frames, so what a line set off can finish.</summary>
     public static void Settle() { EngineHost.Run(120); }
 
-    /// <summary>Carries out one typed line: "press Name", "type Name text", "wait seconds" or "quit".</summary>
+    /// <summary>Carries out one typed line: "press Name", "hold Name" (a long press), "type Name text", "wait seconds" or "quit".</summary>
     public static string Do(string line)
     {
         var words = line.Trim().Split(new[] { ' ' }, 3);
         string verb = words[0].ToLowerInvariant(), name = words.Length > 1 ? words[1] : "";
         if (verb == "quit") { Application.Quit(); return "quit"; }
         if (verb == "press" && !Press(name)) return "no button or handler named " + name;
+        if (verb == "hold" && !Hold(name)) return "nothing to hold named " + name;
         if (verb == "type")
         {
             var field = Find<InputField>(name);
@@ -43,20 +45,39 @@ public static class Driver
         return Show();
     }
 
+    /// <summary>The active object of that name, or with "Name#2" the second of them.</summary>
     static T Find<T>(string name) where T : Component
     {
-        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.name == name && c.gameObject.activeInHierarchy);
+        var parts = name.Split('#');
+        int nth = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.name == parts[0] && c.gameObject.activeInHierarchy).Skip(nth - 1).FirstOrDefault();
+    }
+
+    /// <summary>Presses a pointer on the named object and lets go after the given seconds.</summary>
+    static bool Hold(string name, float seconds = 1.5f)
+    {
+        var target = Find<Transform>(name);
+        if (target == null || target.GetComponent<IPointerDownHandler>() == null) return false;
+        foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(null));
+        EngineHost.Run((int)(seconds * 60));
+        foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(null));
+        return true;
     }
 
     static bool Press(string name)
     {
         var button = Find<Button>(name);
         if (button != null) { button.OnPointerClick(null); return true; }
+        if (Hold(name, 0)) return true;
         // A handler that the scene file would have wired to a button.
         foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
             var method = b.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-            if (method != null && b.isActiveAndEnabled) { method.Invoke(b, null); return true; }
+            if (method == null || !b.isActiveAndEnabled) continue;
+            // As the engine does with an event handler, a fault is logged and play goes on.
+            try { method.Invoke(b, null); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            return true;
         }
         return false;
     }

@@ -23,9 +23,21 @@ public static class Scenes
     {
         EngineHost.RegisterScene(Bootstrap, BuildBootstrap);
         Controller<StartSceneController>("StartScene");
-        Controller<ElementFightingClassSceneController>("ElementFightingClassScene");
+        EngineHost.RegisterScene("ElementFightingClassScene", () =>
+        {
+            var scene = new GameObject("ElementFightingClassScene").AddComponent<ElementFightingClassSceneController>();
+            scene.ElementSelector = Wheel(scene.transform, "ElementWheel");
+            scene.FightingSelector = Wheel(scene.transform, "FightingClassWheel");
+        });
         Controller<CYOSSceneController>("CYOSScene");
-        Controller<MyCreationsSceneController>("MyCreations");
+        EngineHost.RegisterScene("MyCreations", () =>
+        {
+            var scene = new GameObject("MyCreations").AddComponent<MyCreationsSceneController>();
+            var list = scene.CreatureListMenuPanel.AddComponent<CreatureListButtonCreator>();
+            list.SceneController = scene;
+            list.CreatureListPanel = scene.CreatureListMenuPanel;
+            list.EmptyListPanel = scene.EmtpyListMenuPanel;
+        });
         Controller<ChirpSceneController>("ChirpScene");
         Controller<CollectionSetsSceneController>("CollectionSetsScene");
         Controller<ChestsSceneController>("ChestsScene");
@@ -53,6 +65,18 @@ public static class Scenes
         root.GetComponentInChildren<LocalizationManager>(true).CloudPath = ConfigInfoFramework.LoadString("Config/Services", "LocalizationCloudPath");
         root.GetComponentInChildren<MusicManager>(true).gameObject.AddComponent<MusicAlbum>();
         root.SetActive(true);
+    }
+
+    /// <summary>A selector wheel under the controller that its icons report to, as the scene holds it.</summary>
+    static RotateSelector Wheel(Transform parent, string name)
+    {
+        var holder = new GameObject(name);
+        holder.transform.SetParent(parent);
+        var controller = holder.AddComponent<RotateSelectorParentController>();
+        UnityEngine.Object.DestroyImmediate(controller.RotateSelector.gameObject);
+        var wheel = new GameObject(name + "Selector");
+        wheel.transform.SetParent(holder.transform);
+        return controller.RotateSelector = wheel.AddComponent<RotateSelector>();
     }
 
     static void Controller<T>(string scene) where T : Component

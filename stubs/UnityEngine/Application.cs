@@ -146,7 +146,7 @@ namespace UnityEngine
         {
             var previous = EngineHost.SceneForNewObjects;
             EngineHost.SceneForNewObjects = SceneManagement.SceneManager.DontDestroyScene;
-            var g = new GameObject(Path.GetFileName(name)) { m_placeholder = true };
+            var g = new GameObject(Path.GetFileName(name)) { m_placeholder = true, m_prefab = true };
             g.SetActive(false);
             EngineHost.SceneForNewObjects = previous;
             return g;

@@ -15,6 +15,8 @@ namespace UnityEngine
         internal readonly List<Component> Components = new List<Component>();
         internal Scene m_scene;
         internal bool m_placeholder;
+        /// <summary>A stand-in for a prefab asset: kept inactive, while its copies start active as the asset is.</summary>
+        internal bool m_prefab;
         bool m_activeSelf = true;
 
         public GameObject() : this("New Game Object") { }
@@ -67,7 +69,7 @@ namespace UnityEngine
 
         internal GameObject CloneTree(Dictionary<Object, Object> map, Transform parent)
         {
-            var copy = new GameObject(true) { name = name, tag = tag, layer = layer, m_activeSelf = m_activeSelf, m_placeholder = m_placeholder };
+            var copy = new GameObject(true) { name = name, tag = tag, layer = layer, m_activeSelf = m_activeSelf || m_prefab, m_placeholder = m_placeholder };
             copy.m_scene = parent != null ? parent.gameObject.m_scene : EngineHost.SceneForNewObjects;
             map[this] = copy;
             foreach (var c in Components)
