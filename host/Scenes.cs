@@ -26,10 +26,17 @@ public static class Scenes
         EngineHost.RegisterScene("ElementFightingClassScene", () =>
         {
             var scene = new GameObject("ElementFightingClassScene").AddComponent<ElementFightingClassSceneController>();
-            scene.ElementSelector = Wheel(scene.transform, "ElementWheel");
-            scene.FightingSelector = Wheel(scene.transform, "FightingClassWheel");
+            scene.ElementSelector = Wheel(scene.ElementSelector, "ElementWheel");
+            scene.FightingSelector = Wheel(scene.FightingSelector, "FightingClassWheel");
         });
-        Controller<CYOSSceneController>("CYOSScene");
+        EngineHost.RegisterScene("CYOSScene", () =>
+        {
+            // The parts list is a menu panel, hidden until a menu page shows it.
+            var scene = new GameObject("CYOSScene").AddComponent<CYOSSceneController>();
+            UnityEngine.Object.DestroyImmediate(scene.ButtonCreator.gameObject);
+            scene.ButtonListMenuPanel.SetActive(false);
+            scene.ButtonCreator = scene.ButtonListMenuPanel.AddComponent<MenuListButtonCreator>();
+        });
         EngineHost.RegisterScene("MyCreations", () =>
         {
             var scene = new GameObject("MyCreations").AddComponent<MyCreationsSceneController>();
@@ -67,11 +74,15 @@ public static class Scenes
         root.SetActive(true);
     }
 
-    /// <summary>A selector wheel under the controller that its icons report to, as the scene holds it.</summary>
-    static RotateSelector Wheel(Transform parent, string name)
+    /// <summary>
+    /// A selector wheel under the controller that its icons report to, as the scene holds it, in
+    /// place of the lone wheel that stood in for the scene's.
+    /// </summary>
+    static RotateSelector Wheel(RotateSelector standIn, string name)
     {
         var holder = new GameObject(name);
-        holder.transform.SetParent(parent);
+        holder.transform.SetParent(standIn.transform.parent);
+        UnityEngine.Object.DestroyImmediate(standIn.gameObject);
         var controller = holder.AddComponent<RotateSelectorParentController>();
         UnityEngine.Object.DestroyImmediate(controller.RotateSelector.gameObject);
         var wheel = new GameObject(name + "Selector");

@@ -97,7 +97,8 @@ namespace UnityEngine
         public RenderTexture targetTexture;
         public int cullingMask = -1;
         public float depth;
-        public static Camera main => Object.FindObjectOfType<Camera>();
+        /// <summary>The scene's camera; a scene stand-in that has none gets one, as every scene has.</summary>
+        public static Camera main => Object.FindObjectOfType<Camera>() ?? new GameObject("Main Camera") { m_placeholder = true }.AddComponent<Camera>();
         public void Render() { }
         public Ray ScreenPointToRay(Vector3 p) => new Ray(transform.position, transform.forward);
         public Vector3 WorldToScreenPoint(Vector3 p) => p;

@@ -154,12 +154,17 @@ namespace UnityEngine
             s_fillDepth++;
             try
             {
-                for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && f.GetValue(c) == null)
-                            f.SetValue(c, SceneValue(f, c.gameObject));
+                FillFields(c, c.gameObject);
             }
             finally { s_fillDepth--; }
+        }
+
+        static void FillFields(object target, GameObject owner)
+        {
+            for (Type t = target.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && f.GetValue(target) == null)
+                        f.SetValue(target, SceneValue(f, owner));
         }
 
         static object SceneValue(FieldInfo f, GameObject owner)
@@ -178,6 +183,12 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || IsSingleton(type)) return null;
+                // A reference back to an object that holds this one, such as its scene controller.
+                for (var up = owner.transform.parent; up != null; up = up.parent)
+                {
+                    var holder = up.gameObject.Components.FirstOrDefault(type.IsInstanceOfType);
+                    if (holder != null) return holder;
+                }
                 var g = new GameObject(f.Name) { m_placeholder = true };
                 g.transform.SetParent(owner.transform, false);
                 // A scene keeps its modal dialogs hidden until they are shown.
@@ -185,7 +196,13 @@ namespace UnityEngine
                 return type == typeof(Transform) || type == typeof(RectTransform) ? g.transform : g.AddComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute)))
-                return type.IsAbstract || type.IsInterface || type.GetConstructor(Type.EmptyTypes) == null || typeof(Delegate).IsAssignableFrom(type) ? null : Activator.CreateInstance(type);
+            {
+                if (type.IsAbstract || type.IsInterface || type.GetConstructor(Type.EmptyTypes) == null || typeof(Delegate).IsAssignableFrom(type)) return null;
+                var value = Activator.CreateInstance(type);
+                // A serialized plain class holds scene references of its own.
+                if (!typeof(Object).IsAssignableFrom(type) && (type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"))) FillFields(value, owner);
+                return value;
+            }
             return null;
         }
 
