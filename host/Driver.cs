@@ -69,11 +69,13 @@ public static class Driver
         var button = Find<Button>(name);
         if (button != null) { button.OnPointerClick(null); return true; }
         if (Hold(name, 0)) return true;
-        // A handler that the scene file would have wired to a button.
-        foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+        // A handler that the scene file would have wired to a button; a button may call an
+        // object that is hidden, so active objects come first and then the rest of the open scenes.
+        var open = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects());
+        foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Concat(open.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true))))
         {
             var method = b.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-            if (method == null || !b.isActiveAndEnabled) continue;
+            if (method == null) continue;
             // As the engine does with an event handler, a fault is logged and play goes on.
             try { method.Invoke(b, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }

@@ -309,6 +309,10 @@ public class CreaturesDatabase {
 			foreach(ulong cid in creatureRecipeList){
 				indextext += "\"" + cid + "\": true,";
 			}
+			// Deleted creatures are marked false, so the merge with the stored index drops them.
+			foreach(ulong did in deleted){
+				indextext += "\"" + did + "\": false,";
+			}
 			if (indextext.EndsWith (",")) {
 				indextext = indextext.Substring (0, indextext.Length - 1);
 			}

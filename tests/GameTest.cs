@@ -32,5 +32,13 @@ public abstract class GameTest : IDisposable
     /// <summary>The lines that take a new player past the terms and the name to the start scene.</summary>
     protected static readonly string[] KnownPlayer = { "press AcceptButtonclicked", "type NameField Bob", "press SaveButtonClicked" };
 
+    /// <summary>From the start scene or the list: a new creature, named in the designer, then the list of creations.</summary>
+    protected static string[] Create(string name, string from = "press NewSkylanderButtonClicked")
+    {
+        return new[] { from, "wait 3", "press CreateMySkylanderClicked", "type editNameText " + name, "press EditNameOKButtonClick", "press GoBackToMyCreationsList" };
+    }
+
+    protected static string[] Lines(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
+
     public void Dispose() { Directory.Delete(Home, true); }
 }

@@ -1,0 +1,32 @@
+using System.Linq;
+using Xunit;
+
+public class CreationTests : GameTest
+{
+    [Fact]
+    public void ACreatureMadeAndNamedThroughTheFilterIsListedAfterARestart()
+    {
+        var shown = Play(Lines(KnownPlayer, Create("Stinkyface").Take(5).ToArray(), new[] { "type editNameText Ziggy", "press EditNameOKButtonClick", "press GoBackToMyCreationsList" }));
+        Assert.StartsWith("scene: CYOSScene", shown[6]);
+        Assert.Contains("ArmorStatsText", shown[6]);
+        Assert.Contains("Cannot Use This Name", shown[8]);
+        Assert.Equal("scene: MyCreations\n  creatureNameText: Ziggy", shown.Last());
+
+        Assert.Contains("creatureNameText: Ziggy", Play("press MyCreationsButtonClicked")[1]);
+    }
+
+    [Fact]
+    public void MyCreationsOpensOneAndDeletesOnlyWhenConfirmed()
+    {
+        Play(Lines(KnownPlayer, Create("Ziggy"), Create("Ace", "press AddNewButtonClicked"), Create("Bea", "press AddNewButtonClicked")));
+
+        var shown = Play("press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#2", "press GoBackToMyCreationsList",
+            "hold ButtonPrefab(Clone)#3", "press ConfirmDelete", "press DeleteCanceled", "press CancelDelete",
+            "hold ButtonPrefab(Clone)#1", "press ConfirmDelete", "press DeleteConfirmed");
+        Assert.Equal("scene: MyCreations\n  creatureNameText: Ziggy\n  creatureNameText: Ace\n  creatureNameText: Bea", shown[1]);
+        Assert.Contains("CharacterNameText: Ace", shown[2]);
+        Assert.Contains("creatureNameText: Bea", shown[7]);
+
+        Assert.Equal("scene: MyCreations\n  creatureNameText: Ace\n  creatureNameText: Bea", Play("press MyCreationsButtonClicked")[1]);
+    }
+}
