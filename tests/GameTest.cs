@@ -12,13 +12,17 @@ public abstract class GameTest : IDisposable
     protected readonly string Home = Directory.CreateTempSubdirectory("game").FullName;
 
     /// <summary>Starts the game, types the lines and quits; gives the scene shown at the start and after each line.</summary>
-    protected string[] Play(params string[] lines)
+    protected string[] Play(params string[] lines) { return PlayIn("C.UTF-8", lines); }
+
+    /// <summary>As Play, on a machine whose locale is the one given.</summary>
+    protected string[] PlayIn(string locale, params string[] lines)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
         };
         start.Environment["GAME_HOME"] = Home;
+        start.Environment["LANG"] = locale;
         using var game = Process.Start(start);
         game.ErrorDataReceived += (s, e) => { };
         game.BeginErrorReadLine();

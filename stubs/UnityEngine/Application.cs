@@ -44,7 +44,16 @@ namespace UnityEngine
         public static string unityVersion { get { return "stand-in"; } }
         public static string productName { get { return "Game"; } }
         public static string bundleIdentifier { get { return "game.host"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        /// <summary>The language of the machine's locale (LANG), as the device's language setting.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                var culture = System.Globalization.CultureInfo.CurrentUICulture;
+                if (!culture.IsNeutralCulture && culture.Parent != null) culture = culture.Parent;
+                return Enum.TryParse(culture.EnglishName, out SystemLanguage language) ? language : SystemLanguage.Unknown;
+            }
+        }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = 60;
         public static bool runInBackground { get; set; }
