@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +9,7 @@ public class ChirpTests : IDisposable
     public ChirpTests() { EngineHost.Reset(); new GameObject("Device").AddComponent<DeviceTagManager>(); }
     public void Dispose() { EngineHost.Reset(); }
 
-    static CreatureRecipe Sent()
+    internal static CreatureRecipe Sent()
     {
         var recipe = new CreatureRecipe { Name = "Ziggy" };
         recipe.Class = (int)FightingClass.Archer;
@@ -36,5 +37,20 @@ public class ChirpTests : IDisposable
     public void AnEmptySoundIsRefusedByTheUnpacking()
     {
         Assert.ThrowsAny<Exception>(() => ChirpZLib.DecompressBytes(new byte[0]));
+    }
+}
+
+public class ChirpSceneTests : GameTest
+{
+    [Fact]
+    public void ACreatureHeardByTheDeviceIsAddedToMyCreations()
+    {
+        byte[] sound;
+        using (new ChirpTests()) sound = ChirpZLib.CompressBytes(new ChirpWriter().GetBytes(ChirpTests.Sent()));
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Home, "chirp"));
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Home, "chirp", "heard.bin"), sound);
+
+        Assert.StartsWith("scene: CYOSScene", Play(Lines(KnownPlayer, new[] { "press ChirpButtonClicked" })).Last());
+        Assert.Equal("scene: MyCreations\n  creatureNameText: Ziggy", Play("press MyCreationsButtonClicked")[1]);
     }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return false; } }
         // No device asks the user here: nothing is authorised.
-        public static bool HasUserAuthorization(UserAuthorization mode) { return false; }
+        public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
         public static string version { get { return "1.0"; } }
         public static string unityVersion { get { return "stand-in"; } }
         public static string productName { get { return "Game"; } }
