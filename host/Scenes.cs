@@ -4,6 +4,7 @@
 // stand-in fills as the scene would have set them.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -22,7 +23,16 @@ public static class Scenes
     public static void Register()
     {
         EngineHost.RegisterScene(Bootstrap, BuildBootstrap);
-        Controller<StartSceneController>("StartScene");
+        EngineHost.RegisterScene("StartScene", () =>
+        {
+            // The chest icon and the collections button of the start menu.
+            var scene = new GameObject("StartScene").AddComponent<StartSceneController>();
+            scene.ChestIcon.gameObject.AddComponent<CollectionsChestButton>();
+            var collections = new GameObject("CollectionsButton");
+            collections.transform.SetParent(scene.transform);
+            collections.AddComponent<Button>();
+            collections.AddComponent<CollectionSetsButton>();
+        });
         EngineHost.RegisterScene("ElementFightingClassScene", () =>
         {
             var scene = new GameObject("ElementFightingClassScene").AddComponent<ElementFightingClassSceneController>();
@@ -40,6 +50,7 @@ public static class Scenes
         EngineHost.RegisterScene("MyCreations", () =>
         {
             var scene = new GameObject("MyCreations").AddComponent<MyCreationsSceneController>();
+            scene.ChestIcon.gameObject.AddComponent<CollectionsChestButton>();
             var list = scene.CreatureListMenuPanel.AddComponent<CreatureListButtonCreator>();
             list.SceneController = scene;
             list.CreatureListPanel = scene.CreatureListMenuPanel;
@@ -47,8 +58,35 @@ public static class Scenes
         });
         Controller<ChirpSceneController>("ChirpScene");
         Controller<CollectionSetsSceneController>("CollectionSetsScene");
-        Controller<ChestsSceneController>("ChestsScene");
-        Controller<ChestPanelController>("ChestOpeningScene");
+        EngineHost.RegisterScene("ChestsScene", () =>
+        {
+            // The panel's three chests, each with its open button wired, wake with the scene.
+            var root = new GameObject("ChestsScene");
+            root.SetActive(false);
+            var panel = root.AddComponent<ChestsSceneController>().ChestsPanel.AddComponent<ChestsPanelController>();
+            foreach (var holder in new[] { panel.LeftChest, panel.MiddleChest, panel.RightChest })
+            {
+                var chest = holder.AddComponent<TimedChest>();
+                chest.OpenButton.onClick.AddListener(chest.OnOpenButtonClick);
+            }
+            root.SetActive(true);
+        });
+        EngineHost.RegisterScene("ChestOpeningScene", () =>
+        {
+            // Played by ChestPanelController, with its five prize crystals.
+            var root = new GameObject("ChestOpeningScene");
+            root.SetActive(false);
+            var scene = root.AddComponent<ChestPanelController>();
+            scene.Crystals = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                scene.Crystals[i] = new GameObject("Crystal" + i);
+                scene.Crystals[i].transform.SetParent(root.transform);
+                scene.Crystals[i].AddComponent<ItemUnlockCrystalController>();
+                scene.Crystals[i].AddComponent<Animator>();
+            }
+            root.SetActive(true);
+        });
         Controller<PlayerInfoSceneController>("PlayerInfoScene");
         Controller<SettingsSceneController>("SettingsScene");
     }
