@@ -57,7 +57,19 @@ public static class Scenes
             list.EmptyListPanel = scene.EmtpyListMenuPanel;
         });
         Controller<ChirpSceneController>("ChirpScene");
-        Controller<CollectionSetsSceneController>("CollectionSetsScene");
+        EngineHost.RegisterScene("CollectionSetsScene", () =>
+        {
+            // Each panel of the collections screen with its own controller.
+            var root = new GameObject("CollectionSetsScene");
+            root.SetActive(false);
+            var scene = root.AddComponent<CollectionSetsSceneController>();
+            scene.CollectionSetsPanel.AddComponent<CollectionsPanelController>();
+            scene.ImaginiteSetsPanel.AddComponent<SetsPanelController>();
+            scene.SingleSetPanel.AddComponent<SingleSetPanelController>();
+            scene.SenseiListPanel.AddComponent<SenseiListPanelController>();
+            scene.SenseiBioPanel.AddComponent<SenseiBioPanelController>();
+            root.SetActive(true);
+        });
         EngineHost.RegisterScene("ChestsScene", () =>
         {
             // The panel's three chests, each with its open button wired, wake with the scene.

@@ -1,9 +1,8 @@
 /*
- * The senseis a creature can train with; invalid stands for none.
+ * The senseis a creature can train with; invalid stands for none and follows them all.
  */
 public enum SenseiType
 {
-    invalid = -1,
     AirStrike,
     Ambush,
     Aurora,
@@ -33,4 +32,6 @@ public enum SenseiType
     TriTip,
     WildStorm,
     Wolfgang,
+    // Last, so loops from AirStrike up to invalid cover every sensei.
+    invalid,
 }
