@@ -12,6 +12,6 @@ public class CollectionTests : GameTest
         var shown = Play("press ChestIcon", "press OpenButton#3", "press OnClaimButtonClick", "press OnOpenAnimationComplete", "press OnDoneButtonClick",
             "press OnBackClick", "press CollectionsButton", "press OnSenseisButtonClick").Last();
         Assert.Contains("SenseisTitle: SENSEI 1/29", shown);
-        Assert.Single(shown.Split('\n').Where(l => l.StartsWith("  SenseiName:") && !l.EndsWith("???")));
+        Assert.Single(shown.Split('\n'), l => l.StartsWith("  SenseiName:") && !l.EndsWith("???"));
     }
 }
