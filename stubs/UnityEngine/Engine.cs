@@ -325,9 +325,11 @@ namespace UnityEngine
     }
 
     // Immediate-mode GUI draws nothing here.
+    /// <summary>Immediate-mode labels: those drawn in the last OnGUI pass, in order.</summary>
     public static class GUI
     {
-        public static void Label(Rect position, string text) { }
+        public static readonly List<string> Labels = new List<string>();
+        public static void Label(Rect position, string text) { Labels.Add(text); }
     }
 
     public static class Screen

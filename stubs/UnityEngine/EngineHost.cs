@@ -98,6 +98,9 @@ namespace UnityEngine
                     if (!co.Step()) b.m_coroutines.Remove(co);
             foreach (var b in Behaviours())
                 if (b.m_started && b.isActiveAndEnabled && b) b.CallMessage("LateUpdate");
+            GUI.Labels.Clear();
+            foreach (var b in Behaviours())
+                if (b.m_started && b.isActiveAndEnabled && b) b.CallMessage("OnGUI");
             foreach (var timer in s_timers.Where(t => t.due <= Time.time).ToList())
             {
                 s_timers.Remove(timer);
