@@ -26,7 +26,7 @@ public static class Driver
     /// <summary>Runs two seconds of frames, so what a line set off can finish.</summary>
     public static void Settle() { EngineHost.Run(120); }
 
-    /// <summary>Carries out one typed line: "press Name", "hold Name" (a long press), "type Name text", "wait seconds" or "quit".</summary>
+    /// <summary>Carries out one typed line: "press Name" (by object name or shown label), "hold Name" (a long press), "type Name text", "wait seconds" or "quit".</summary>
     public static string Do(string line)
     {
         var words = line.Trim().Split(new[] { ' ' }, 3);
@@ -66,7 +66,8 @@ public static class Driver
 
     static bool Press(string name)
     {
-        var button = Find<Button>(name);
+        // A button by its object's name, or else by the label that it shows.
+        var button = Find<Button>(name) ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == name));
         if (button != null) { button.OnPointerClick(null); return true; }
         if (Hold(name, 0)) return true;
         // A handler that the scene file would have wired to a button; a button may call an

@@ -30,3 +30,23 @@ public class CreationTests : GameTest
         Assert.Equal("scene: MyCreations\n  creatureNameText: Ace\n  creatureNameText: Bea", Play("press MyCreationsButtonClicked")[1]);
     }
 }
+
+public class DesignerTests : GameTest
+{
+    static readonly string[] ToHeadgear = { "press EditCreatureButtonClicked", "press LOOK", "press GEAR", "press HELMETS" };
+
+    [Fact]
+    public void ChosenPartsMoveTheStatsRefuseLockedOnesAndAreKeptAfterARestart()
+    {
+        var shown = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), ToHeadgear,
+            new[] { "press PartButtonPrefab(Clone)#2", "press PartButtonPrefab(Clone)#3", "press GoBack", "press BACKPACK", "press PartButtonPrefab(Clone)#2", "press GoBackToMyCreationsList" }));
+        Assert.Contains("PartNameText: PLAIN HELMETS", shown[11]);
+        Assert.Contains("+1 Armor", shown[11]);
+        Assert.Contains("PartNameText: PLAIN HELMETS", shown[12]);
+        Assert.Contains("PartNameText: PLAIN BACKPACK", shown[15]);
+
+        shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, ToHeadgear, new[] { "press GoBack", "press BACKPACK" }));
+        Assert.Contains("PartNameText: PLAIN HELMETS", shown[6]);
+        Assert.Contains("PartNameText: PLAIN BACKPACK", shown[8]);
+    }
+}
