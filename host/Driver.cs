@@ -31,6 +31,8 @@ public static class Driver
     {
         var words = line.Trim().Split(new[] { ' ' }, 3);
         string verb = words[0].ToLowerInvariant(), name = words.Length > 1 ? words[1] : "";
+        // A button's label may hold spaces: the rest of the line names it.
+        if (verb == "press" || verb == "hold") name = line.Trim().Substring(words[0].Length).Trim();
         if (verb == "quit") { Application.Quit(); return "quit"; }
         if (verb == "press" && !Press(name)) return "no button or handler named " + name;
         if (verb == "hold" && !Hold(name)) return "nothing to hold named " + name;

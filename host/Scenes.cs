@@ -46,6 +46,13 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(scene.ButtonCreator.gameObject);
             scene.ButtonListMenuPanel.SetActive(false);
             scene.ButtonCreator = scene.ButtonListMenuPanel.AddComponent<MenuListButtonCreator>();
+            // The other menu panels, each with the controller that the scene gave it.
+            Panel<ColorThemeController>(scene.ColorThemePanel);
+            Panel<AdvancedColorThemeController>(scene.AdvancedColorThemePanel);
+            Panel<SizeSlidersContainerController>(scene.ChangeSizePanel);
+            Panel<PowersMenuController>(scene.PowersPanel);
+            Panel<CatchPhraseUIController>(scene.CatchphrasePanel);
+            Panel<MusicAndEffectsUIController>(scene.MusicAndSoundPanel);
         });
         EngineHost.RegisterScene("MyCreations", () =>
         {
@@ -138,6 +145,12 @@ public static class Scenes
         var wheel = new GameObject(name + "Selector");
         wheel.transform.SetParent(holder.transform);
         return controller.RotateSelector = wheel.AddComponent<RotateSelector>();
+    }
+
+    static void Panel<T>(GameObject panel) where T : Component
+    {
+        panel.SetActive(false);
+        panel.AddComponent<T>();
     }
 
     static void Controller<T>(string scene) where T : Component
