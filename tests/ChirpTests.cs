@@ -53,4 +53,15 @@ public class ChirpSceneTests : GameTest
         Assert.StartsWith("scene: CYOSScene", Play(Lines(KnownPlayer, new[] { "press ChirpButtonClicked" })).Last());
         Assert.Equal("scene: MyCreations\n  creatureNameText: Ziggy", Play("press MyCreationsButtonClicked")[1]);
     }
+
+    [Fact]
+    public void ASoundThatDoesNotUnpackShowsTheFailureAndKeepsListening()
+    {
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Home, "chirp"));
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Home, "chirp", "heard.bin"), new byte[] { 32, 56, 141, 0xFF, 0xFF });
+
+        var shown = Play(Lines(KnownPlayer, new[] { "press ChirpButtonClicked" })).Last();
+        Assert.StartsWith("scene: ChirpScene", shown);
+        Assert.Contains("ReceivingText: The transfer failed. Please try again.", shown);
+    }
 }
