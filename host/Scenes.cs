@@ -23,6 +23,7 @@ public static class Scenes
     public static void Register()
     {
         EngineHost.RegisterScene(Bootstrap, BuildBootstrap);
+        EngineHost.RegisterPrefab("pfPartSetTile", PartSetTile);
         EngineHost.RegisterScene("StartScene", () =>
         {
             // The chest icon and the collections button of the start menu.
@@ -108,6 +109,25 @@ public static class Scenes
         });
         Controller<PlayerInfoSceneController>("PlayerInfoScene");
         Controller<SettingsSceneController>("SettingsScene");
+    }
+
+    /// <summary>A part set tile holds five part places, each with its button, button base and image.</summary>
+    static void PartSetTile(GameObject tile)
+    {
+        var controller = tile.AddComponent<PartSetTileController>();
+        controller.PartHolders = new GameObject[5];
+        controller.ButtonBases = new Image[5];
+        controller.PartImages = new Image[5];
+        controller.PartButtons = new Button[5];
+        for (int i = 0; i < 5; i++)
+        {
+            controller.PartHolders[i] = new GameObject("Part" + i);
+            controller.PartHolders[i].transform.SetParent(tile.transform);
+            controller.ButtonBases[i] = controller.PartHolders[i].AddComponent<Image>();
+            controller.PartButtons[i] = controller.PartHolders[i].AddComponent<Button>();
+            controller.PartImages[i] = new GameObject("Image").AddComponent<Image>();
+            controller.PartImages[i].transform.SetParent(controller.PartHolders[i].transform);
+        }
     }
 
     /// <summary>

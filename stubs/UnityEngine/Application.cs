@@ -157,6 +157,7 @@ namespace UnityEngine
             EngineHost.SceneForNewObjects = SceneManagement.SceneManager.DontDestroyScene;
             var g = new GameObject(Path.GetFileName(name)) { m_placeholder = true, m_prefab = true };
             g.SetActive(false);
+            EngineHost.BuildPrefab(g);
             EngineHost.SceneForNewObjects = previous;
             return g;
         }

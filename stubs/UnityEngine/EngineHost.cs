@@ -28,6 +28,14 @@ namespace UnityEngine
         /// <summary>Names the code that builds a scene's objects, as the scene file would in Unity.</summary>
         public static void RegisterScene(string name, Action build) { s_sceneBuilders[name] = build; }
 
+        static readonly Dictionary<string, Action<GameObject>> s_prefabBuilders = new Dictionary<string, Action<GameObject>>();
+        /// <summary>What a prefab asset, which is not written, holds: built on its placeholder when it loads.</summary>
+        public static void RegisterPrefab(string name, Action<GameObject> build) { s_prefabBuilders[name] = build; }
+        internal static void BuildPrefab(GameObject prefab)
+        {
+            if (s_prefabBuilders.TryGetValue(prefab.name, out var build)) build(prefab);
+        }
+
         /// <summary>Opens the first scene, as the player does at launch.</summary>
         public static void LoadFirstScene(string name)
         {
