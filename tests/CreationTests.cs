@@ -49,4 +49,12 @@ public class DesignerTests : GameTest
         Assert.Contains("PartNameText: PLAIN HELMETS", shown[6]);
         Assert.Contains("PartNameText: PLAIN BACKPACK", shown[8]);
     }
+
+    [Fact]
+    public void RandomPartsComeOnlyFromTheUnlockedOnes()
+    {
+        var shown = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), ToHeadgear, Enumerable.Repeat("press RandomizeButtonClicked", 6).ToArray()));
+        foreach (var page in shown.Skip(11))
+            Assert.Matches("PartNameText: (NONE|PLAIN HELMETS)\n", page);
+    }
 }
