@@ -74,11 +74,14 @@ public static class Driver
         if (Hold(name, 0)) return true;
         // A handler that the scene file would have wired to a button; a button may call an
         // object that is hidden, so active objects come first and then the rest of the open scenes.
+        // With "Handler#3", the third object that has it.
+        var parts = name.Split('#');
+        int skip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
         var open = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects());
         foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Concat(open.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true))))
         {
-            var method = b.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-            if (method == null) continue;
+            var method = b.GetType().GetMethod(parts[0], BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+            if (method == null || skip-- > 0) continue;
             // As the engine does with an event handler, a fault is logged and play goes on.
             try { method.Invoke(b, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }

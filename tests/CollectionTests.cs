@@ -12,6 +12,11 @@ public class CollectionTests : GameTest
         var shown = Play("press ChestIcon", "press OpenButton#3", "press OnClaimButtonClick", "press OnOpenAnimationComplete", "press OnDoneButtonClick",
             "press OnBackClick", "press CollectionsButton", "press OnSenseisButtonClick").Last();
         Assert.Contains("SenseisTitle: SENSEI 1/29", shown);
-        Assert.Single(shown.Split('\n'), l => l.StartsWith("  SenseiName:") && !l.EndsWith("???"));
+        var names = shown.Split('\n').Where(l => l.StartsWith("  SenseiName: ")).Select(l => l.Substring(14)).ToList();
+        string unlocked = Assert.Single(names, n => n != "???");
+
+        var bio = Play("press CollectionsButton", "press OnSenseisButtonClick", "press onButtonClick#" + (names.IndexOf(unlocked) + 1))[3];
+        Assert.Contains("SenseiNameText: " + unlocked.ToUpper(), bio);
+        Assert.Contains("SenseiBioText: ", bio);
     }
 }
