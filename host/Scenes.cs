@@ -67,8 +67,9 @@ public static class Scenes
         Controller<ChirpSceneController>("ChirpScene");
         EngineHost.RegisterScene("CollectionSetsScene", () =>
         {
-            // Each panel of the collections screen with its own controller.
-            var root = new GameObject("CollectionSetsScene");
+            // Each panel of the collections screen with its own controller; tiles find the
+            // controller's object by its name.
+            var root = new GameObject("CollectionSetsSceneController");
             root.SetActive(false);
             var scene = root.AddComponent<CollectionSetsSceneController>();
             scene.CollectionSetsPanel.AddComponent<CollectionsPanelController>();

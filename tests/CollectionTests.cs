@@ -19,4 +19,14 @@ public class CollectionTests : GameTest
         Assert.Contains("SenseiNameText: " + unlocked.ToUpper(), bio);
         Assert.Contains("SenseiBioText: ", bio);
     }
+
+    [Fact]
+    public void ASetShowsItsPartsFromTheSetsFile()
+    {
+        Play(KnownPlayer);
+        var shown = Play("press CollectionsButton", "press OnSetsButtonClick", "press OnMainClick", "press OnIconOneClick");
+        Assert.Contains("SetNameText: GEAR", shown[2]);
+        Assert.Contains("SelectedPartNameText: SET ARM GUARDS", shown[3]);
+        Assert.Contains("SelectedPartNameText: SET LEG GUARDS", shown[4]);
+    }
 }
