@@ -26,7 +26,7 @@ public static class Driver
     /// <summary>Runs two seconds of frames, so what a line set off can finish.</summary>
     public static void Settle() { EngineHost.Run(120); }
 
-    /// <summary>Carries out one typed line: "press Name" (by object name or shown label), "hold Name" (a long press), "type Name text", "wait seconds" or "quit".</summary>
+    /// <summary>Carries out one typed line: "press Name" (by object name or shown label), "hold Name" (a long press), "type Name text", "slide Name value", "wait seconds" or "quit".</summary>
     public static string Do(string line)
     {
         var words = line.Trim().Split(new[] { ' ' }, 3);
@@ -42,6 +42,7 @@ public static class Driver
             if (field == null) return "no field named " + name;
             field.Type(words.Length > 2 ? words[2] : "");
         }
+        if (verb == "slide" && !Slide(name, words.Length > 2 ? float.Parse(words[2]) : 0)) return "no slider named " + name;
         if (verb == "wait") EngineHost.Run((int)(float.Parse(name) * 60));
         Settle();
         return Show();
@@ -63,6 +64,23 @@ public static class Driver
         foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(null));
         EngineHost.Run((int)(seconds * 60));
         foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(null));
+        return true;
+    }
+
+    /// <summary>
+    /// Moves a slider; the change goes to the OnValueChanged handler of the object holding it, as
+    /// the scene wires it.
+    /// </summary>
+    static bool Slide(string name, float value)
+    {
+        var slider = Find<Slider>(name);
+        if (slider == null) return false;
+        slider.value = value;
+        for (var t = slider.transform; t != null; t = t.parent)
+        {
+            var holder = t.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod("OnValueChanged", Type.EmptyTypes) != null);
+            if (holder != null) { holder.GetType().GetMethod("OnValueChanged", Type.EmptyTypes).Invoke(holder, null); break; }
+        }
         return true;
     }
 

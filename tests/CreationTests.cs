@@ -57,4 +57,12 @@ public class DesignerTests : GameTest
         foreach (var page in shown.Skip(11))
             Assert.Matches("PartNameText: (NONE|PLAIN HELMETS)\n", page);
     }
+
+    [Fact]
+    public void ASizeSetOnItsSliderIsSavedWithTheCreature()
+    {
+        Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), new[] { "press EditCreatureButtonClicked", "press LOOK", "press SIZE", "slide slider#2 4", "press GoBackToMyCreationsList" }));
+        string saved = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(Home, "persistent", "asyncfsstore", "creatures"))[0]);
+        Assert.Contains("\"ParametricHeight\":4", saved);
+    }
 }
