@@ -65,4 +65,20 @@ public class DesignerTests : GameTest
         string saved = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(Home, "persistent", "asyncfsstore", "creatures"))[0]);
         Assert.Contains("\"ParametricHeight\":4", saved);
     }
+
+    [Fact]
+    public void ACatchphraseChosenOnTheVoicePageIsKeptAfterARestart()
+    {
+        string[] toVoice = { "press EditCreatureButtonClicked", "press PERSONALITY", "press VOICE" };
+        var made = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), toVoice,
+            new[] { "press OnPrefixNextButtonClick", "press OnSuffixNextButtonClick", "press GoBackToMyCreationsList" }));
+
+        var shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toVoice)).Last();
+        foreach (var holder in new[] { "PrefixNameHolder", "SuffixNameHolder" })
+        {
+            string first = made[9].Split('\n').Single(l => l.Contains(holder)), chosen = made[11].Split('\n').Single(l => l.Contains(holder));
+            Assert.NotEqual(first, chosen);
+            Assert.Contains(chosen, shown);
+        }
+    }
 }
