@@ -73,7 +73,8 @@ public static class Driver
     /// </summary>
     static bool Slide(string name, float value)
     {
-        var slider = Find<Slider>(name);
+        // A slider by its object's name, or else by the title shown beside it.
+        var slider = Find<Slider>(name) ?? UnityEngine.Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.transform.parent != null && s.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == name));
         if (slider == null) return false;
         slider.value = value;
         for (var t = slider.transform; t != null; t = t.parent)

@@ -61,7 +61,7 @@ public class DesignerTests : GameTest
     [Fact]
     public void ASizeSetOnItsSliderIsSavedWithTheCreature()
     {
-        Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), new[] { "press EditCreatureButtonClicked", "press LOOK", "press SIZE", "slide slider#2 4", "press GoBackToMyCreationsList" }));
+        Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), new[] { "press EditCreatureButtonClicked", "press LOOK", "press SIZE", "slide Height 4", "press GoBackToMyCreationsList" }));
         string saved = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(Home, "persistent", "asyncfsstore", "creatures"))[0]);
         Assert.Contains("\"ParametricHeight\":4", saved);
     }
