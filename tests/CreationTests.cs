@@ -81,4 +81,14 @@ public class DesignerTests : GameTest
             Assert.Contains(chosen, shown);
         }
     }
+
+    [Fact]
+    public void RandomMusicAndEffectsAreKeptAfterARestart()
+    {
+        string[] toMusic = { "press EditCreatureButtonClicked", "press PERSONALITY", "press MUSIC & EFFECTS" };
+        var made = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), toMusic, new[] { "press OnRandomButtonClick", "press GoBackToMyCreationsList" }));
+
+        var shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toMusic)).Last();
+        Assert.Equal(made[10].Split('\n').Where(l => l.Contains("SelectionText")), shown.Split('\n').Where(l => l.Contains("SelectionText")));
+    }
 }
