@@ -24,6 +24,7 @@ public static class Scenes
     {
         EngineHost.RegisterScene(Bootstrap, BuildBootstrap);
         EngineHost.RegisterPrefab("pfPartSetTile", PartSetTile);
+        EngineHost.RegisterPrefab("ColorThemeSelectorPrefab", selector => selector.AddComponent<ColorThemeSelector>().Colors = Children<Image>(selector, 5));
         EngineHost.RegisterScene("StartScene", () =>
         {
             // The chest icon and the collections button of the start menu.
@@ -48,7 +49,7 @@ public static class Scenes
             scene.ButtonListMenuPanel.SetActive(false);
             scene.ButtonCreator = scene.ButtonListMenuPanel.AddComponent<MenuListButtonCreator>();
             // The other menu panels, each with the controller that the scene gave it.
-            Panel<ColorThemeController>(scene.ColorThemePanel);
+            Panel<ColorThemeController>(scene.ColorThemePanel).Palette.AddComponent<ColorPalette>().CustomColorButtons = Children<CustomColorButton>(scene.ColorThemePanel, 5);
             Panel<AdvancedColorThemeController>(scene.AdvancedColorThemePanel);
             Panel<SizeSlidersContainerController>(scene.ChangeSizePanel);
             Panel<PowersMenuController>(scene.PowersPanel);
@@ -168,10 +169,23 @@ public static class Scenes
         return controller.RotateSelector = wheel.AddComponent<RotateSelector>();
     }
 
-    static void Panel<T>(GameObject panel) where T : Component
+    static T Panel<T>(GameObject panel) where T : Component
     {
         panel.SetActive(false);
-        panel.AddComponent<T>();
+        return panel.AddComponent<T>();
+    }
+
+    /// <summary>Child objects under parent, each holding a T: the rows of a list that a scene or prefab holds.</summary>
+    static T[] Children<T>(GameObject parent, int count) where T : Component
+    {
+        var rows = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            var row = new GameObject(typeof(T).Name + i);
+            row.transform.SetParent(parent.transform);
+            rows[i] = row.AddComponent<T>();
+        }
+        return rows;
     }
 
     static void Controller<T>(string scene) where T : Component

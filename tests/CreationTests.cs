@@ -91,4 +91,14 @@ public class DesignerTests : GameTest
         var shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toMusic)).Last();
         Assert.Equal(made[10].Split('\n').Where(l => l.Contains("SelectionText")), shown.Split('\n').Where(l => l.Contains("SelectionText")));
     }
+
+    [Fact]
+    public void AMainColourThemeIsKeptAfterARestart()
+    {
+        string[] toTheme = { "press EditCreatureButtonClicked", "press LOOK", "press COLOR", "press MAIN THEME" };
+        var made = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), toTheme, new[] { "slide Main 0", "press GoBackToMyCreationsList" }));
+        Assert.Contains("SelectionText: Custom", made[10]);
+
+        Assert.Contains("TitleText: Main\n  SelectionText: Classic", Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toTheme)).Last());
+    }
 }

@@ -188,7 +188,7 @@ namespace UnityEngine
             {
                 var g = new GameObject(f.Name) { m_placeholder = true };
                 g.transform.SetParent(owner.transform, false);
-                if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) { g.m_prefab = true; g.SetActive(false); }
+                if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) { g.m_prefab = true; g.SetActive(false); BuildPrefab(g); }
                 return g;
             }
             if (typeof(Component).IsAssignableFrom(type))
