@@ -3,6 +3,7 @@
 // stay loaded at index 0; every other scene holds its controller, whose fields the engine
 // stand-in fills as the scene would have set them.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -99,14 +100,8 @@ public static class Scenes
             var root = new GameObject("ChestOpeningScene");
             root.SetActive(false);
             var scene = root.AddComponent<ChestPanelController>();
-            scene.Crystals = new GameObject[5];
-            for (int i = 0; i < 5; i++)
-            {
-                scene.Crystals[i] = new GameObject("Crystal" + i);
-                scene.Crystals[i].transform.SetParent(root.transform);
-                scene.Crystals[i].AddComponent<ItemUnlockCrystalController>();
-                scene.Crystals[i].AddComponent<Animator>();
-            }
+            scene.Crystals = Children<ItemUnlockCrystalController>(root, 5).Select(crystal => crystal.gameObject).ToArray();
+            foreach (var crystal in scene.Crystals) crystal.AddComponent<Animator>();
             root.SetActive(true);
         });
         Controller<PlayerInfoSceneController>("PlayerInfoScene");
@@ -117,19 +112,10 @@ public static class Scenes
     static void PartSetTile(GameObject tile)
     {
         var controller = tile.AddComponent<PartSetTileController>();
-        controller.PartHolders = new GameObject[5];
-        controller.ButtonBases = new Image[5];
-        controller.PartImages = new Image[5];
-        controller.PartButtons = new Button[5];
-        for (int i = 0; i < 5; i++)
-        {
-            controller.PartHolders[i] = new GameObject("Part" + i);
-            controller.PartHolders[i].transform.SetParent(tile.transform);
-            controller.ButtonBases[i] = controller.PartHolders[i].AddComponent<Image>();
-            controller.PartButtons[i] = controller.PartHolders[i].AddComponent<Button>();
-            controller.PartImages[i] = new GameObject("Image").AddComponent<Image>();
-            controller.PartImages[i].transform.SetParent(controller.PartHolders[i].transform);
-        }
+        controller.ButtonBases = Children<Image>(tile, 5);
+        controller.PartHolders = controller.ButtonBases.Select(place => place.gameObject).ToArray();
+        controller.PartButtons = controller.PartHolders.Select(place => place.AddComponent<Button>()).ToArray();
+        controller.PartImages = controller.PartHolders.Select(place => Children<Image>(place, 1)[0]).ToArray();
     }
 
     /// <summary>
