@@ -51,9 +51,16 @@ public static class Driver
     /// <summary>The active object of that name, or with "Name#2" the second of them.</summary>
     static T Find<T>(string name) where T : Component
     {
+        string bare = Nth(name, out int skip);
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.name == bare && c.gameObject.activeInHierarchy).Skip(skip).FirstOrDefault();
+    }
+
+    /// <summary>The name without its "#n", and how many of that name come before the n-th.</summary>
+    static string Nth(string name, out int skip)
+    {
         var parts = name.Split('#');
-        int nth = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.name == parts[0] && c.gameObject.activeInHierarchy).Skip(nth - 1).FirstOrDefault();
+        skip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
+        return parts[0];
     }
 
     /// <summary>Presses a pointer on the named object and lets go after the given seconds.</summary>
@@ -94,12 +101,11 @@ public static class Driver
         // A handler that the scene file would have wired to a button; a button may call an
         // object that is hidden, so active objects come first and then the rest of the open scenes.
         // With "Handler#3", the third object that has it.
-        var parts = name.Split('#');
-        int skip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
+        string handler = Nth(name, out int skip);
         var open = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects());
         foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Concat(open.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true))))
         {
-            var method = b.GetType().GetMethod(parts[0], BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+            var method = b.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (method == null || skip-- > 0) continue;
             // As the engine does with an event handler, a fault is logged and play goes on.
             try { method.Invoke(b, null); }
