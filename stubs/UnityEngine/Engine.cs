@@ -324,8 +324,7 @@ namespace UnityEngine
         internal static void EndFrame() { KeysDown.Clear(); MouseDown = new bool[3]; MouseUp = new bool[3]; }
     }
 
-    // Immediate-mode GUI draws nothing here.
-    /// <summary>Immediate-mode labels: those drawn in the last OnGUI pass, in order.</summary>
+    /// <summary>Immediate-mode GUI draws nothing here; it keeps the labels of the last OnGUI pass, in order.</summary>
     public static class GUI
     {
         public static readonly List<string> Labels = new List<string>();
