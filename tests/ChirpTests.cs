@@ -42,13 +42,19 @@ public class ChirpTests : IDisposable
 
 public class ChirpSceneTests : GameTest
 {
+    /// <summary>Leaves a sound where the device stand-in's microphone hears it.</summary>
+    void Hear(byte[] sound)
+    {
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Home, "chirp"));
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Home, "chirp", "heard.bin"), sound);
+    }
+
     [Fact]
     public void ACreatureHeardByTheDeviceIsAddedToMyCreations()
     {
         byte[] sound;
         using (new ChirpTests()) sound = ChirpZLib.CompressBytes(new ChirpWriter().GetBytes(ChirpTests.Sent()));
-        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Home, "chirp"));
-        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Home, "chirp", "heard.bin"), sound);
+        Hear(sound);
 
         Assert.StartsWith("scene: CYOSScene", Play(Lines(KnownPlayer, new[] { "press ChirpButtonClicked" })).Last());
         Assert.Equal("scene: MyCreations\n  creatureNameText: Ziggy", Play("press MyCreationsButtonClicked")[1]);
@@ -57,8 +63,7 @@ public class ChirpSceneTests : GameTest
     [Fact]
     public void ASoundThatDoesNotUnpackShowsTheFailureAndKeepsListening()
     {
-        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Home, "chirp"));
-        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Home, "chirp", "heard.bin"), new byte[] { 32, 56, 141, 0xFF, 0xFF });
+        Hear(new byte[] { 32, 56, 141, 0xFF, 0xFF });
 
         var shown = Play(Lines(KnownPlayer, new[] { "press ChirpButtonClicked" })).Last();
         Assert.StartsWith("scene: ChirpScene", shown);

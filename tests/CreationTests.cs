@@ -34,18 +34,21 @@ public class CreationTests : GameTest
 public class DesignerTests : GameTest
 {
     static readonly string[] ToHeadgear = { "press EditCreatureButtonClicked", "press LOOK", "press GEAR", "press HELMETS" };
+    static readonly string[] OpenFirst = { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" };
+    /// <summary>The first steps of making a creature, which leave it in the designer.</summary>
+    static string[] Started => Create("Ziggy").Take(3).ToArray();
 
     [Fact]
     public void ChosenPartsMoveTheStatsRefuseLockedOnesAndAreKeptAfterARestart()
     {
-        var shown = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), ToHeadgear,
+        var shown = Play(Lines(KnownPlayer, Started, ToHeadgear,
             new[] { "press PartButtonPrefab(Clone)#2", "press PartButtonPrefab(Clone)#3", "press GoBack", "press BACKPACK", "press PartButtonPrefab(Clone)#2", "press GoBackToMyCreationsList" }));
         Assert.Contains("PartNameText: PLAIN HELMETS", shown[11]);
         Assert.Contains("+1 Armor", shown[11]);
         Assert.Contains("PartNameText: PLAIN HELMETS", shown[12]);
         Assert.Contains("PartNameText: PLAIN BACKPACK", shown[15]);
 
-        shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, ToHeadgear, new[] { "press GoBack", "press BACKPACK" }));
+        shown = Play(Lines(OpenFirst, ToHeadgear, new[] { "press GoBack", "press BACKPACK" }));
         Assert.Contains("PartNameText: PLAIN HELMETS", shown[6]);
         Assert.Contains("PartNameText: PLAIN BACKPACK", shown[8]);
     }
@@ -53,7 +56,7 @@ public class DesignerTests : GameTest
     [Fact]
     public void RandomPartsComeOnlyFromTheUnlockedOnes()
     {
-        var shown = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), ToHeadgear, Enumerable.Repeat("press RandomizeButtonClicked", 6).ToArray()));
+        var shown = Play(Lines(KnownPlayer, Started, ToHeadgear, Enumerable.Repeat("press RandomizeButtonClicked", 6).ToArray()));
         foreach (var page in shown.Skip(11))
             Assert.Matches("PartNameText: (NONE|PLAIN HELMETS)\n", page);
     }
@@ -61,7 +64,7 @@ public class DesignerTests : GameTest
     [Fact]
     public void ASizeSetOnItsSliderIsSavedWithTheCreature()
     {
-        Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), new[] { "press EditCreatureButtonClicked", "press LOOK", "press SIZE", "slide Height 4", "press GoBackToMyCreationsList" }));
+        Play(Lines(KnownPlayer, Started, new[] { "press EditCreatureButtonClicked", "press LOOK", "press SIZE", "slide Height 4", "press GoBackToMyCreationsList" }));
         string saved = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(Home, "persistent", "asyncfsstore", "creatures"))[0]);
         Assert.Contains("\"ParametricHeight\":4", saved);
     }
@@ -70,10 +73,10 @@ public class DesignerTests : GameTest
     public void ACatchphraseChosenOnTheVoicePageIsKeptAfterARestart()
     {
         string[] toVoice = { "press EditCreatureButtonClicked", "press PERSONALITY", "press VOICE" };
-        var made = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), toVoice,
+        var made = Play(Lines(KnownPlayer, Started, toVoice,
             new[] { "press OnPrefixNextButtonClick", "press OnSuffixNextButtonClick", "press GoBackToMyCreationsList" }));
 
-        var shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toVoice)).Last();
+        var shown = Play(Lines(OpenFirst, toVoice)).Last();
         foreach (var holder in new[] { "PrefixNameHolder", "SuffixNameHolder" })
         {
             string first = made[9].Split('\n').Single(l => l.Contains(holder)), chosen = made[11].Split('\n').Single(l => l.Contains(holder));
@@ -86,9 +89,9 @@ public class DesignerTests : GameTest
     public void RandomMusicAndEffectsAreKeptAfterARestart()
     {
         string[] toMusic = { "press EditCreatureButtonClicked", "press PERSONALITY", "press MUSIC & EFFECTS" };
-        var made = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), toMusic, new[] { "press OnRandomButtonClick", "press GoBackToMyCreationsList" }));
+        var made = Play(Lines(KnownPlayer, Started, toMusic, new[] { "press OnRandomButtonClick", "press GoBackToMyCreationsList" }));
 
-        var shown = Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toMusic)).Last();
+        var shown = Play(Lines(OpenFirst, toMusic)).Last();
         Assert.Equal(made[10].Split('\n').Where(l => l.Contains("SelectionText")), shown.Split('\n').Where(l => l.Contains("SelectionText")));
     }
 
@@ -96,9 +99,9 @@ public class DesignerTests : GameTest
     public void AMainColourThemeIsKeptAfterARestart()
     {
         string[] toTheme = { "press EditCreatureButtonClicked", "press LOOK", "press COLOR", "press MAIN THEME" };
-        var made = Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), toTheme, new[] { "slide Main 0", "press GoBackToMyCreationsList" }));
+        var made = Play(Lines(KnownPlayer, Started, toTheme, new[] { "slide Main 0", "press GoBackToMyCreationsList" }));
         Assert.Contains("SelectionText: Custom", made[10]);
 
-        Assert.Contains("TitleText: Main\n  SelectionText: Classic", Play(Lines(new[] { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" }, toTheme)).Last());
+        Assert.Contains("TitleText: Main\n  SelectionText: Classic", Play(Lines(OpenFirst, toTheme)).Last());
     }
 }
