@@ -26,7 +26,7 @@ public static class Driver
     /// <summary>Runs two seconds of frames, so what a line set off can finish.</summary>
     public static void Settle() { EngineHost.Run(120); }
 
-    /// <summary>Carries out one typed line: "press Name" (by object name or shown label), "hold Name" (a long press), "type Name text", "slide Name value", "wait seconds" or "quit".</summary>
+    /// <summary>Carries out one typed line: "press Name" (by object name or shown label), "hold Name" (a long press), "type Name text", "slide Name value", "open SceneName", "wait seconds" or "quit".</summary>
     public static string Do(string line)
     {
         var words = line.Trim().Split(new[] { ' ' }, 3);
@@ -43,6 +43,8 @@ public static class Driver
             field.Type(words.Length > 2 ? words[2] : "");
         }
         if (verb == "slide" && !Slide(name, words.Length > 2 ? float.Parse(words[2]) : 0)) return "no slider named " + name;
+        // A button that the scene wired to the scene manager.
+        if (verb == "open") SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene(name);
         if (verb == "wait") EngineHost.Run((int)(float.Parse(name) * 60));
         Settle();
         return Show();

@@ -44,8 +44,11 @@ public static class Scenes
         });
         EngineHost.RegisterScene("CYOSScene", () =>
         {
-            // The parts list is a menu panel, hidden until a menu page shows it.
-            var scene = new GameObject("CYOSScene").AddComponent<CYOSSceneController>();
+            // The parts list is a menu panel, hidden until a menu page shows it. The scene wakes
+            // once its panels hold their controllers.
+            var root = new GameObject("CYOSScene");
+            root.SetActive(false);
+            var scene = root.AddComponent<CYOSSceneController>();
             UnityEngine.Object.DestroyImmediate(scene.ButtonCreator.gameObject);
             scene.ButtonListMenuPanel.SetActive(false);
             scene.ButtonCreator = scene.ButtonListMenuPanel.AddComponent<MenuListButtonCreator>();
@@ -56,6 +59,7 @@ public static class Scenes
             Panel<PowersMenuController>(scene.PowersPanel);
             Panel<CatchPhraseUIController>(scene.CatchphrasePanel);
             Panel<MusicAndEffectsUIController>(scene.MusicAndSoundPanel);
+            root.SetActive(true);
         });
         EngineHost.RegisterScene("MyCreations", () =>
         {
@@ -104,6 +108,19 @@ public static class Scenes
             foreach (var crystal in scene.Crystals) crystal.AddComponent<Animator>();
             root.SetActive(true);
         });
+        EngineHost.RegisterScene("CYOSStoreScene", () =>
+        {
+            // The print store view. Its shell builder starts first, as the builder's Start clears
+            // what the controller's Start hands it, with the spin and rise that the scene sets.
+            var builder = new GameObject("ShellBuilder").AddComponent<Print3DShellBuilder>();
+            builder.AnimationSpeed = 2;
+            builder.RotationSpeed = 90;
+            builder.RotationAcceleration = 45;
+            var scene = new GameObject("CYOSStoreScene").AddComponent<CYOSStoreSceneController>();
+            UnityEngine.Object.DestroyImmediate(scene.ShellBuilder.gameObject);
+            scene.ShellBuilder = builder;
+            scene.DirectLightOrientation = new Vector3(50, -30, 0);
+        });
         Controller<PlayerInfoSceneController>("PlayerInfoScene");
         Controller<SettingsSceneController>("SettingsScene");
     }
@@ -137,6 +154,8 @@ public static class Scenes
         root.GetComponentInChildren<LocalizationManager>(true).CloudPath = ConfigInfoFramework.LoadString("Config/Services", "LocalizationCloudPath");
         root.GetComponentInChildren<MusicManager>(true).gameObject.AddComponent<MusicAlbum>();
         root.SetActive(true);
+        // The scenes that come and go turn the bootstrap scene's light.
+        new GameObject("Directional Light").AddComponent<Light>();
     }
 
     /// <summary>

@@ -54,6 +54,18 @@ public class DesignerTests : GameTest
     }
 
     [Fact]
+    public void TheStoreViewShowsTheCreatureAndReturnsToTheDesigner()
+    {
+        var shown = Play(Lines(KnownPlayer, Started, new[] { "open CYOSStoreScene", "press OnViewAllOffersButtonClicked", "press GoBackButtonClicked" }));
+        Assert.Equal("scene: CYOSStoreScene", shown[7]);
+        string store = Log.Substring(Log.IndexOf("loading: CYOSStoreScene"));
+        Assert.Contains("Loading part:Barrel Chest on to torso", store);
+        Assert.Contains("OpenURL http://partnerstore.example/register", store);
+        Assert.DoesNotContain("Character object not found", store);
+        Assert.Equal(shown[6].Split('\n').Last(line => line.Contains("CharacterNameText")), shown[9].Split('\n').Last());
+    }
+
+    [Fact]
     public void RandomPartsComeOnlyFromTheUnlockedOnes()
     {
         var shown = Play(Lines(KnownPlayer, Started, ToHeadgear, Enumerable.Repeat("press RandomizeButtonClicked", 6).ToArray()));

@@ -11,6 +11,9 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string Home = Directory.CreateTempSubdirectory("game").FullName;
 
+    /// <summary>What the last start logged, as the engine logs to standard error.</summary>
+    protected string Log = "";
+
     /// <summary>Starts the game, types the lines and quits; gives the scene shown at the start and after each line.</summary>
     protected string[] Play(params string[] lines) { return PlayIn("C.UTF-8", lines); }
 
@@ -24,7 +27,8 @@ public abstract class GameTest : IDisposable
         start.Environment["GAME_HOME"] = Home;
         start.Environment["LANG"] = locale;
         using var game = Process.Start(start);
-        game.ErrorDataReceived += (s, e) => { };
+        Log = "";
+        game.ErrorDataReceived += (s, e) => { lock (start) Log += e.Data + "\n"; };
         game.BeginErrorReadLine();
         foreach (var line in lines) game.StandardInput.WriteLine(line);
         game.StandardInput.Close();
