@@ -9,9 +9,9 @@ public class ChirpTests : IDisposable
     public ChirpTests() { EngineHost.Reset(); new GameObject("Device").AddComponent<DeviceTagManager>(); }
     public void Dispose() { EngineHost.Reset(); }
 
-    internal static CreatureRecipe Sent()
+    internal static CreatureRecipe Sent(string name = "Ziggy")
     {
-        var recipe = new CreatureRecipe { Name = "Ziggy" };
+        var recipe = new CreatureRecipe { Name = name };
         recipe.Class = (int)FightingClass.Archer;
         recipe.Element = (int)ElementClass.Fire;
         recipe.Head = 2;
@@ -42,13 +42,6 @@ public class ChirpTests : IDisposable
 
 public class ChirpSceneTests : GameTest
 {
-    /// <summary>Leaves a sound where the device stand-in's microphone hears it.</summary>
-    void Hear(byte[] sound)
-    {
-        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Home, "chirp"));
-        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Home, "chirp", "heard.bin"), sound);
-    }
-
     [Fact]
     public void ACreatureHeardByTheDeviceIsAddedToMyCreations()
     {

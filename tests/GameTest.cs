@@ -46,6 +46,13 @@ public abstract class GameTest : IDisposable
         return new[] { from, "wait 3", "press CreateMySkylanderClicked", "type editNameText " + name, "press EditNameOKButtonClick", "press GoBackToMyCreationsList" };
     }
 
+    /// <summary>Leaves a sound where the device stand-in's microphone hears it.</summary>
+    protected void Hear(byte[] sound)
+    {
+        Directory.CreateDirectory(Path.Combine(Home, "chirp"));
+        File.WriteAllBytes(Path.Combine(Home, "chirp", "heard.bin"), sound);
+    }
+
     protected static string[] Lines(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
 
     public void Dispose() { Directory.Delete(Home, true); }

@@ -1,5 +1,7 @@
 // Stand-in for the online account and store services (sign-in, creature sessions, print store
-// access), which can't be had here: nobody is signed in, no session starts and the store refuses.
+// access), which can't be had here: a local player is signed in with made-up ids, each session
+// gets a new id, and the print store grants access at the order page that the setting
+// PrintStoreOrderPage of Resources/Config/Services names.
 using System;
 using Newtonsoft.Json;
 
@@ -7,16 +9,23 @@ public class DWServices
 {
     public static DWServices Instance { get; } = new DWServices();
 
-    public string Username { get { return string.Empty; } }
-    public string UnoID { get { return string.Empty; } }
-    public string SessionID { get { return string.Empty; } }
-    public bool IsAuthorized { get { return false; } }
+    public string Username { get; private set; } = string.Empty;
+    public string UnoID { get; private set; } = string.Empty;
+    public string SessionID { get; private set; } = string.Empty;
+    public bool IsAuthorized { get; private set; }
 
-    public void AuthorizeOrCreate(Action<bool> onComplete) { onComplete(false); }
+    public void AuthorizeOrCreate(Action<bool> onComplete)
+    {
+        Username = Environment.UserName;
+        UnoID = Guid.NewGuid().ToString("N");
+        IsAuthorized = true;
+        onComplete(true);
+    }
 
     public void StartSession(CreatureRecipe recipe, string creatorName, Action<RESTStatus> onComplete)
     {
-        onComplete(new RESTStatus { Error = "No account service" });
+        SessionID = Guid.NewGuid().ToString("N");
+        onComplete(new RESTStatus { StatusCode = 200 });
     }
 
     // The recipe as JSON, part slots by name.
@@ -38,6 +47,6 @@ public class VMServices
 
     public void Authorize(Action<AccessResponse, RESTStatus> onComplete, CreatureRecipe recipe)
     {
-        onComplete(new AccessResponse { status = false }, new RESTStatus { Error = "No store service" });
+        onComplete(new AccessResponse { status = true, url = ConfigInfoFramework.LoadString("Config/Services", "PrintStoreOrderPage") }, new RESTStatus { StatusCode = 200 });
     }
 }
