@@ -25,6 +25,7 @@ public static class Scenes
     {
         EngineHost.RegisterScene(Bootstrap, BuildBootstrap);
         EngineHost.RegisterPrefab("pfPartSetTile", PartSetTile);
+        EngineHost.RegisterPrefab("blank", PartModel);
         EngineHost.RegisterPrefab("ColorThemeSelectorPrefab", selector => selector.AddComponent<ColorThemeSelector>().Colors = Children<Image>(selector, 5));
         EngineHost.RegisterScene("StartScene", () =>
         {
@@ -59,6 +60,12 @@ public static class Scenes
             Panel<PowersMenuController>(scene.PowersPanel);
             Panel<CatchPhraseUIController>(scene.CatchphrasePanel);
             Panel<MusicAndEffectsUIController>(scene.MusicAndSoundPanel);
+            // The selfie and share cameras draw into the scene's render textures; the share shot's
+            // canvas shows the creature's name and icons.
+            scene.selfieCamera.GetComponent<SelfieCamera>().selfieCameraObject.GetComponent<Camera>().targetTexture = new RenderTexture(512, 512, 24);
+            var share = scene.shareImageCamera.GetComponent<ShareImageCamera>();
+            share.shareImageCameraObject.GetComponent<Camera>().targetTexture = new RenderTexture(512, 512, 24);
+            Panel<SelfieCanvasController>(share.selfieCanvas);
             root.SetActive(true);
         });
         EngineHost.RegisterScene("MyCreations", () =>
@@ -133,6 +140,27 @@ public static class Scenes
         controller.PartHolders = controller.ButtonBases.Select(place => place.gameObject).ToArray();
         controller.PartButtons = controller.PartHolders.Select(place => place.AddComponent<Button>()).ToArray();
         controller.PartImages = controller.PartHolders.Select(place => Children<Image>(place, 1)[0]).ToArray();
+    }
+
+    static readonly string[] Bones = { "Bone_Chest", "Bone_Head", "Bone_L_Heel", "Bone_R_Heel", "Bone_L_Ankle", "Bone_R_Ankle", "Bone_L_Toe", "Bone_R_Toe" };
+
+    /// <summary>
+    /// A part model of the art bundles, which do not ship, as a blank: the skeleton bones that the
+    /// code looks up by name under Bone_Root, and a skinned mesh and a gear mesh, each of one vertex
+    /// at the model's origin.
+    /// </summary>
+    static void PartModel(GameObject model)
+    {
+        var root = new GameObject("Bone_Root");
+        root.transform.SetParent(model.transform, false);
+        foreach (var bone in Bones) new GameObject(bone).transform.SetParent(root.transform, false);
+        var skin = new GameObject("Mesh");
+        skin.transform.SetParent(model.transform, false);
+        skin.AddComponent<SkinnedMeshRenderer>().sharedMesh.vertices = new[] { Vector3.zero };
+        var gear = new GameObject("GearMesh");
+        gear.transform.SetParent(model.transform, false);
+        gear.AddComponent<MeshRenderer>();
+        gear.AddComponent<MeshFilter>().mesh.vertices = new[] { Vector3.zero };
     }
 
     /// <summary>

@@ -402,6 +402,8 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
                 applyColors(colorGroup, GetColorThemeFromColorGroup(colorGroup, "Custom"));
             }
             RefreshSize();
+            // Each part's model stays hidden until its whole creature is loaded.
+            Behaviour.SetAllPartsActive(true);
             SettingPart = false;
         }
         if (onComplete != null) onComplete();

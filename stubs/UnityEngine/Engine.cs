@@ -24,15 +24,28 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] m_pixels;
+        readonly bool m_alpha;
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; m_pixels = new Color[width * height]; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; m_pixels = new Color[width * height]; m_alpha = format != TextureFormat.RGB24; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
         public Color GetPixel(int x, int y) => m_pixels[y * width + x];
         public void SetPixel(int x, int y, Color c) { m_pixels[y * width + x] = c; }
         /// <summary>Keeps the bytes; no image is decoded.</summary>
         public bool LoadImage(byte[] data) { m_encoded = data; return data != null && data.Length > 0; }
-        public byte[] EncodeToPNG() => m_encoded ?? new byte[0];
+        /// <summary>The loaded bytes, or else a PNG of the pixels (written by BigGustave), whose first row is the bottom one.</summary>
+        public byte[] EncodeToPNG()
+        {
+            if (m_encoded != null) return m_encoded;
+            var png = BigGustave.PngBuilder.Create(width, height, m_alpha);
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = GetPixel(x, y);
+                    png.SetPixel(new BigGustave.Pixel(c.r, c.g, c.b, c.a, false), x, height - 1 - y);
+                }
+            return png.Save();
+        }
         public byte[] EncodeToJPG() => EncodeToPNG();
         byte[] m_encoded;
     }
