@@ -32,8 +32,7 @@ public static class Scenes
             // The chest icon and the collections button of the start menu.
             var scene = new GameObject("StartScene").AddComponent<StartSceneController>();
             scene.ChestIcon.gameObject.AddComponent<CollectionsChestButton>();
-            var collections = new GameObject("CollectionsButton");
-            collections.transform.SetParent(scene.transform);
+            var collections = Child(scene.gameObject, "CollectionsButton");
             collections.AddComponent<Button>();
             collections.AddComponent<CollectionSetsButton>();
         });
@@ -151,14 +150,10 @@ public static class Scenes
     /// </summary>
     static void PartModel(GameObject model)
     {
-        var root = new GameObject("Bone_Root");
-        root.transform.SetParent(model.transform, false);
-        foreach (var bone in Bones) new GameObject(bone).transform.SetParent(root.transform, false);
-        var skin = new GameObject("Mesh");
-        skin.transform.SetParent(model.transform, false);
-        skin.AddComponent<SkinnedMeshRenderer>().sharedMesh.vertices = new[] { Vector3.zero };
-        var gear = new GameObject("GearMesh");
-        gear.transform.SetParent(model.transform, false);
+        var root = Child(model, "Bone_Root");
+        foreach (var bone in Bones) Child(root, bone);
+        Child(model, "Mesh").AddComponent<SkinnedMeshRenderer>().sharedMesh.vertices = new[] { Vector3.zero };
+        var gear = Child(model, "GearMesh");
         gear.AddComponent<MeshRenderer>();
         gear.AddComponent<MeshFilter>().mesh.vertices = new[] { Vector3.zero };
     }
@@ -174,9 +169,7 @@ public static class Scenes
         root.SetActive(false);
         foreach (var type in Managers)
         {
-            var manager = new GameObject(type.Name);
-            manager.transform.SetParent(root.transform);
-            manager.AddComponent(type);
+            Child(root, type.Name).AddComponent(type);
         }
         root.GetComponentInChildren<LanguageManager>(true).DefaultLanguage = AppLanguage.English;
         root.GetComponentInChildren<LocalizationManager>(true).CloudPath = ConfigInfoFramework.LoadString("Config/Services", "LocalizationCloudPath");
@@ -192,14 +185,11 @@ public static class Scenes
     /// </summary>
     static RotateSelector Wheel(RotateSelector standIn, string name)
     {
-        var holder = new GameObject(name);
-        holder.transform.SetParent(standIn.transform.parent);
+        var holder = Child(standIn.transform.parent.gameObject, name);
         UnityEngine.Object.DestroyImmediate(standIn.gameObject);
         var controller = holder.AddComponent<RotateSelectorParentController>();
         UnityEngine.Object.DestroyImmediate(controller.RotateSelector.gameObject);
-        var wheel = new GameObject(name + "Selector");
-        wheel.transform.SetParent(holder.transform);
-        return controller.RotateSelector = wheel.AddComponent<RotateSelector>();
+        return controller.RotateSelector = Child(holder, name + "Selector").AddComponent<RotateSelector>();
     }
 
     static T Panel<T>(GameObject panel) where T : Component
@@ -212,13 +202,16 @@ public static class Scenes
     static T[] Children<T>(GameObject parent, int count) where T : Component
     {
         var rows = new T[count];
-        for (int i = 0; i < count; i++)
-        {
-            var row = new GameObject(typeof(T).Name + i);
-            row.transform.SetParent(parent.transform);
-            rows[i] = row.AddComponent<T>();
-        }
+        for (int i = 0; i < count; i++) rows[i] = Child(parent, typeof(T).Name + i).AddComponent<T>();
         return rows;
+    }
+
+    /// <summary>A new object of that name under parent.</summary>
+    static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
     }
 
     static void Controller<T>(string scene) where T : Component
