@@ -35,8 +35,6 @@ public class DesignerTests : GameTest
 {
     static readonly string[] ToHeadgear = { "press EditCreatureButtonClicked", "press LOOK", "press GEAR", "press HELMETS" };
     static readonly string[] OpenFirst = { "press MyCreationsButtonClicked", "press ButtonPrefab(Clone)#1" };
-    /// <summary>The first steps of making a creature, which leave it in the designer.</summary>
-    static string[] Started => Create("Ziggy").Take(3).ToArray();
 
     [Fact]
     public void ChosenPartsMoveTheStatsRefuseLockedOnesAndAreKeptAfterARestart()

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 /// <summary>
 /// Each test plays the game through the host example, as a user does: every start is a new
@@ -27,13 +28,14 @@ public abstract class GameTest : IDisposable
         start.Environment["GAME_HOME"] = Home;
         start.Environment["LANG"] = locale;
         using var game = Process.Start(start);
-        Log = "";
-        game.ErrorDataReceived += (s, e) => { lock (start) Log += e.Data + "\n"; };
+        var log = new StringBuilder();
+        game.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
         game.BeginErrorReadLine();
         foreach (var line in lines) game.StandardInput.WriteLine(line);
         game.StandardInput.Close();
         string output = game.StandardOutput.ReadToEnd();
         game.WaitForExit();
+        Log = log.ToString();
         return output.Split("scene: ", StringSplitOptions.RemoveEmptyEntries).Select(s => "scene: " + s.TrimEnd()).ToArray();
     }
 
@@ -52,6 +54,9 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(Path.Combine(Home, "chirp"));
         File.WriteAllBytes(Path.Combine(Home, "chirp", "heard.bin"), sound);
     }
+
+    /// <summary>The first steps of making a creature, which leave it in the designer.</summary>
+    protected static string[] Started => Create("Ziggy").Take(3).ToArray();
 
     protected static string[] Lines(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
 

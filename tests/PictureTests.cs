@@ -20,7 +20,7 @@ public class PictureTests : GameTest
     [Fact]
     public void TheShareShotGoesToTheShareSheetWithTheSharingText()
     {
-        Play(Lines(KnownPlayer, Create("Ziggy").Take(3).ToArray(), new[] { "press ShareButtonClicked" }));
+        Play(Lines(KnownPlayer, Started, new[] { "press ShareButtonClicked" }));
         Assert.True(int.Parse(Regex.Match(Log, "In unity share image size: ([0-9]+)").Groups[1].Value) > 0);
         Assert.Matches("Share sheet: an image of [1-9][0-9]* bytes with \"Look at the creature I made!\"", Log);
         Assert.DoesNotContain("Exception", Log);
