@@ -79,6 +79,11 @@ public class AndroidCloudCore : BaseCloudCore
             m_state = CloudConnectionState.Unavailable;
             Debug.Log("AndroidCloudCore failed SaveToCloud.  Please build from Android Studio project to use Android cloud services.");
         }
+        finally
+        {
+            AndroidJNI.DeleteLocalRef(fileNameWrapper[0].l);
+            AndroidJNI.DeleteLocalRef(javaByteArray);
+        }
     }
 
     public override void LoadFromCloud(CloudOperation op)

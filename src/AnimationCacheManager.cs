@@ -61,7 +61,7 @@ public class AnimationCacheManager : SingletonBehavior<AnimationCacheManager>
                 UnityEngine.Debug.Log(string.Format("It took {0} seconds and {1} milliseconds to load {2} animation.",
                     scope.watch.Elapsed.Seconds, scope.watch.Elapsed.Milliseconds, scope.ClassType));
                 if (rac != null)
-                    animationControllers.Add(scope.ClassType, rac);
+                    animationControllers[scope.ClassType] = rac;
 
                 // Set whether or not the load succeeded, so the WaitUntil below ends as soon as
                 // the callback has run.
@@ -93,7 +93,9 @@ public class AnimationCacheManager : SingletonBehavior<AnimationCacheManager>
                 animationControllers.Clear();
             }
             yield return StartCoroutine(LoadAnimationAsset(fightingClass));
-            onReady(animationControllers[fightingClass]);
+            RuntimeAnimatorController controller;
+            animationControllers.TryGetValue(fightingClass, out controller);
+            onReady(controller);
         }
         else
         {

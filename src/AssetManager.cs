@@ -47,8 +47,8 @@ public class AssetManager : SingletonBehavior<AssetManager>
     public string CloudPath = "https://assets.example/builds/SkyTest/";
 
     /// <summary>
-    /// Keys are bundle paths exactly as passed to CacheBundle. A key whose handler has a null
-    /// Bundle is still downloading; a key with a Bundle is cached. Entries leave on uncache, on a
+    /// Keys are bundle paths as passed to CacheBundle, in the form NormalizeBundlePath gives. A key
+    /// whose handler has a null Bundle is still downloading; a key with a Bundle is cached. Entries leave on uncache, on a
     /// failed load and on abort.
     /// </summary>
     private readonly Dictionary<string, AssetBundleHandler> m_Bundles = new Dictionary<string, AssetBundleHandler>();
@@ -68,6 +68,7 @@ public class AssetManager : SingletonBehavior<AssetManager>
     public void CacheBundle(LoadSource source, string bundlePath, CacheBundleCompleteDelegate onComplete = null, bool disableLogs = false)
     {
         AssetBundleHandler bundleHandler;
+        bundlePath = NormalizeBundlePath(bundlePath);
         // A path that is already registered gets no second download; the listener joins the
         // existing handler instead. If that handler has already reached Success, its list was
         // cleared then, so a listener added now is only called if UncacheBundle later ends it with
@@ -78,6 +79,8 @@ public class AssetManager : SingletonBehavior<AssetManager>
             {
                 bundleHandler.AddOnCompleteListener(onComplete);
             }
+            // A download that UncacheBundle aborted is still running; asking again keeps its result.
+            bundleHandler.IsAborted = false;
         }
         else
         {
@@ -94,6 +97,7 @@ public class AssetManager : SingletonBehavior<AssetManager>
     /// <param name="bundlePath">Path to asset relative to Streaming Assets/AssetBundles folder.</param>
     public void UncacheBundle(string bundlePath, bool disableLogs = false)
     {
+        bundlePath = NormalizeBundlePath(bundlePath);
         if(m_Bundles.ContainsKey(bundlePath))
         {
             // A null Bundle means the download is still running and there is nothing to unload
@@ -109,8 +113,9 @@ public class AssetManager : SingletonBehavior<AssetManager>
             } else
             {
                 Debug.LogFormat("{0}: Aborting bundle '{1}'.", GetType().FullName, bundlePath);
-                // Listeners of an aborted handler are dropped without being called, because the
-                // abort path in CacheBundleToStorage only removes the entry and unloads.
+                // Listeners of an aborted handler are told FailUncached now, because the abort
+                // path in CacheBundleToStorage only removes the entry and unloads.
+                m_Bundles[bundlePath].End(OnCompleteStatus.FailUncached);
                 m_Bundles[bundlePath].IsAborted = true;
             }
             
@@ -177,15 +182,21 @@ public class AssetManager : SingletonBehavior<AssetManager>
             Debug.LogError("Bundlepath is null.");
         }
 
-        // Only the file name is lowercased and the folder is kept, e.g. "Animations/Full/Knight"
-        // becomes "knight" under "Animations/Full". LoadFromSource looks m_Bundles up with this
-        // form, so a bundle cached under a path whose file name has capitals is not matched and is
-        // downloaded again.
-        string folder = Path.GetDirectoryName(bundlePath);
-        string fileName = Path.GetFileName(bundlePath).ToLower();
-        bundlePath = Path.Combine(folder, fileName);
+        bundlePath = NormalizeBundlePath(bundlePath);
         // Returns at once; the consumer runs later from the coroutine, possibly several frames on.
         StartCoroutine(LoadFromSource(source, bundlePath, assetName, LocalRandomDelay, consumer, context, disableLogs));
+    }
+
+    /// <summary>
+    /// Only the file name is lowercased and the folder is kept, e.g. "Animations/Full/Knight"
+    /// becomes "knight" under "Animations/Full". CacheBundle, UncacheBundle and LoadFromSource all
+    /// look m_Bundles up with this form.
+    /// </summary>
+    private static string NormalizeBundlePath(string bundlePath)
+    {
+        string folder = Path.GetDirectoryName(bundlePath);
+        string fileName = Path.GetFileName(bundlePath).ToLower();
+        return Path.Combine(folder, fileName);
     }
 
     /// <summary>
@@ -401,6 +412,7 @@ public class AssetManager : SingletonBehavior<AssetManager>
             }
             bundleLoaded(null);
         }
+        www.Dispose();
     }
 
     /// <summary>

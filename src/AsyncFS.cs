@@ -511,7 +511,8 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
             yield return null;
         }
         ReadData rd = new ReadData();
-        if (loadop.Success) {
+        // A blank entry is what DeleteCloud leaves, so it reads as no entry.
+        if (loadop.Success && loadop.Data != null && loadop.Data.Length > 0) {
             rd.Data = truncateDate(loadop.Data);
             rd.SavedAt = getAppendedDate(loadop.Data);
             onLoaded(OperationStatus.Success, rd);

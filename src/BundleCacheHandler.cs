@@ -67,9 +67,11 @@ public class BundleCacheHandler<T> : BundleCachePaths
         // Compares with the requested path rather than the cached one, so a request that is still
         // loading is not sent again.
         if (bundlePath != m_RequestedBundlePath) {
-            if (!string.IsNullOrEmpty(m_CachedBundlePath)) {
+            // A request still loading is released too, so its completion is not taken as current.
+            string oldPath = m_IsLoading ? m_RequestedBundlePath : m_CachedBundlePath;
+            if (!string.IsNullOrEmpty(oldPath)) {
                 if (AssetManager.Instance != null) {
-                    AssetManager.Instance.UncacheBundle(m_CachedBundlePath, false);
+                    AssetManager.Instance.UncacheBundle(oldPath, false);
                 }
                 m_CachedBundlePath = null;
             }

@@ -245,9 +245,10 @@ public class CreaturesDatabase {
 	{
 		bool waitingforop = false;
 
-		// A forced save walks the live list. Otherwise it walks a copy of changed, because the
-		// loop removes IDs from changed as it goes.
-		IEnumerable<ulong> recipeIds = forceAll ? creatureRecipeList : new List<ulong> (changed);
+		// A forced save walks a copy of the list, and otherwise a copy of changed, because the
+		// list may change while a save waits and the loop removes IDs from changed as it goes.
+		IEnumerable<ulong> recipeIds = forceAll ? new List<ulong> (creatureRecipeList) : new List<ulong> (changed);
+		bool indexChanged = forceAll || changed.Count > 0 || deleted.Count > 0;
 
 		CreatureRecipe localrecipe;
 		string creatureIndexString;
@@ -302,7 +303,7 @@ public class CreaturesDatabase {
 		}
 
 		// make save for the index if necessary
-		if(forceAll) {
+		if(indexChanged) {
 			// The JSON is built by hand in list order, e.g. IDs 3 and 9 give {"3": true,"9":
 			// true}. The trailing comma is trimmed, and an empty list gives {}.
 			string indextext = "{";
@@ -319,7 +320,8 @@ public class CreaturesDatabase {
 			indextext += "}";
 			creatureIndexString = indextext;
 		} else {
-			// A save that is not forced sends an empty string as the new index content.
+			// A save with nothing added, changed or deleted sends an empty string as the new index
+			// content.
 			creatureIndexString = "";
 		}
 

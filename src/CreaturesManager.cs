@@ -148,7 +148,7 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
     }
 
     /// <summary>
-    /// Removes the creature from the list at once; its files go at the next forced save.
+    /// Removes the creature from the list at once; its files go at the next save.
     /// </summary>
     public void DeleteCreature(int index)
     {
@@ -157,7 +157,6 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
         {
             m_CurrentCreatureIndex = Math.Max(0, m_Database.CreatureCount - 1);
         }
-        SaveCreatures(true);
     }
 
     public void RevertTempCreatureToCurrent()

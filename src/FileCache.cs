@@ -65,8 +65,7 @@ public class FileCache : IOnApplicationQuit
 	}
 
 	/// <summary>
-	/// Expiries is rebuilt from Files before writing, because deleteEntry removes keys from Files
-	/// but leaves them in Expiries.
+	/// Expiries is rebuilt from Files before writing, so it holds no slot that Files lacks.
 	/// </summary>
 	private void saveCache()
 	{
@@ -92,6 +91,11 @@ public class FileCache : IOnApplicationQuit
 		}
 
 		File.Delete(_cacheinfo.Files[key].Path);
+		// The key's expiry slot goes too, so a later sweep cannot delete a fresh entry under it.
+		string slotKey;
+		if (_cacheinfo.Expiries.TryGetValue(_cacheinfo.Files[key].Expires, out slotKey) && slotKey == key) {
+			_cacheinfo.Expiries.Remove(_cacheinfo.Files[key].Expires);
+		}
 		_cacheinfo.Files.Remove(key);
 	}
 

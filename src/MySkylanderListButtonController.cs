@@ -314,9 +314,10 @@ public class MySkylanderListButtonController : MonoBehaviour, IPointerDownHandle
 
     public void SetCreatureImage(byte[] imageData)
     {
+        Texture2D imageTexture = null;
         try
         {
-            var imageTexture = new Texture2D(textureWidth, textureHeight);
+            imageTexture = new Texture2D(textureWidth, textureHeight);
             imageTexture.filterMode = FilterMode.Trilinear;
             imageTexture.LoadImage(imageData);
 
@@ -332,6 +333,8 @@ public class MySkylanderListButtonController : MonoBehaviour, IPointerDownHandle
             // Argument errors are logged as a warning about bad selfie bytes; any other exception
             // is logged in full.
             Debug.LogWarning("The bytes are invalid for the selfie." + e);
+            // The texture made for these bytes was not recorded, so it is freed here.
+            DestroyImmediate(imageTexture);
         }
         catch (System.Exception e)
         {

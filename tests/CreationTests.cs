@@ -28,6 +28,7 @@ public class CreationTests : GameTest
         Assert.Contains("creatureNameText: Bea", shown[7]);
 
         Assert.Equal("scene: MyCreations\n  creatureNameText: Ace\n  creatureNameText: Bea", Play("press MyCreationsButtonClicked")[1]);
+        Assert.DoesNotContain("failed", Log);
     }
 }
 
