@@ -42,7 +42,7 @@ public class Bee : MonoBehaviour
 	void Start()
 	{
 		// Store our initial Y position
-		initialY = transform.position.y;
+		initialY = transform.localPosition.y;
 	}
 
 	// Fly, bee, fly...
@@ -58,7 +58,7 @@ public class Bee : MonoBehaviour
 			Mathf.Sin(Angle) * Radius);											// Depth Radius
 
 		// Tilt to our direction vector.
-		transform.LookAt(newPosition);
+		transform.LookAt(transform.parent != null ? transform.parent.TransformPoint(newPosition) : newPosition);
 		// LookAt runs before the move, so the bee turns toward newPosition while still at its old
 		// spot.
 		transform.localPosition = newPosition;

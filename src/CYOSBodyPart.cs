@@ -885,11 +885,12 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
 	{
 
 		// The null-tail ID removes the current model without loading another. Every early return
-		// clears IsLoadingPart and still invokes the callback, so callers waiting on it are not
-		// left hanging.
+		// but the one for a load already running clears IsLoadingPart, and each still invokes the
+		// callback, so callers waiting on it are not left hanging.
 		if (ID == CYOSDefaultPartValues.NULL_TAIL_VALUE)
 		{
 			OnDestroyOldPart();
+			CurrentPartID = ID;
             IsLoadingPart = false;
 			if (onPartDoneSwitching != null)
 			{
@@ -925,7 +926,6 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
 		if (IsLoadingPart)
 		{
 			Debug.LogError("We are aborting this loadpart since once is running concurrently. This probably shouldn't ever happen.");
-            IsLoadingPart = false;
             if (onPartDoneSwitching != null)
 			{
 				onPartDoneSwitching();

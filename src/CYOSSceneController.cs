@@ -460,7 +460,9 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void GoBack()
     {
-        if (!LandscapeCanvas.GetComponent<CanvasGroup>().interactable || !BackButton.activeSelf)
+        // The landscape group is only made non-interactable while portrait shows, so it blocks
+        // going back only while the landscape canvas is up.
+        if ((LandscapeCanvas.enabled && !LandscapeCanvas.GetComponent<CanvasGroup>().interactable) || !BackButton.activeSelf)
         {
             return;
         }

@@ -288,8 +288,9 @@ public class CatchPhraseUIController : MonoBehaviour
             VoiceDraggable.RandomizeSelection();
             StyleDraggable.RandomizeSelection();
             // Each setter requests playback, and the two requests merge into one in LateUpdate.
-            SetCurrentPrefix(UnityEngine.Random.Range(0, m_PrefixMaxIndex));
-            SetCurrentSuffix(UnityEngine.Random.Range(0, m_SuffixMaxIndex));
+            // The integer Range excludes its upper bound, so one past each last index is passed.
+            SetCurrentPrefix(UnityEngine.Random.Range(0, m_PrefixMaxIndex + 1));
+            SetCurrentSuffix(UnityEngine.Random.Range(0, m_SuffixMaxIndex + 1));
         }
     }
 }

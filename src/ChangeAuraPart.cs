@@ -111,6 +111,11 @@ public class ChangeAuraPart : MonoBehaviour, IPartFactory
       currentAura.SetActive(true);
       Debug.Log("Aura " + ID + " should now render");
     }
+    else
+    {
+      // The hidden aura is no longer the current one.
+      currentAura = null;
+    }
 
     if (onComplete != null) {
       onComplete();

@@ -42,7 +42,8 @@ public class ColorSelector : MonoBehaviour
 
     if( m_ThemeChangedCallback != null )
     {
-      m_ThemeChangedCallback( Slider.titleText.text, SingletonBehavior<ColorDatabase>.Instance.ColorThemes[index] );
+      // Custom hands on the theme that the icon keeps.
+      m_ThemeChangedCallback( Slider.titleText.text, Icon.GetCurrentColorTheme() );
     }
   }
 

@@ -192,6 +192,9 @@ public class ColorThemeSelector : MonoBehaviour
   {
     int rdm = 0;
     elementName = elementName.ToUpper();
+    // With no listed theme of that element, no draw can match, so the selection stays.
+    if ( !colorThemeList.Exists( t => SingletonBehavior<ColorDatabase>.Instance.ColorThemes[ t.Index ].Element.ToUpper() == elementName ) )
+      return;
     while ( true )
     {
       // Integer Random.Range excludes the upper bound, so any list entry can be drawn; draws

@@ -197,17 +197,18 @@ public class DraggableIconGroup : MonoBehaviour {
     public void SelectIcon( int index, bool play=true ) {
 
 		// The old selection is deactivated before the new index is checked. An invalid index
-		// therefore leaves nothing highlighted while the old index is kept.
+		// highlights the old one again and changes nothing else.
 		m_Icons[m_CurrentSelectionIndex].Deactivate();
         try {
 			this.SelectionText.text = LocalizationManager.GetText( m_Icons[ index ].Activate() );
             m_CurrentSelectionIndex = index;
 
         } catch (ArgumentOutOfRangeException) {
-            // An index outside the list throws from the list indexer and ends up here, which
-            // clears the label.
+            // An index outside the list throws from the list indexer and ends up here; the old
+            // selection stays, and the callback is not told.
             Debug.LogErrorFormat("{0} '{1}' -> Invalid icon index {2}!", this.GetType().FullName, this.name, index);
-            SelectionText.text = string.Empty;
+            SelectionText.text = LocalizationManager.GetText( m_Icons[ m_CurrentSelectionIndex ].Activate() );
+            return;
         }
 		SetMagnitude();
         SetButtonInteractibility();
@@ -221,7 +222,8 @@ public class DraggableIconGroup : MonoBehaviour {
         // The first index disables Previous, and the last index disables Next.
         if ( m_CurrentSelectionIndex <= 0 ) {
             PreviousButton.interactable = false;
-        } else if ( m_CurrentSelectionIndex >= m_Icons.Count - 1 ) {
+        }
+        if ( m_CurrentSelectionIndex >= m_Icons.Count - 1 ) {
             NextButton.interactable = false;
         }
     }
@@ -269,28 +271,26 @@ public class DraggableIconGroup : MonoBehaviour {
 
 	public void OnPreviousButtonClick(){
 		if ( !m_InTransit ){
+			// SelectIcon invokes the callback.
 			SelectIcon( m_CurrentSelectionIndex-1 );
-			// SelectIcon has already invoked the callback; this invokes it again with the
-			// resulting current index.
-			m_Callback(m_CurrentSelectionIndex);
 		}
 	}
 	
 	public void OnNextButtonClick(){
 		if( !m_InTransit ){
 			SelectIcon( m_CurrentSelectionIndex+1 );
-			m_Callback(m_CurrentSelectionIndex);
 		}
 	}
 
 	private void SetMagnitude() {
 		int magnitude = GetTransitUnitMagnitude();
 		// Zero means the selection is already in view, so no slide starts and any ongoing slide is
-		// left as it is.
+		// left as it is. A new slide keeps what an ongoing one has still to cover.
 		if ( magnitude != 0 ) {
+			float remaining = m_InTransit ? m_TransitMagnitude * ( 1f - m_TransitProgress / TRANSIT_TIME ) : 0f;
 			m_InTransit = true;
 			m_TransitProgress = 0f;
-			m_TransitMagnitude = GetTransitFloatMagnitude( magnitude );
+			m_TransitMagnitude = remaining + GetTransitFloatMagnitude( magnitude );
 		}
 	}
 

@@ -309,7 +309,7 @@ public class Eyes : IPartFactory {
         if (theme.IsDefaultColors() || currentPart == null) {
             IGXMaterial.SetDefaultEyeShaderColors(eyeMaterial, material);
         } else {
-            if (material != null) {
+            if (material != null && material.PaletIndexes != null) {
                 // Palette index to theme slot, traced: with PaletIndexes [3, 5], palette 3 is
                 // mapped through PaletteIndexToThemeIndex to a theme index i. theme[i] then sets
                 // _Color1, or _Color on the CStandard shader. Palette 5 is mapped the same way and

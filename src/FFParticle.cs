@@ -112,7 +112,7 @@ public class FFParticle : MonoBehaviour,  IFFParticle
 			// radius 2 the offset is (0, initialY − YMovementRange, 2). A radius of 0 leaves the
 			// position as it was.
 			pos = new Vector3 (Mathf.Cos (angle) * radius, Mathf.Sin (-angle) * YMovementRange + initialY, Mathf.Sin (angle) * radius);
-			this.transform.localPosition = center.position + pos;
+			this.transform.position = center.position + pos;
 		}
 
 		float scale = SizeOverTime.Evaluate(timePercentage);

@@ -176,8 +176,8 @@ public class MenuListButtonCreator : MonoBehaviour
 
             // Largest scroll offset: the height of all rows minus the viewport. Example: 10
             // buttons make 4 rows, and with 200 px cells and a 600 px viewport that is 800 - 600 =
-            // 200.
-            float verticalBound = Mathf.Ceil(buttonList.Count / 3.0f) * cellSize - viewPortHeight;
+            // 200. Rows that all fit in the viewport give 0.
+            float verticalBound = Mathf.Max(0f, Mathf.Ceil(buttonList.Count / 3.0f) * cellSize - viewPortHeight);
             int count = 0;
 
             for (var buttonEnumerator = buttonList.GetEnumerator(); buttonEnumerator.MoveNext();)

@@ -224,7 +224,8 @@ public class RotateSelector : MonoBehaviour {
 				// Clicks during the drag delay are dropped so the end of a drag does not also
 				// select an icon.
 				if(dragTimer<=0) {
-					selectOption(localIconAngle+OffsetAngle);
+					// findIconIndex adds OffsetAngle back, so the tapped icon's own angle is found.
+					selectOption(localIconAngle-OffsetAngle);
 					rotateToAngle(-localIconAngle+OffsetAngle);
 				}
 				});

@@ -83,6 +83,8 @@ public class SelfieCamera : MonoBehaviour
         image.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         RenderTexture.active = null;
         byte[] bytes = image.EncodeToPNG();
+        // The pixels live on in the PNG bytes, so the texture is freed at once.
+        Destroy(image);
         SingletonBehavior<AsyncFS>.Instance.Save(fileName, bytes, (AsyncFS.OperationStatus stat) => { });
 
         camera.enabled = false;

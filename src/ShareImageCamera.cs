@@ -151,6 +151,8 @@ public class ShareImageCamera : MonoBehaviour {
         image.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         RenderTexture.active = null;
         byte[] bytes = image.EncodeToPNG();
+        // The pixels live on in the PNG bytes, so the texture is freed at once.
+        Destroy(image);
         // Written synchronously, unlike SelfieCamera's AsyncFS save.
         System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, fileName), bytes);
 

@@ -206,14 +206,14 @@ public class SkylanderCreatureBehaviour : MonoBehaviour
         if (requestAnimState != currentAnimState)
         {
             // Phase one: a state is active, so wait until every active animator plays a clip whose
-            // name contains Idle, Cycle or Dance, then fire Exit. A null request only runs this
-            // phase, returning the parts to no state.
+            // name contains Idle, Cycle or Dance, then fire Exit; an animator with no clip keeps it
+            // waiting. A null request only runs this phase, returning the parts to no state.
             if (currentAnimState != null)
             {
                 if (TrueForAllAnimators(a =>
                 {
                     var clipInfos = a.GetCurrentAnimatorClipInfo(0);
-                    return Array.Find(s_CycleAnimNames, can => clipInfos[0].clip.name.Contains(can) == true) != null;
+                    return clipInfos.Length > 0 && Array.Find(s_CycleAnimNames, can => clipInfos[0].clip.name.Contains(can) == true) != null;
                 }))
                 {
                     var exitingAnimState = currentAnimState;
@@ -305,7 +305,7 @@ public class SkylanderCreatureBehaviour : MonoBehaviour
             armsAnim = CharacterModel.Arms.GetAnimator();
         }
 
-        while (!armsAnim.isInitialized)
+        while (armsAnim && !armsAnim.isInitialized)
         {
             yield return new WaitForEndOfFrame();
         }
@@ -725,10 +725,10 @@ public class SkylanderCreatureBehaviour : MonoBehaviour
                 case State.Running:
                 {
                     // Compares the first layer-0 clip names each frame; any mismatch replays the
-                    // master's state on the target.
-                    string targetClipName = m_Target.GetCurrentAnimatorClipInfo(0)[0].clip.name;
-                    string masterClipName = m_Master.GetCurrentAnimatorClipInfo(0)[0].clip.name;
-                    if (targetClipName != masterClipName)
+                    // master's state on the target. As in LateUpdate, no clip skips the check.
+                    var targetClipInfos = m_Target.GetCurrentAnimatorClipInfo(0);
+                    var masterClipInfos = m_Master.GetCurrentAnimatorClipInfo(0);
+                    if (targetClipInfos.Length > 0 && masterClipInfos.Length > 0 && targetClipInfos[0].clip.name != masterClipInfos[0].clip.name)
                     {
                         ForceSync();
                     }

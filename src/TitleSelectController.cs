@@ -93,7 +93,9 @@ public class TitleSelectController : MonoBehaviour
             float current_offset = -offset_direction * CellWidth;
             if (Mathf.Abs(SlidingTitlesPanel.transform.localPosition.x - current_offset) < 1f)
             {
-                int index_adjustment = offset_direction < 0 ? 1 : -1;
+                // Next slides the panel left and shows the following page, so a positive offset
+                // steps the index up and the offset back toward zero.
+                int index_adjustment = offset_direction > 0 ? 1 : -1;
                 m_TargetIndexOffset -= index_adjustment;
                 if (m_TargetIndexOffset == 0)
                 {
@@ -196,5 +198,12 @@ public class TitleSelectController : MonoBehaviour
     private void AdjustTargetOffsetIndex(int offset)
     {
         m_TargetIndexOffset = (m_TargetIndexOffset ?? 0) + offset;
+        // Steps that cancel out leave no slide: the panel and the titles go back to rest.
+        if (m_TargetIndexOffset == 0)
+        {
+            m_TargetIndexOffset = null;
+            SlidingTitlesPanel.transform.localPosition = Vector3.zero;
+            InitCurrentIndex(m_CurrentIndex);
+        }
     }
 }

@@ -53,6 +53,14 @@ public class DesignerTests : GameTest
     }
 
     [Fact]
+    public void ATailTakenOffAndPutBackIsShownAgain()
+    {
+        Play(Lines(KnownPlayer, Started, new[] { "press EditCreatureButtonClicked", "press LOOK", "press BODY", "press TAIL",
+            "press PartButtonPrefab(Clone)#2", "press PartButtonPrefab(Clone)#1", "press PartButtonPrefab(Clone)#2" }));
+        Assert.Equal(2, Log.Split("Loading part:Fluffy Tail on to tail").Length - 1);
+    }
+
+    [Fact]
     public void TheStoreViewShowsTheCreatureAndReturnsToTheDesigner()
     {
         var shown = Play(Lines(KnownPlayer, Started, new[] { "open CYOSStoreScene", "press OnViewAllOffersButtonClicked", "press GoBackButtonClicked" }));
