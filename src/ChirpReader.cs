@@ -344,8 +344,8 @@ public class ChirpReader {
 		int firstBits = bits <= (8 - firstByteLength) ? bits : (8 - firstByteLength);
 		int middleBytes = (bits - firstBits) / 8;
 		int lastBits = bits - firstBits - middleBytes * 8;
-		// When the field ends on a byte boundary, lastBits is 0 and this mask is 0, so the final
-		// read adds nothing.
+		// When the field ends on a byte boundary, lastBits is 0 and there is no final byte to read,
+		// which may lie past the buffer end.
 		int lastByteMask = 0xFF >> (8 - lastBits);
 
 		int value = 0;
@@ -362,7 +362,8 @@ public class ChirpReader {
 			bitShift += 8;
 			startByteOffset++;
 		}
-		value |= (buffer[startByteOffset] & lastByteMask) << bitShift;
+		if (lastBits > 0)
+			value |= (buffer[startByteOffset] & lastByteMask) << bitShift;
 		return value;
 	}
 }

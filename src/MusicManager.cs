@@ -285,7 +285,7 @@ public class MusicManager : SingletonBehavior<MusicManager>
         {
             // When channel 1 has stopped: a running countdown ticks down by deltaTime and calls
             // NextTrack once it reaches 0. Otherwise, if a clip is loaded and its time is past
-            // m_LastSetTime, channel 1 is unpaused; failing that, a countdown of AutoPlayGap
+            // m_LastSetTime, both channels are unpaused; failing that, a countdown of AutoPlayGap
             // starts. With a gap of 1, the frame after a track ends starts the countdown, and
             // about a second later the next track plays.
             if (!m_Channel1.isPlaying)
@@ -301,7 +301,11 @@ public class MusicManager : SingletonBehavior<MusicManager>
                         m_AutoPlayGap -= Time.deltaTime;
                 }
                 else if (m_Channel1.clip != null && m_Channel1.time > m_LastSetTime)
+                {
+                    // Both channels were paused together, so both resume.
                     m_Channel1.UnPause();
+                    m_Channel2.UnPause();
+                }
                 else
                     m_AutoPlayGap = AutoPlayGap;
             }
@@ -472,8 +476,9 @@ public class MusicManager : SingletonBehavior<MusicManager>
     /// </summary>
     private void UpdateBlend()
     {
-        // Determine if we should force the current blend to match the current controller's
-        if (m_ControllerBlend == null || m_CurrentController.ChannelBlend != m_ControllerBlend)
+        // Determine if we should force the current blend to match the current controller's; with
+        // no controller the blend is left as it is.
+        if (m_CurrentController != null && (m_ControllerBlend == null || m_CurrentController.ChannelBlend != m_ControllerBlend))
         {
             m_ControllerBlend = m_CurrentController.ChannelBlend;
             m_RequestedBlend = m_CurrentController.ChannelBlend;

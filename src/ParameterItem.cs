@@ -61,7 +61,8 @@ public class ParameterItem
 			}
 			else if (parameters[i].TypeName.ToLower() == "float")
 			{
-				result.Add(float.Parse(parameters[i].Value));
+				// The configured values are written with a dot, whatever the device's locale.
+				result.Add(float.Parse(parameters[i].Value, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			else
 			{

@@ -254,6 +254,12 @@ public class SoundBiteClip : MonoBehaviour, ISoundBite
             reverb.enabled = false;
             reverb.reverbPreset = AudioReverbPreset.Off;
         }
+        // A preset given in the editor overrides the style's.
+        if (m_EditorReverbOverride != 0)
+        {
+            reverb.enabled = true;
+            reverb.reverbPreset = m_EditorReverbOverride;
+        }
 
         var distortion = GetFilter<AudioDistortionFilter>();
         if (style.Distortion > 0)

@@ -101,6 +101,8 @@ public class SoundBiteStitcher : MonoBehaviour
                 Debug.LogErrorFormat("{0}: Failed to play clips ({1}) -> Not all clips loaded successfully!",
                                      GetType().FullName,
                                      string.Join(", ", m_Clips.Select(sbc => sbc.AssetName).ToArray()));
+                // Nothing will play, so the stitcher and its clips go now.
+                Destroy(gameObject);
             }
         }
     }

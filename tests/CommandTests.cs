@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -34,5 +35,20 @@ public class CommandTests : IDisposable
         } };
         CommandRunner.Instance.Run(commands);
         Assert.False(target.activeSelf);
+    }
+
+    [Fact]
+    public void AFloatParameterReadsTheSameInACommaLocale()
+    {
+        var root = new Command
+        {
+            ID = "root", NameSpace = "System", Class = "MathF", Method = "Sqrt", IsMethod = true, IsStatic = true,
+            Parameters = new List<ParameterItem> { new ParameterItem { TypeName = "float", Value = "2.25" } },
+        };
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { CommandRunner.Instance.Run(new Commands { CommandsList = new List<Command> { root } }); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(1.5f, root.ReturnValue);
     }
 }
