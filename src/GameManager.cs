@@ -1,7 +1,7 @@
 /*
  * Keeps the daily chest schedule and the time it was last checked, and saves both to a text file
- * in the persistent data path. Every frame, Update replaces the schedule when the day of year
- * changes and flags the chest and character periods that begin at 6, 12 and 18 o'clock. It shows a
+ * in the persistent data path. Every frame, Update replaces the schedule when a new day begins at
+ * 6 o'clock and flags the chest and character periods that begin at 6, 12 and 18 o'clock. It shows a
  * chest toast when one became available, then stores the current time. OnEnable loads saved state
  * first, and every save rewrites the whole file.
  */
@@ -55,9 +55,9 @@ public class GameManager : SingletonBehavior<GameManager> {
     
     bool IsNewDay()
     {
-        // Compares only the day of year, so the same date in a different year does not count as a
-        // new day.
-        return !(DateTime.Now.DayOfYear == LastDateTime.DayOfYear);
+        // Days begin at 6 o'clock, as the periods and countdowns do, and the year counts too:
+        // 18 hours on, 6 o'clock falls on midnight. Moving forward also works on an unset time.
+        return DateTime.Now.AddHours(18).Date != LastDateTime.AddHours(18).Date;
     }
     void renewDailyRewards()
     {

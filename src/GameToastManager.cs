@@ -50,8 +50,8 @@ public class GameToastManager : SingletonBehavior<GameToastManager>
 				CurrentToast = null;
 			}
 			// Only one toast exists at a time; the next one is created on the same frame the
-			// previous one is destroyed.
-			if(CurrentToast == null && m_NewToasts.Count > 0)
+			// previous one is destroyed, once the content panel is there to hold it.
+			if(Content != null && CurrentToast == null && m_NewToasts.Count > 0)
 			{
 				CreateCurrentToast();
 				CurrentToast.transform.SetParent(Content.transform);

@@ -60,6 +60,8 @@ public class SenseiBioPanelController : MonoBehaviour
 		else
 		{
 			AudioController.Sensei = null;
+			// No sensei means no reward part to style the label from.
+			return;
 		}
 
 		// Rarity picks the gradient preset for the type label; rarities outside these four keep

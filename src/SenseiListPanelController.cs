@@ -40,8 +40,8 @@ public class SenseiListPanelController : MonoBehaviour
 	{
 		StartCoroutine(BuildPrefabs());
 		// The coroutine builds its first tile before its first yield, so on the first enable this
-		// refreshes only that tile. Later enables refresh all tiles with a null callback, so the
-		// count is not incremented again.
+		// refreshes only that tile. Each refresh counts the built tiles' unlocked senseis afresh,
+		// so senseis unlocked since the last enable are counted.
 		RefreshTiles();
 	}
 
@@ -71,9 +71,10 @@ public class SenseiListPanelController : MonoBehaviour
 
 	private void RefreshTiles()
 	{
+		m_SenseisUnlocked = 0;
 		foreach(GameObject tile in m_SenseiTiles)
 		{
-			tile.GetComponent<SenseiTileController>().UpdateState(null);
+			tile.GetComponent<SenseiTileController>().UpdateState(IncrementCompleteSenseis);
 		}
 	}
 

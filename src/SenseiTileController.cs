@@ -55,7 +55,10 @@ public class SenseiTileController : MonoBehaviour
 			Lock.enabled = !unlocked;
 			CheckRing.enabled = unlocked;
 			Checkmark.enabled = unlocked;
-			// Locked tiles get a new grayscale material instance on each call.
+			// Locked tiles get a new grayscale material instance on each call; the one that an
+			// earlier call made is freed first.
+			if (SenseiPortrait.material != DEFAULT_UI_MAT)
+				UnityEngine.Object.Destroy(SenseiPortrait.material);
 			SenseiPortrait.material = unlocked ? DEFAULT_UI_MAT : UnityEngine.Object.Instantiate(Resources.Load<Material>("UI/CareerProgression/GrayScaleImageMaterial"));
 
 			if (onComplete != null && unlocked)

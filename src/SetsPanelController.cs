@@ -33,6 +33,7 @@ public class SetsPanelController : MonoBehaviour
 
 		// Qualify the number of sets complete:
 		m_SetsComplete = 0;
+		SetsCompleteText.text = (LocalizationManager.GetText("ImaginiteSetsTitleText") + " " + m_SetsComplete.ToString() + "/63").ToUpper();
         foreach (PartSet rSet in PartsManager.PartSetDatabase.PartSetDictionary.Values)
         {
             // A set counts only when all its parts and its reward part are unlocked.
@@ -56,11 +57,12 @@ public class SetsPanelController : MonoBehaviour
 			// rather than its world position.
 			tile.transform.SetParent(SetsContentPanel.transform, false);
 			tile.GetComponent<PartSetTileController>().SetPartSet(set, false);
+			// Listed before the yield, so a panel disabled meanwhile does not lose the tile.
+			m_Tiles.Add(tile);
 
 			// Yield once per part set every frame to avoid glitchiness that might happen
 			// if we try to build all the different prefabs we need in one frame.
 			yield return new WaitForEndOfFrame();
-			m_Tiles.Add(tile);
 		}
 
 		// Indexes m_Tiles by SetId, so the tile order must match the set IDs.

@@ -79,9 +79,10 @@ public class TimedChest : MonoBehaviour
 
 		// For a platinum chest, the chest is rebuilt each frame while the new-trainer-period flag
 		// is set. Otherwise it is rebuilt while the new-chest-period flag is set.
-		if(CurrentChest.Type == GameChestType.Platinum && GameManager.Instance.IsNewSenseiPeriod)
+		if(CurrentChest.Type == GameChestType.Platinum)
 		{
-			setPlatinumChest();
+			if (GameManager.Instance.IsNewSenseiPeriod)
+				setPlatinumChest();
 		} 
         else if (SingletonBehavior<GameManager>.Instance.IsNewChestPeriod) 
 		{

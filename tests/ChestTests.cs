@@ -25,5 +25,12 @@ public class ChestTests : GameTest
         lines[0] = DateTime.Now.AddDays(-1).ToFileTime().ToString();
         File.WriteAllLines(state, lines);
         Assert.StartsWith("scene: ChestOpeningScene", Play("press ChestIcon", "press OpenButton#1")[2]);
+
+        // Last played on this day of the year, a year ago, after 6 o'clock.
+        Play(OpenFirstChest);
+        lines = File.ReadAllLines(state);
+        lines[0] = new DateTime(DateTime.Now.Year - 1, 1, 1, 7, 0, 0).AddDays(DateTime.Now.DayOfYear - 1).ToFileTime().ToString();
+        File.WriteAllLines(state, lines);
+        Assert.StartsWith("scene: ChestOpeningScene", Play("press ChestIcon", "press OpenButton#1")[2]);
     }
 }

@@ -26,6 +26,7 @@ public class CollectionTests : GameTest
         Play(KnownPlayer);
         var shown = Play("press CollectionsButton", "press OnSetsButtonClick", "press OnMainClick", "press OnIconOneClick");
         Assert.Contains("SetNameText: GEAR", shown[2]);
+        Assert.Contains("SetsCompleteText: PART SETS 0/63", shown[2]);
         Assert.Contains("SelectedPartNameText: SET ARM GUARDS", shown[3]);
         Assert.Contains("SelectedPartNameText: SET LEG GUARDS", shown[4]);
     }
