@@ -48,8 +48,8 @@ public class AssetManager : SingletonBehavior<AssetManager>
 
     /// <summary>
     /// Keys are bundle paths as passed to CacheBundle, in the form NormalizeBundlePath gives. A key
-    /// whose handler has a null Bundle is still downloading; a key with a Bundle is cached. Entries leave on uncache, on a
-    /// failed load and on abort.
+    /// whose handler has a null Bundle is still downloading; a key with a Bundle is cached. Entries
+    /// leave on uncache, on a failed load and on abort.
     /// </summary>
     private readonly Dictionary<string, AssetBundleHandler> m_Bundles = new Dictionary<string, AssetBundleHandler>();
 

@@ -92,9 +92,10 @@ public class FileCache : IOnApplicationQuit
 
 		File.Delete(_cacheinfo.Files[key].Path);
 		// The key's expiry slot goes too, so a later sweep cannot delete a fresh entry under it.
+		DateTime expires = _cacheinfo.Files[key].Expires;
 		string slotKey;
-		if (_cacheinfo.Expiries.TryGetValue(_cacheinfo.Files[key].Expires, out slotKey) && slotKey == key) {
-			_cacheinfo.Expiries.Remove(_cacheinfo.Files[key].Expires);
+		if (_cacheinfo.Expiries.TryGetValue(expires, out slotKey) && slotKey == key) {
+			_cacheinfo.Expiries.Remove(expires);
 		}
 		_cacheinfo.Files.Remove(key);
 	}

@@ -33,7 +33,7 @@ public class SetsPanelController : MonoBehaviour
 
 		// Qualify the number of sets complete:
 		m_SetsComplete = 0;
-		SetsCompleteText.text = (LocalizationManager.GetText("ImaginiteSetsTitleText") + " " + m_SetsComplete.ToString() + "/63").ToUpper();
+		showSetsComplete();
         foreach (PartSet rSet in PartsManager.PartSetDatabase.PartSetDictionary.Values)
         {
             // A set counts only when all its parts and its reward part are unlocked.
@@ -77,6 +77,11 @@ public class SetsPanelController : MonoBehaviour
 	public void IncrementSetsComplete()
 	{
 		m_SetsComplete++;
+		showSetsComplete();
+	}
+
+	private void showSetsComplete()
+	{
 		SetsCompleteText.text = (LocalizationManager.GetText("ImaginiteSetsTitleText") + " " + m_SetsComplete.ToString() + "/63").ToUpper();
 	}
 }
