@@ -19,7 +19,7 @@ public class AndroidCloudCore : BaseCloudCore
 	{
         // The coroutine is hosted by the CloudBridge singleton, so it runs only while that object
         // can run coroutines.
-        SingletonBehavior<CloudBridge>.Instance.StartCoroutine(InitializeBridgeAsync());
+        CloudBridge.Instance.StartCoroutine(InitializeBridgeAsync());
 	}
 
     private IEnumerator InitializeBridgeAsync()
@@ -61,18 +61,18 @@ public class AndroidCloudCore : BaseCloudCore
         // Arguments follow the Java method's order: the file name as a Java string, then the data
         // as a Java byte array.
         IntPtr javaByteArray = AndroidJNIHelper.ConvertToJNIArray(op.Data);
-        jvalue[] fileNameWrapper = new jvalue[2];
-        fileNameWrapper[0].l = AndroidJNI.NewStringUTF(op.FileName);
-        fileNameWrapper[1].l = javaByteArray;
+        jvalue[] args = new jvalue[2];
+        args[0].l = AndroidJNI.NewStringUTF(op.FileName);
+        args[1].l = javaByteArray;
 
         try
         {
             var jc = new AndroidJavaClass(Application.bundleIdentifier + ".AndroidCloudBridge");
             var obj = jc.GetStatic<AndroidJavaObject>("instance");
             // The method is looked up by name only, on the class of the bridge instance.
-            var ety = AndroidJNIHelper.GetMethodID(obj.GetRawClass(), "SaveDataThroughAndroidBridge");
+            var methodID = AndroidJNIHelper.GetMethodID(obj.GetRawClass(), "SaveDataThroughAndroidBridge");
             Debug.Log("Converted method id");
-            AndroidJNI.CallVoidMethod(obj.GetRawObject(), ety, fileNameWrapper);
+            AndroidJNI.CallVoidMethod(obj.GetRawObject(), methodID, args);
         }
         catch
         {
@@ -81,7 +81,7 @@ public class AndroidCloudCore : BaseCloudCore
         }
         finally
         {
-            AndroidJNI.DeleteLocalRef(fileNameWrapper[0].l);
+            AndroidJNI.DeleteLocalRef(args[0].l);
             AndroidJNI.DeleteLocalRef(javaByteArray);
         }
     }

@@ -36,7 +36,7 @@ public class AnimationCacheManager : SingletonBehavior<AnimationCacheManager>
 
     IEnumerator LoadAnimationAsset(FightingClass classType)
     {
-        var animationsFile = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassAnimationsFile(classType);
+        var animationsFile = PartsManager.Instance.FightingClassList.GetFightingClassAnimationsFile(classType);
 
         // Passed through Retrieve as the context argument and handed back to the callback, which
         // reads the class and stops the timer from it.
@@ -47,7 +47,7 @@ public class AnimationCacheManager : SingletonBehavior<AnimationCacheManager>
         };
 
         bool isDone = false;
-        SingletonBehavior<AssetManager>.Instance.Retrieve<RuntimeAnimatorController>(IOUtil.PathCombine("Animations", string.Format("Full/{0}", animationsFile)),
+        AssetManager.Instance.Retrieve<RuntimeAnimatorController>(IOUtil.PathCombine("Animations", string.Format("Full/{0}", animationsFile)),
             (rac, context) =>
             {
                 if (rac == null)
@@ -66,7 +66,7 @@ public class AnimationCacheManager : SingletonBehavior<AnimationCacheManager>
                 // Set whether or not the load succeeded, so the WaitUntil below ends as soon as
                 // the callback has run.
                 isDone = true;
-                SingletonBehavior<AssetManager>.Instance.AssetCleanup();
+                AssetManager.Instance.AssetCleanup();
             }, scopeTemp);
         yield return new WaitUntil(()=>isDone);
     }

@@ -48,7 +48,7 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
     /// </summary>
     public bool Ready {
         get {
-            return SingletonBehavior<CloudBridge>.Instance.IsLoaded;
+            return CloudBridge.Instance.IsLoaded;
         }
     }
 
@@ -501,12 +501,12 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
     /// into the payload and its appended date.
     /// </summary>
     protected IEnumerator LoadCloud(string filename, Action<OperationStatus, ReadData> onLoaded) {
-        if (SingletonBehavior<CloudBridge>.Instance.DisableCloud) {
+        if (CloudBridge.Instance.DisableCloud) {
             onLoaded(OperationStatus.Disabled, new ReadData());
             yield break;
         }
         string cloudname = toCloudPathname(filename);
-        CloudOperation loadop = SingletonBehavior<CloudBridge>.Instance.LoadFromCloudAsync(cloudname);
+        CloudOperation loadop = CloudBridge.Instance.LoadFromCloudAsync(cloudname);
         while (loadop.State != CloudOperation.OpState.Done) {
             yield return null;
         }
@@ -516,7 +516,7 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
             rd.Data = truncateDate(loadop.Data);
             rd.SavedAt = getAppendedDate(loadop.Data);
             onLoaded(OperationStatus.Success, rd);
-        } else if (SingletonBehavior<CloudBridge>.Instance.Ready) {
+        } else if (CloudBridge.Instance.Ready) {
             onLoaded(OperationStatus.OperationFailed, rd);
         } else {
             onLoaded(OperationStatus.FileSystemFailed, rd);
@@ -528,17 +528,17 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
     /// data, it uploads zero bytes with no date instead, which is how DeleteCloud clears an entry.
     /// </summary>
     protected IEnumerator SaveCloud(string filename, byte[] data, Action<OperationStatus> onSaved, bool forceBlank = false) {
-        if (SingletonBehavior<CloudBridge>.Instance.DisableCloud) {
+        if (CloudBridge.Instance.DisableCloud) {
             onSaved(OperationStatus.Disabled);
             yield break;
         }
         string cloudname = toCloudPathname(filename);
         CloudOperation saveop = null;
         if ((data == null || data.Length == 0) && forceBlank) {
-            saveop = SingletonBehavior<CloudBridge>.Instance.SaveToCloudAsync(cloudname, new byte[0]);
+            saveop = CloudBridge.Instance.SaveToCloudAsync(cloudname, new byte[0]);
         } else {
             byte[] dataplusdate = appendDate(data, DateTime.UtcNow);
-            saveop = SingletonBehavior<CloudBridge>.Instance.SaveToCloudAsync(cloudname, dataplusdate);
+            saveop = CloudBridge.Instance.SaveToCloudAsync(cloudname, dataplusdate);
         }
         // Uses the same per-frame polling and status mapping as LoadCloud.
         while (saveop.State != CloudOperation.OpState.Done) {
@@ -546,7 +546,7 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
         }
         if (saveop.Success) {
             onSaved(OperationStatus.Success);
-        } else if (SingletonBehavior<CloudBridge>.Instance.Ready) {
+        } else if (CloudBridge.Instance.Ready) {
             onSaved(OperationStatus.OperationFailed);
         } else {
             onSaved(OperationStatus.FileSystemFailed);
@@ -674,9 +674,9 @@ public class AsyncFS : SingletonBehavior<AsyncFS>
     }
 
     protected IEnumerator GetLocalFreeMB(Action<double> onRead) {
-        // The value from i_disk.info for the persistent data path is cast to double and passed on
+        // The value from i_disk.info for the persistent data path is passed on as a double,
         // unchanged.
-        double availableMB =  (double)i_disk.info(Application.persistentDataPath, 0);
+        double availableMB = i_disk.info(Application.persistentDataPath, 0);
         onRead(availableMB);
         yield break;
     }

@@ -66,7 +66,7 @@ public class CreatureRecipe
 		ImageFileName = string.Empty;
 		// The language is read once from the language manager's current setting, so a later change
 		// to that setting does not update this recipe.
-		Language = LanguageCodes.ToRalrerex(SingletonBehavior<LanguageManager>.Instance.Language);
+		Language = LanguageCodes.ToRalrerex(LanguageManager.Instance.Language);
 		// Generating the id uses up one step of the shared session counter.
 		CYOSID = generateCYOSID();
 
@@ -664,7 +664,7 @@ public class CreatureRecipe
 		// shifted to 0x12345600, and counter 7 combine to 0x1234567812345607.
 		UInt64 cyosID = 0;
 		cyosID |= ((UInt64)(Timestamp.Now & 0xFFFFFFFF) << 32);
-		cyosID |= (((UInt64)SingletonBehavior<DeviceTagManager>.Instance.DeviceTag & 0x00FFFFFF) << 8);
+		cyosID |= (((UInt64)DeviceTagManager.Instance.DeviceTag & 0x00FFFFFF) << 8);
 		// The post-increment puts the counter's old value into the id. The first id of a session
 		// therefore ends in 0, and the next call gets 1.
 		cyosID |= _CYOSIDSessionCounter++;
@@ -802,10 +802,10 @@ public class CreatureRecipe
 	{
 		// An already unlocked part is skipped entirely: no toast, no set check and no Sensei
 		// unlock. Calling UnlockAllAttachedParts again therefore adds no toasts for those parts.
-		if( !SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(partID) )
+		if( !UnlocksManager.Instance.IsPartUnlocked(partID) )
 		{
-			SingletonBehavior<UnlocksManager>.Instance.UnlockPart(partID, true);
-			SingletonBehavior<GameToastManager>.Instance.AddPartUnlockToast(partID);
+			UnlocksManager.Instance.UnlockPart(partID, true);
+			GameToastManager.Instance.AddPartUnlockToast(partID);
 
 			// The set lookup comes after the unlock, so AreAllPartsUnlocked counts this part. For
 			// example, in a set of three with two parts unlocked earlier, unlocking the third
@@ -814,8 +814,8 @@ public class CreatureRecipe
 			// The set-complete toast is raised only when the reward is still locked and is not
 			// among the worn parts. A worn reward goes through UnlockAttachedPart itself and gets
 			// its own part toast.
-			if( set != null && set.AreAllPartsUnlocked() && !SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(set.RewardPart) && !attachedPartIDs.Contains(set.RewardPartID) )
-				SingletonBehavior<GameToastManager>.Instance.AddSetCompleteToast(set);
+			if( set != null && set.AreAllPartsUnlocked() && !UnlocksManager.Instance.IsPartUnlocked(set.RewardPart) && !attachedPartIDs.Contains(set.RewardPartID) )
+				GameToastManager.Instance.AddSetCompleteToast(set);
 
 			// If the unlocked part happens to be one of the Sensei unlock parts, unlock
 			//	the Sensei too
@@ -827,8 +827,8 @@ public class CreatureRecipe
 				{
 					if( senseiPart.Value == partID )
 					{
-						SingletonBehavior<UnlocksManager>.Instance.UnlockSensei(senseiPart.Key);
-						SingletonBehavior<GameToastManager>.Instance.AddSenseiUnlockToast(senseiPart.Key);
+						UnlocksManager.Instance.UnlockSensei(senseiPart.Key);
+						GameToastManager.Instance.AddSenseiUnlockToast(senseiPart.Key);
 					}
 				}
 			}

@@ -120,7 +120,7 @@ public class CreaturesDatabase {
 
 		// "{}" is passed as the local index together with the merge function, and the data handed
 		// to the callback is taken as the index to load.
-		SingletonBehavior<AsyncFS>.Instance.MergeSave
+		AsyncFS.Instance.MergeSave
 		(
 			CREATUREINDEXFILENAME,
 			Encoding.UTF8.GetBytes ("{}"),
@@ -150,7 +150,7 @@ public class CreaturesDatabase {
 					// creatures after reporting a nonfatal failure.
 					default:
 						creatureIndex = new Dictionary<ulong, bool>();
-						SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
+						BootstrapSceneController.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
 						Debug.LogError("Load Index failed: " + stat);
 						break;
 				}
@@ -187,7 +187,7 @@ public class CreaturesDatabase {
 				// callback.
 				waitingforop = true;
 
-				SingletonBehavior<AsyncFS>.Instance.Load
+				AsyncFS.Instance.Load
 				(
 					creaturefilename,
 					(AsyncFS.OperationStatus stat, byte[] data) =>
@@ -207,7 +207,7 @@ public class CreaturesDatabase {
 								break;
 							default:
 								next = null;
-								SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
+								BootstrapSceneController.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
 								Debug.LogError("Load Creature #" + entry.Key + " failed: " + stat);
 								break;
 						}
@@ -269,7 +269,7 @@ public class CreaturesDatabase {
 					localrecipe.ImageFileName = formulateCreatureImageFilename (localrecipe);
 				}
 
-				SingletonBehavior<AsyncFS>.Instance.Save
+				AsyncFS.Instance.Save
 				(
 					formulateCreatureFilename
 						(localrecipe.CYOSID),
@@ -282,7 +282,7 @@ public class CreaturesDatabase {
 							case AsyncFS.OperationStatus.Success:
 								break;
 							default:
-								SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
+								BootstrapSceneController.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
 								Debug.LogError("Save Creature '"
 									+ localrecipe.Name + "' #" + id + " failed: " + stat);
 								break;
@@ -327,7 +327,7 @@ public class CreaturesDatabase {
 
 		waitingforop = true;
 
-		SingletonBehavior<AsyncFS>.Instance.MergeSave(
+		AsyncFS.Instance.MergeSave(
 			CREATUREINDEXFILENAME,
 			Encoding.UTF8.GetBytes(creatureIndexString),
 			mergeCreatureIndices,
@@ -339,7 +339,7 @@ public class CreaturesDatabase {
 					case AsyncFS.OperationStatus.Success:
 						break;
 					default:
-						SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
+						BootstrapSceneController.Instance.BootstrapFailure("NONFATAL FS FAILURE TITLE", "Nonfatal FS Failure instructions", false);
 						Debug.LogError("Save Index failed: " + stat);
 						Debug.LogError ("Index: " + creatureIndexString);
 						// Only an index failure sets this, and it holds back the deletions below
@@ -365,7 +365,7 @@ public class CreaturesDatabase {
 			}
 			// make necessary deletions from local storage
 			foreach (string delFileName in deletedfiles) {
-				SingletonBehavior<AsyncFS>.Instance.DeleteLocal (delFileName, (AsyncFS.OperationStatus stat) => { });
+				AsyncFS.Instance.DeleteLocal (delFileName, (AsyncFS.OperationStatus stat) => { });
 			}
 
 			// we can now clear stuff out since we're done

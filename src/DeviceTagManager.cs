@@ -119,7 +119,7 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 
 		// The comparator receives one byte array and one status per copy of the tag list, and its
 		// integer result is passed to the second callback.
-		SingletonBehavior<AsyncFS>.Instance.VersionComparison(TAGLISTFILENAME, (byte[][] files, AsyncFS.OperationStatus[] statuses) => {
+		AsyncFS.Instance.VersionComparison(TAGLISTFILENAME, (byte[][] files, AsyncFS.OperationStatus[] statuses) => {
 			//With fewer than two files there is nothing to compare against, so accept the tag
 			if ( files.Length < 2 ) return CONFIRMTAG_CONFIRM; 
 			//Bail if we couldn't grab a file from one of the streams!
@@ -190,7 +190,7 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 		List<int> existinglist = null;
 		// A remote-only failure still returns the merged local data, so a tag can be created
 		// offline.
-		SingletonBehavior<AsyncFS>.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes("[]"), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
+		AsyncFS.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes("[]"), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
 			switch (stat) {
 				//This is bad, but we've got the local list of device tags backed up
 			case AsyncFS.OperationStatus.RemoteOnlyFailure:
@@ -198,12 +198,12 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 				existinglist = JsonConvert.DeserializeObject<List<int>>(Encoding.UTF8.GetString(data));
 				break;
 			case AsyncFS.OperationStatus.OperationFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
 				//Bail, we dont have a list to compare, which means we cant confirm a tag!
 				break;
 			default:
 			case AsyncFS.OperationStatus.FileSystemFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
 				//Bail
 				break;
 			}
@@ -231,7 +231,7 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 		existinglist.Add(newtag);
 		waitingforop = true;
 		//Save the new created list, and save our tag confirmation!
-		SingletonBehavior<AsyncFS>.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(existinglist.ToArray())), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
+		AsyncFS.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(existinglist.ToArray())), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
 			switch(stat) {
 			// Confirmation requires that the list holding the new tag was stored remotely as well
 			// as locally.
@@ -243,11 +243,11 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 				break;
 				//This is catastropic, we couldn't write a new device tag, since we had trouble with the file system!
 			case AsyncFS.OperationStatus.OperationFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
 				break;
 			default:
 			case AsyncFS.OperationStatus.FileSystemFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
 				break;
 			}
 			
@@ -272,7 +272,7 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 	private IEnumerator SaveTag() {
 		var waitingforop = true;
 		List<int> existinglist = null;
-		SingletonBehavior<AsyncFS>.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes("[]"), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
+		AsyncFS.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes("[]"), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
 			switch (stat) {
 				//This is bad, but we've got the local list of device tags backed up
 			case AsyncFS.OperationStatus.RemoteOnlyFailure:
@@ -280,12 +280,12 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 				existinglist = JsonConvert.DeserializeObject<List<int>>(Encoding.UTF8.GetString(data));
 				break;
 			case AsyncFS.OperationStatus.OperationFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
 				//Bail, we dont have a list to compare, which means we cant confirm a tag!
 				break;
 			default:
 			case AsyncFS.OperationStatus.FileSystemFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
 				//Bail
 				break;
 			}
@@ -306,7 +306,7 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 		tagset.CopyTo(newlist);
 		waitingforop = true;
 		//Save the new created list, and save our tag confirmation!
-		SingletonBehavior<AsyncFS>.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(newlist)), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
+		AsyncFS.Instance.MergeSave(TAGLISTFILENAME, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(newlist)), (byte[] newBytes, byte[] oldBytes) => { return mergeTagLists(newBytes,oldBytes);}, (AsyncFS.OperationStatus stat, bool merged, byte[] data) => {
 			switch(stat) {
 			case AsyncFS.OperationStatus.Success:
 				DeviceTagConfirmed=true;
@@ -316,11 +316,11 @@ public class DeviceTagManager : SingletonBehavior<DeviceTagManager> {
 				break;
 				//This is catastropic, we couldn't write a new device tag, since we had trouble with the file system!
 			case AsyncFS.OperationStatus.OperationFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS ERROR TITLE", "Fatal FS Error instructions", true);
 				break;
 			default:
 			case AsyncFS.OperationStatus.FileSystemFailed:
-				SingletonBehavior<BootstrapSceneController>.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
+				BootstrapSceneController.Instance.BootstrapFailure("FATAL FS FAILURE TITLE", "Fatal FS Failure instructions", true);
 				break;
 			}
 			
