@@ -20,6 +20,6 @@ public class ApplySoundVolume : MonoBehaviour {
     void Update()
     {
         // Applies volume control from all volume control nodes
-        SingletonBehavior<AudioUIManager>.Instance.ApplyVolumeToSource(m_Source, Volume);
+        AudioUIManager.Instance.ApplyVolumeToSource(m_Source, Volume);
     }
 }

@@ -140,13 +140,13 @@ public class AudioUIManager : SingletonBehavior<AudioUIManager>
 	void OnEnable()
 	{
 		// Need to keep bundle loaded if we'll be playing UI sounds
-		SingletonBehavior<AssetManager>.Instance.CacheBundle(AssetBundlePath, null, false);
+		AssetManager.Instance.CacheBundle(AssetBundlePath, null, false);
 	}
 
 	void OnDisable()
 	{
 		// Unload the ui bundle on disable
-		SingletonBehavior<AssetManager>.Instance.UncacheBundle(AssetBundlePath, false);
+		AssetManager.Instance.UncacheBundle(AssetBundlePath, false);
 	}
 
 	/*
@@ -296,7 +296,7 @@ public class AudioUIManager : SingletonBehavior<AudioUIManager>
 			if (delay > 0)
 				yield return new WaitForSeconds(delay);
 
-			SingletonBehavior<AssetManager>.Instance.Retrieve<AudioClip>(AssetBundlePath, name, (clip, context) =>
+			AssetManager.Instance.Retrieve<AudioClip>(AssetBundlePath, name, (clip, context) =>
 			{
 				if (clip != null)
 				{

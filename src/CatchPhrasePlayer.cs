@@ -102,10 +102,10 @@ public class CatchPhrasePlayer : MonoBehaviour {
     {
         // Get the catchphrase IDs
         int prefixIndex = voice.Index + (int)prefix;
-        // The prefix and suffix indexes share the voice's base index, and the suffix adds a fixed
-        // 59. For example, voice.Index 10 gives a prefix index of 12 for prefix value 2, and a
+        // The prefix and suffix indexes share the voice's base index, and the suffix adds
+        // CatchPhraseSuffixOffset (59). For example, voice.Index 10 gives a prefix index of 12 for prefix value 2, and a
         // suffix index of 71 for suffix value 2.
-        int suffixIndex = 59 + voice.Index + (int)suffix;
+        int suffixIndex = Personality.CatchPhraseSuffixOffset + voice.Index + (int)suffix;
 
         // When playing an audio clip for playing something new, kill the previous one.
         if (m_SoundBitePlayer != null)

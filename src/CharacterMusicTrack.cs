@@ -29,7 +29,7 @@ public class CharacterMusicTrack : MusicTrackOverride
 			List<MusicTypeTrack> tracks = null;
 			try 
 			{
-				int musicThemeId = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.musictheme);
+				int musicThemeId = CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.musictheme);
 				int musicThemeIndex = Personality.FindIndexOfId(Personality.sMusicThemes, musicThemeId);
 				string musicName = Personality.sMusicThemes[musicThemeIndex].AssetName;
 				tracks = MusicTracks.FindAll(mtt => mtt.Name == musicName);

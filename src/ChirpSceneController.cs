@@ -85,7 +85,7 @@ public class ChirpSceneController : MonoBehaviour
             ReceivingText.text = LocalizationManager.GetText("ChirpListening");
             // The low disk warning appears when the reported free space is at most 1.1 MB;
             // listening has already started and keeps running.
-            SingletonBehavior<AsyncFS>.Instance.GetFreeMB((double mb) =>
+            AsyncFS.Instance.GetFreeMB((double mb) =>
             {
                 if (mb <= 1.1)
                 {
@@ -138,7 +138,7 @@ public class ChirpSceneController : MonoBehaviour
         Debug.Log(recipe.Dump());
 
         // The creature is inserted before the analytics event and before the switch to CYOSScene.
-        SingletonBehavior<CreaturesManager>.Instance.InsertCreature(recipe, true);
+        CreaturesManager.Instance.InsertCreature(recipe, true);
 
         Analytics.CustomEvent("ChirpCompleted", new System.Collections.Generic.Dictionary<string, object>
         {
@@ -147,7 +147,7 @@ public class ChirpSceneController : MonoBehaviour
             { "recipe", recipe.GetSerialized() }
         });
 
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("CYOSScene");
+        WELRITECSceneManager.Instance.SwitchScene("CYOSScene");
     }
 
     public void OnChirpReceiving()
@@ -181,13 +181,13 @@ public class ChirpSceneController : MonoBehaviour
         m_Receiving = false;
         ProgressBar.SetActive(false);
         Chirp.StopListening();
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("StartScene");
+        AudioUIManager.Instance.BackClick();
+        WELRITECSceneManager.Instance.SwitchScene("StartScene");
     }
 
     public void OnHelpClick()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         // The help panel and the listening panel with its crystal are shown alternately, and Start
         // opens on help.
         HelpPanel.SetActive(true);
@@ -197,7 +197,7 @@ public class ChirpSceneController : MonoBehaviour
 
     public void OnHelpExitClick()
     {
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
+        AudioUIManager.Instance.BackClick();
         HelpPanel.SetActive(false);
         ChirpPanel.SetActive(true);
         ChirpCrystal.SetActive(true);

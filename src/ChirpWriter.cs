@@ -106,7 +106,7 @@ public class ChirpWriter
         var initialSignatures = new Dictionary<string, object>();
 
         var bitOffset = 0;
-        var fieldValueİnt = 0;
+        var fieldValueInt = 0;
         var fieldValueStr = "";
 
 
@@ -150,7 +150,7 @@ public class ChirpWriter
                         var fRef = chirpRecReflection.GetField(setting.Name);
                         if (fRef != null)
                         {
-                            fieldValueİnt = (int)fRef.GetValue(creatureRecipe);
+                            fieldValueInt = (int)fRef.GetValue(creatureRecipe);
                         }
                         else
                         {
@@ -161,12 +161,12 @@ public class ChirpWriter
                             }
                             else
                             {
-                                fieldValueİnt = (int)pRef.GetValue(creatureRecipe, null);
+                                fieldValueInt = (int)pRef.GetValue(creatureRecipe, null);
                             }
 
                         }
                         // Only the low setting.BitLength bits of the value are kept.
-                        writeBitsToBuffer(buffer, bitOffset, setting.BitLength, fieldValueİnt);
+                        writeBitsToBuffer(buffer, bitOffset, setting.BitLength, fieldValueInt);
                     }
                     else if (setting.Type == typeof(string))
                     {
@@ -191,7 +191,7 @@ public class ChirpWriter
 
                         // Strings are placed by whole bytes: bitOffset / 8 rounds down, so a
                         // string setting starting at bit 20 is written from byte 2.
-                        writeStringToBuffer(buffer, setting.ByteLength, bitOffset / 8, (string)fieldValueStr);
+                        writeStringToBuffer(buffer, setting.ByteLength, bitOffset / 8, fieldValueStr);
                     }
                     break;
                 case ChirpHeaderSettingList.SettingSource.Fixed:
@@ -237,7 +237,7 @@ public class ChirpWriter
                         var fRef = chirpRecReflection.GetField(setting.Name);
                         if (fRef != null)
                         {
-                            fieldValueİnt = (int)fRef.GetValue(creatureRecipe);
+                            fieldValueInt = (int)fRef.GetValue(creatureRecipe);
                         }
                         else
                         {
@@ -248,11 +248,11 @@ public class ChirpWriter
                             }
                             else
                             {
-                                fieldValueİnt = (int)pRef.GetValue(creatureRecipe, null);
+                                fieldValueInt = (int)pRef.GetValue(creatureRecipe, null);
                             }
 
                         }
-                        writeBitsToBuffer(buffer, bitOffset, setting.BitLength, fieldValueİnt);
+                        writeBitsToBuffer(buffer, bitOffset, setting.BitLength, fieldValueInt);
                     }
                     else if (setting.Type == typeof(string))
                     {
@@ -275,7 +275,7 @@ public class ChirpWriter
 
                         }
 
-                        writeStringToBuffer(buffer, setting.ByteLength, bitOffset / 8, (string)fieldValueStr);
+                        writeStringToBuffer(buffer, setting.ByteLength, bitOffset / 8, fieldValueStr);
                     }
                     break;
                 case ChirpHeaderSettingList.SettingSource.Fixed:

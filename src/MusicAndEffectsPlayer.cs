@@ -38,7 +38,7 @@ public class MusicAndEffectsPlayer : MonoBehaviour
         else
         {
             // Fetched asynchronously; the clip is cached and played only when the callback runs.
-            SingletonBehavior<AssetManager>.Instance.Retrieve<AudioClip>(MusicAndEffectsPlayer.SoundBundlePath, clipName, (clip, context) =>
+            AssetManager.Instance.Retrieve<AudioClip>(MusicAndEffectsPlayer.SoundBundlePath, clipName, (clip, context) =>
             {
                 _clips.Add(clipName, clip);
                 StartCoroutine(PlayClip(clip));
@@ -65,7 +65,7 @@ public class MusicAndEffectsPlayer : MonoBehaviour
 
         do
         {
-            SingletonBehavior<AudioUIManager>.Instance.ApplyVolumeToSource(AudioSource);
+            AudioUIManager.Instance.ApplyVolumeToSource(AudioSource);
             yield return new WaitForEndOfFrame();
         }
         while (AudioSource.clip == clip && AudioSource.isPlaying);

@@ -22,12 +22,12 @@ public abstract class MusicTrackOverride : MonoBehaviour, IMusicTrackController
 
 	protected virtual void OnEnable()
 	{
-		SingletonBehavior<MusicManager>.Instance.Controller = this;
+		MusicManager.Instance.Controller = this;
 	}
 
 	protected virtual void OnDisable()
 	{
-		if (SingletonBehavior<MusicManager>.Instance != null)
-			SingletonBehavior<MusicManager>.Instance.Controller = null;
+		if (MusicManager.Instance != null)
+			MusicManager.Instance.Controller = null;
 	}
 }

@@ -11,12 +11,12 @@ public class MusicVolume : MonoBehaviour
 
     void OnEnable()
     {
-        SingletonBehavior<MusicManager>.Instance.AddVolumeOverride(this);
+        MusicManager.Instance.AddVolumeOverride(this);
     }
 
     void OnDisable()
     {
-        if (SingletonBehavior<MusicManager>.Instance != null)
-            SingletonBehavior<MusicManager>.Instance.RemoveVolumeOverride(this);
+        if (MusicManager.Instance != null)
+            MusicManager.Instance.RemoveVolumeOverride(this);
     }
 }

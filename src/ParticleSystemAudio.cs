@@ -23,19 +23,19 @@ public class ParticleSystemAudio : MonoBehaviour
 
 	void Start()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound(AwakeSound);
+		AudioUIManager.Instance.PlaySound(AwakeSound);
 	}
 
 	void Update()
 	{
 		if (m_System.particleCount > m_Count)
 		{
-			SingletonBehavior<AudioUIManager>.Instance.PlaySound(ParticleCreateSound);
+			AudioUIManager.Instance.PlaySound(ParticleCreateSound);
 			m_Count = m_System.particleCount;
 		}
 		else if (m_System.particleCount < m_Count)
 		{
-			SingletonBehavior<AudioUIManager>.Instance.PlaySound(ParticleDestroySound);
+			AudioUIManager.Instance.PlaySound(ParticleDestroySound);
 			m_Count = m_System.particleCount;
 		}
 	}

@@ -126,7 +126,7 @@ public class SoundBiteClip : MonoBehaviour, ISoundBite
 
         // StoreClip receives the result, and it calls the callback given here only when a clip
         // arrives.
-        SingletonBehavior<AssetManager>.Instance.Retrieve<AudioClip>(m_BundlePath, m_SoundBite.ClipName, StoreClip);
+        AssetManager.Instance.Retrieve<AudioClip>(m_BundlePath, m_SoundBite.ClipName, StoreClip);
     }
 
     public void Play()
@@ -164,7 +164,7 @@ public class SoundBiteClip : MonoBehaviour, ISoundBite
     {
         // Volume is reapplied every frame while the component is enabled, so volume changes in the
         // UI manager reach a clip during playback.
-        SingletonBehavior<AudioUIManager>.Instance.ApplyVolumeToSource(m_Source, 1.0f);
+        AudioUIManager.Instance.ApplyVolumeToSource(m_Source, 1.0f);
 
         switch (m_Phase)
         {
