@@ -58,13 +58,13 @@ public class ChirpParameterSettings
 		}
 
 		// Determine the size of the bit field for the part
-		int num = 1;
+		int bitsNeeded = 1;
 		// Starts at one bit, so even a one-value range takes a bit.
-		while (1 << num < numCombinations)
+		while (1 << bitsNeeded < numCombinations)
 		{
-			num++;
+			bitsNeeded++;
 		}
-		storageBits = num;
+		storageBits = bitsNeeded;
 		bitOffset = currentBitOffset;
 
 		if (crc != null)
