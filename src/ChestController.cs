@@ -83,7 +83,7 @@ public class ChestController : MonoBehaviour
     {        
         m_ChestSprites = new Sprite[5];
 
-        for(int i=0; i < (int)5; ++i)
+        for(int i=0; i < 5; ++i)
         {
             string spritePath = string.Format (CHEST_SPRITE_PATH, type.ToString (), (i + 1).ToString ());
             Sprite sprite = Resources.Load<Sprite>(spritePath);

@@ -59,7 +59,7 @@ public class ChestPanelController : MonoBehaviour
 
     public void OnClaimButtonClick()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
         // Both claim buttons go inactive so the chest cannot be claimed again while it opens.
         ClaimButton.interactable = false;
@@ -67,7 +67,7 @@ public class ChestPanelController : MonoBehaviour
 
         ChestHolder.GetComponent<Animator>().Play("Open");
 
-        SingletonBehavior<AudioUIManager>.Instance.PlaySound("ChestOpen", ChestOpenSoundDelay);
+        AudioUIManager.Instance.PlaySound("ChestOpen", ChestOpenSoundDelay);
 
     }
 
@@ -82,14 +82,14 @@ public class ChestPanelController : MonoBehaviour
             // parts, and marks the day's character chest as opened.
             if (CurrentChest.Type == GameChestType.Platinum)
             {
-                SenseiType s = SingletonBehavior<UnlocksManager>.Instance.UnlockRandomSensei();
+                SenseiType s = UnlocksManager.Instance.UnlockRandomSensei();
 
                 Crystals[(int)SenseiCrystalType.Bardi].GetComponent<ItemUnlockCrystalController>().SetSensei(s);
                 Crystals[(int)SenseiCrystalType.Bardi].GetComponent<ItemUnlockCrystalController>().SetPart(null);
                 Crystals[(int)SenseiCrystalType.Bardi].GetComponent<Animator>().Play("EnterScene");
                 Crystals[(int)SenseiCrystalType.Bardi].GetComponent<ItemUnlockCrystalController>().ActivateSparkles();
 
-                SingletonBehavior<GameManager>.Instance.SetSenseiOpened();
+                GameManager.Instance.SetSenseiOpened();
                 m_NumPrizes = 1;
             }
             else
@@ -165,10 +165,10 @@ public class ChestPanelController : MonoBehaviour
 
     public void OnDoneButtonClick()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
         // Loads ChestsScene, leaving this screen.
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("ChestsScene");
+        WELRITECSceneManager.Instance.SwitchScene("ChestsScene");
     }
 
     int m_numOpened;

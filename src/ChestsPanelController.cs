@@ -18,12 +18,12 @@ public class ChestsPanelController : MonoBehaviour
 	{
 		// Indices 0 and 1 are read directly, so the period must supply at least two chests. The
 		// second argument to SetCurrentChest is the slot index.
-		GameChest[] chests = SingletonBehavior<GameManager>.Instance.GetChestsForCurrentPeriod();
+		GameChest[] chests = GameManager.Instance.GetChestsForCurrentPeriod();
 		LeftChest.GetComponent<TimedChest>().SetCurrentChest(chests[0], 0);
 		MiddleChest.GetComponent<TimedChest>().SetCurrentChest(chests[1], 1);
 		RightChest.GetComponent<TimedChest>().SetCurrentChest(new GameChest(GameChestType.Platinum), 2);
 
-		if(SingletonBehavior<UnlocksManager>.Instance.CheckAllRegularPartsUnlocked())
+		if(UnlocksManager.Instance.CheckAllRegularPartsUnlocked())
 		{
 			AllPartsUnlockedText.SetActive(true);
 			LeftChest.SetActive(false);
@@ -36,7 +36,7 @@ public class ChestsPanelController : MonoBehaviour
 			MiddleChest.SetActive(true);
 		}
 
-		if(SingletonBehavior<UnlocksManager>.Instance.CheckAllSenseisUnlocked())
+		if(UnlocksManager.Instance.CheckAllSenseisUnlocked())
 		{
 			AllSenseisUnlockedText.SetActive(true);
 			RightChest.SetActive(false);
@@ -50,7 +50,7 @@ public class ChestsPanelController : MonoBehaviour
 
 	public void OnBackButtonClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.BackClick();
-		SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("StartScene");
+		AudioUIManager.Instance.BackClick();
+		WELRITECSceneManager.Instance.SwitchScene("StartScene");
 	}
 }

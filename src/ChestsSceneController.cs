@@ -16,8 +16,8 @@ public class ChestsSceneController : MonoBehaviour
 
     void OnEnable()
     {
-        if (SingletonBehavior<UnlocksManager>.Instance.CheckAllRegularPartsUnlocked() && SingletonBehavior<UnlocksManager>.Instance.CheckAllSetPartsUnlocked()
-		    && SingletonBehavior<UnlocksManager>.Instance.CheckAllSenseisUnlocked())
+        if (UnlocksManager.Instance.CheckAllRegularPartsUnlocked() && UnlocksManager.Instance.CheckAllSetPartsUnlocked()
+		    && UnlocksManager.Instance.CheckAllSenseisUnlocked())
         {
             ChestsPanel.SetActive(false);
             CompletePanel.SetActive(true);
@@ -33,8 +33,8 @@ public class ChestsSceneController : MonoBehaviour
     #region Public Methods
     public void OnBackClick()
     {
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene(ChestsSceneController.Sender);
+        AudioUIManager.Instance.BackClick();
+        WELRITECSceneManager.Instance.SwitchScene(ChestsSceneController.Sender);
     }
     #endregion
 }

@@ -29,7 +29,7 @@ public class CollectionSetsButton : MonoBehaviour
 
     public void GoToCollectionSetsScene()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("CollectionSetsScene");
+        AudioUIManager.Instance.ButtonClick();
+        WELRITECSceneManager.Instance.SwitchScene("CollectionSetsScene");
     }
 }

@@ -111,7 +111,7 @@ public class CollectionSetsSceneController : MonoBehaviour
 	/// </summary>
 	private void setCurrentPanel(GameObject newPanel, PanelTypes newState)
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		m_CurrentPanel.SetActive(false);
 		m_CurrentPanel = newPanel;
 		m_CurrentPanel.SetActive(true);
@@ -126,11 +126,11 @@ public class CollectionSetsSceneController : MonoBehaviour
 	/// </summary>
 	public void OnBackButtonClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.BackClick();
+		AudioUIManager.Instance.BackClick();
 		switch(m_CurrentPanelType)
 		{
 			case PanelTypes.Collections:
-				SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("StartScene");
+				WELRITECSceneManager.Instance.SwitchScene("StartScene");
 				break;
 			case PanelTypes.ImaginiteSets:
 				m_CurrentPanelType = PanelTypes.Collections;

@@ -37,7 +37,7 @@ public class CollectionsChestButton : MonoBehaviour {
     Coroutine timer;
     void OnEnable()
     {
-        if (SingletonBehavior<GameManager>.Instance.IsAnyChestAvailable())
+        if (GameManager.Instance.IsAnyChestAvailable())
         {
             Animator.Play("Pulse");
             Glow.SetActive(true);            
@@ -58,7 +58,7 @@ public class CollectionsChestButton : MonoBehaviour {
         // again.
         if (!m_Glowing)
         {
-            if (SingletonBehavior<GameManager>.Instance.IsAnyChestAvailable())
+            if (GameManager.Instance.IsAnyChestAvailable())
             {
                 Animator.Play("Pulse");
                 Glow.SetActive(true);            
@@ -69,8 +69,8 @@ public class CollectionsChestButton : MonoBehaviour {
 
 	public void GoToChestScene()
 	{
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("ChestsScene");
+        AudioUIManager.Instance.ButtonClick();
+        WELRITECSceneManager.Instance.SwitchScene("ChestsScene");
 	}
 
     void OnDestroy()

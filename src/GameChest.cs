@@ -26,7 +26,7 @@ public class GameChest
             // returns.
             if (Type == GameChestType.Platinum)//special logic for platinumfree chest
             {
-                return SingletonBehavior<GameManager>.Instance.DailyRewards.SenseiChestOpened; 
+                return GameManager.Instance.DailyRewards.SenseiChestOpened; 
             }
             return m_Opened;
         }
@@ -37,7 +37,7 @@ public class GameChest
     {
         List<Part> returnList = new List<Part> ();
 
-        List<Part> partsAvailable = SingletonBehavior<UnlocksManager> .Instance.GetAllRandomUnlockParts();
+        List<Part> partsAvailable = UnlocksManager.Instance.GetAllRandomUnlockParts();
 
         // Sets the number of parts by type: bronze 3, silver 4, gold 5 and any other type 1. The
         // number is then capped by the parts available, so an empty pool gives an empty list.
@@ -101,9 +101,9 @@ public class GameChest
         }
         foreach(Part p in returnList)
         {
-            SingletonBehavior<UnlocksManager>.Instance.UnlockPart(p._id); } 
+            UnlocksManager.Instance.UnlockPart(p._id); } 
         Opened = true;
-        SingletonBehavior<GameManager>.Instance.SaveGameManager();
+        GameManager.Instance.SaveGameManager();
         return returnList;
     }
 

@@ -12,7 +12,7 @@ using System;
 public class GameManager : SingletonBehavior<GameManager> {
 
 
-    static string GAME_MANANGER_SAVE_FILE_NAME = "GameManagerState";
+    static string GAME_MANAGER_SAVE_FILE_NAME = "GameManagerState";
 
     public DateTime LastDateTime;
     public DailyRewards DailyRewards;
@@ -109,7 +109,7 @@ public class GameManager : SingletonBehavior<GameManager> {
         }
         if (m_Notify)
         {
-            SingletonBehavior<GameToastManager>.Instance.AddChestAvailableToast();
+            GameToastManager.Instance.AddChestAvailableToast();
             m_Notify = false;
         }
     }
@@ -166,7 +166,7 @@ public class GameManager : SingletonBehavior<GameManager> {
 
     public void SaveGameManager()
     {
-        string persistentFilePath = Path.Combine(Application.persistentDataPath, GAME_MANANGER_SAVE_FILE_NAME);
+        string persistentFilePath = Path.Combine(Application.persistentDataPath, GAME_MANAGER_SAVE_FILE_NAME);
         using (FileStream stream = File.Open(persistentFilePath, FileMode.Create))
         {
             using (StreamWriter streamWriter = new StreamWriter(stream))
@@ -189,7 +189,7 @@ public class GameManager : SingletonBehavior<GameManager> {
     {
         // Gives the loop below existing chests to fill, and is the state kept when no file exists.
         DailyRewards = new DailyRewards(); // use a fresh one in case no state saved        
-        string persistentFilePath = Path.Combine(Application.persistentDataPath, GAME_MANANGER_SAVE_FILE_NAME);
+        string persistentFilePath = Path.Combine(Application.persistentDataPath, GAME_MANAGER_SAVE_FILE_NAME);
         if (File.Exists(persistentFilePath))
         {
 
@@ -243,14 +243,14 @@ public class GameManager : SingletonBehavior<GameManager> {
         // locked, or if the character chest is unopened while some character is still locked.
         if (!curChests[0].Opened || !curChests[1].Opened)
         {
-            if (!SingletonBehavior<UnlocksManager>.Instance.CheckAllRegularPartsUnlocked())
+            if (!UnlocksManager.Instance.CheckAllRegularPartsUnlocked())
             {
                 return true;
             }
         }
         if(!DailyRewards.SenseiChestOpened)
         {
-            if (!SingletonBehavior<UnlocksManager>.Instance.CheckAllSenseisUnlocked())
+            if (!UnlocksManager.Instance.CheckAllSenseisUnlocked())
             {
                 return true;
             }

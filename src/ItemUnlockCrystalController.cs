@@ -146,7 +146,7 @@ public class ItemUnlockCrystalController : MonoBehaviour
         if (m_SenseType == SenseiType.invalid)
         {
             PartSet s = PartsManager.PartSetDatabase.FindSetForPart(m_UnlockedPart);
-            if (s != null && s.AreAllPartsUnlocked() && !SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(s.RewardPart))
+            if (s != null && s.AreAllPartsUnlocked() && !UnlocksManager.Instance.IsPartUnlocked(s.RewardPart))
             {
                 GameToastManager.Instance.AddSetCompleteToast(s);
             }

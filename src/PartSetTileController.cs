@@ -101,7 +101,7 @@ public class PartSetTileController : MonoBehaviour
 			PartButtons[i].interactable = m_FullScreen;
 			PartImages[i].color = Color.white;
 
-			if(SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(m_Set.PartIDs[i]))
+			if(UnlocksManager.Instance.IsPartUnlocked(m_Set.PartIDs[i]))
 			{
 				PartImages[i].color = Color.white;
 			}
@@ -110,7 +110,7 @@ public class PartSetTileController : MonoBehaviour
 				PartImages[i].color = Color.black;
 			}
 		}
-		if(SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(m_Set.RewardPartID))
+		if(UnlocksManager.Instance.IsPartUnlocked(m_Set.RewardPartID))
 			UnlockPartImage.color = Color.white;
 		else
 			UnlockPartImage.color = Color.black;
@@ -163,37 +163,37 @@ public class PartSetTileController : MonoBehaviour
 	/// </summary>
 	public void OnIconZeroClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		GameObject.Find("SingleSetPanel").GetComponent<SingleSetPanelController>().SetCurrentPart(0);
 	}
 
 	public void OnIconOneClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		GameObject.Find("SingleSetPanel").GetComponent<SingleSetPanelController>().SetCurrentPart(1);
 	}
 
 	public void OnIconTwoClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		GameObject.Find("SingleSetPanel").GetComponent<SingleSetPanelController>().SetCurrentPart(2);
 	}
 
 	public void OnIconThreeClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		GameObject.Find("SingleSetPanel").GetComponent<SingleSetPanelController>().SetCurrentPart(3);
 	}
 
 	public void OnIconFourClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		GameObject.Find("SingleSetPanel").GetComponent<SingleSetPanelController>().SetCurrentPart(4);
 	}
 
 	public void OnIconFiveClick()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		GameObject.Find("SingleSetPanel").GetComponent<SingleSetPanelController>().SetCurrentPart(5);
 	}
 }

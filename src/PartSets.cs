@@ -50,7 +50,7 @@ public class PartSet
         // fully unlocked.
         foreach (var id in PartIDs)
         {
-            if (!SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(id))
+            if (!UnlocksManager.Instance.IsPartUnlocked(id))
             {
                 return false;
             }
@@ -70,10 +70,10 @@ public class PartSet
 		// and holds whatever FindPartFromPartID returns for each id.
 		foreach (var id in PartIDs)
 		{
-			Parts.Add(SingletonBehavior<PartsManager>.Instance.FindPartFromPartID(id));
+			Parts.Add(PartsManager.Instance.FindPartFromPartID(id));
 		}
 
-		RewardPart = SingletonBehavior<PartsManager>.Instance.FindPartFromPartID(RewardPartID);
+		RewardPart = PartsManager.Instance.FindPartFromPartID(RewardPartID);
 	}
 }
 

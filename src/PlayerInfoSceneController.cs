@@ -35,7 +35,7 @@ public class PlayerInfoSceneController : MonoBehaviour
 
     public void SaveButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         Throbber.gameObject.SetActive(true);
         ErrorModal em = ErrorModal.GetComponent<ErrorModal>();
 
@@ -69,15 +69,15 @@ public class PlayerInfoSceneController : MonoBehaviour
     {
         PlayerInfo.Instance.CreatorName = NameField.text;
         PlayerInfo.Instance.Save();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene(!m_MissingNameAtStart ? "SettingsScene" : "StartScene");
+        WELRITECSceneManager.Instance.SwitchScene(!m_MissingNameAtStart ? "SettingsScene" : "StartScene");
 
     }
 
 
     public void BackButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("SettingsScene");
+        AudioUIManager.Instance.BackClick();
+        WELRITECSceneManager.Instance.SwitchScene("SettingsScene");
     }
 
     public void NameValueChanged(string name)
@@ -87,7 +87,7 @@ public class PlayerInfoSceneController : MonoBehaviour
 
     public void NameValueEndEdit(string dummy)
     {
-        string fixedName = SingletonBehavior<LanguageManager>.Instance.FilterCharacters( NameField.text );
+        string fixedName = LanguageManager.Instance.FilterCharacters( NameField.text );
         if ( fixedName != NameField.text )
         {
             NameField.text = fixedName;

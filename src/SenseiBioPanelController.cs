@@ -44,16 +44,16 @@ public class SenseiBioPanelController : MonoBehaviour
 			Scroll.verticalNormalizedPosition = 1.0f;
 
 			// Unlock this part if not unlocked :
-			m_RewardPart = SingletonBehavior<PartsManager>.Instance.FindPartFromPartID(SenseiPartUnlockDictionary.Instance[m_Type]);
+			m_RewardPart = PartsManager.Instance.FindPartFromPartID(SenseiPartUnlockDictionary.Instance[m_Type]);
 			UnlockedPartName.text = LocalizationManager.GetText(m_RewardPart._name);
 			UnlockedPartImage.sprite = Resources.Load<Sprite>(m_RewardPart._iconGuiMaterial);
 			// Opening a bio is what unlocks its reward part; this check limits the unlock and its
 			// toast to the first view.
-			if (!SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(m_RewardPart))
+			if (!UnlocksManager.Instance.IsPartUnlocked(m_RewardPart))
 			{
 				// Unlock it!
-				SingletonBehavior<UnlocksManager>.Instance.UnlockPart(m_RewardPart, false);
-				SingletonBehavior<GameToastManager>.Instance.AddPartUnlockToast(m_RewardPart);
+				UnlocksManager.Instance.UnlockPart(m_RewardPart, false);
+				GameToastManager.Instance.AddPartUnlockToast(m_RewardPart);
 			}
 
 		}

@@ -10,9 +10,9 @@ public class SenseiCatchphraseDictionary : Dictionary<SenseiType, string>
 
     private SenseiCatchphraseDictionary()
     {
-        // Covers enum values from AirStrike up to integer 28; the text is read only this once, so
-        // a later language change is not picked up.
-        for (var type = SenseiType.AirStrike; (int)type < 29; type ++)
+        // Covers every sensei from AirStrike up to invalid; the text is read only this once, so a
+        // later language change is not picked up.
+        for (var type = SenseiType.AirStrike; type < SenseiType.invalid; type ++)
         {
             this[type] = LocalizationManager.GetText(type + "Catchphrase");
         }

@@ -50,7 +50,7 @@ public class SenseiTileController : MonoBehaviour
 		// A tile that has not yet been given a sensei does nothing here.
 		if (m_Type != SenseiType.invalid)
 		{
-			bool unlocked = SingletonBehavior<UnlocksManager>.Instance.IsSenseiUnlocked(m_Type);
+			bool unlocked = UnlocksManager.Instance.IsSenseiUnlocked(m_Type);
 			SenseiName.text = unlocked ? SenseiNameDictionary.Instance[m_Type] : "???"; 
 			Lock.enabled = !unlocked;
 			CheckRing.enabled = unlocked;
@@ -75,10 +75,10 @@ public class SenseiTileController : MonoBehaviour
 	{
 		if (m_OnClick != null)
 		{
-			if (SingletonBehavior<UnlocksManager>.Instance.IsSenseiUnlocked(m_Type))
+			if (UnlocksManager.Instance.IsSenseiUnlocked(m_Type))
 				m_OnClick(m_Type);
 			else
-				SingletonBehavior<AudioUIManager>.Instance.PlaySound("Error");
+				AudioUIManager.Instance.PlaySound("Error");
 		}
 		else
 			Debug.LogError("Error: SenseiTileController::m_OnClick is NULL and should not be.");

@@ -37,7 +37,7 @@ public class SetsPanelController : MonoBehaviour
         foreach (PartSet rSet in PartsManager.PartSetDatabase.PartSetDictionary.Values)
         {
             // A set counts only when all its parts and its reward part are unlocked.
-            if (rSet.AreAllPartsUnlocked() && SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(rSet.RewardPart))
+            if (rSet.AreAllPartsUnlocked() && UnlocksManager.Instance.IsPartUnlocked(rSet.RewardPart))
             {
                 IncrementSetsComplete();
             }

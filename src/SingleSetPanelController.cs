@@ -54,14 +54,14 @@ public class SingleSetPanelController : MonoBehaviour
 		if(CurrentPartSet != null)
 		{
 			// Unlock reward part if we haven't already:
-			Part rewardPart = SingletonBehavior<PartsManager>.Instance.FindPartFromPartID(CurrentPartSet.RewardPartID);
+			Part rewardPart = PartsManager.Instance.FindPartFromPartID(CurrentPartSet.RewardPartID);
 			// Finishing a set unlocks its reward when the set is viewed. This runs before
 			// SetPartSet so that the tile already shows the reward as unlocked.
-			if (CurrentPartSet.AreAllPartsUnlocked() && !SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(rewardPart))
+			if (CurrentPartSet.AreAllPartsUnlocked() && !UnlocksManager.Instance.IsPartUnlocked(rewardPart))
 			{
 				// Unlock the part
-				SingletonBehavior<UnlocksManager>.Instance.UnlockPart(rewardPart, false);
-				SingletonBehavior<GameToastManager>.Instance.AddPartUnlockToast(rewardPart);
+				UnlocksManager.Instance.UnlockPart(rewardPart, false);
+				GameToastManager.Instance.AddPartUnlockToast(rewardPart);
 			}
 
 			// Set the current viewed set:
@@ -84,7 +84,7 @@ public class SingleSetPanelController : MonoBehaviour
 			return;
 		}
         // Index 5 picks the reward part; any other index must be below PartIDs.Count.
-        Part part = SingletonBehavior<PartsManager>.Instance.FindPartFromPartID((index == 5) ? CurrentPartSet.RewardPartID : CurrentPartSet.PartIDs[index]);
+        Part part = PartsManager.Instance.FindPartFromPartID((index == 5) ? CurrentPartSet.RewardPartID : CurrentPartSet.PartIDs[index]);
 		// A missing part logs an error and leaves the card showing the previous part.
 		if(part == null)
 		{
@@ -93,7 +93,7 @@ public class SingleSetPanelController : MonoBehaviour
 		}
 		SelectedPartIconImage.sprite = Resources.Load<Sprite> (part._iconGuiMaterial);
 		// Locked parts show as a black silhouette.
-		SelectedPartIconImage.color = SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(part) ? Color.white : Color.black;
+		SelectedPartIconImage.color = UnlocksManager.Instance.IsPartUnlocked(part) ? Color.white : Color.black;
 		SelectedPartTypeText.text = LocalizationManager.GetText(PartTypeDictionary.Instance[part._partType]);
 
 		// Only primary weapons show a class: the type text gains ":" and the class name, and the

@@ -84,7 +84,7 @@ public class TasksPanelController : MonoBehaviour
         {
             SetTaskItem(i, m_CurrentIndex + i);
         }
-        SingletonBehavior<AudioUIManager>.Instance.BackClick ();
+        AudioUIManager.Instance.BackClick ();
     }
 
     void SetTaskItem(int slotIndex, int taskIndex)

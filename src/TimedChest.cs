@@ -84,7 +84,7 @@ public class TimedChest : MonoBehaviour
 			if (GameManager.Instance.IsNewSenseiPeriod)
 				setPlatinumChest();
 		} 
-        else if (SingletonBehavior<GameManager>.Instance.IsNewChestPeriod) 
+        else if (GameManager.Instance.IsNewChestPeriod) 
 		{
 			setPartChest();
 		}

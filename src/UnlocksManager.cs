@@ -428,7 +428,7 @@ public class UnlocksManager : SingletonBehavior<UnlocksManager>
         {
             if (!IsPartUnlocked(id))
             {
-                lockedParts.Add(SingletonBehavior<PartsManager>.Instance.FindPartFromPartID(id));
+                lockedParts.Add(PartsManager.Instance.FindPartFromPartID(id));
             }
         }
 
