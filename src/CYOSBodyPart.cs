@@ -364,7 +364,7 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
 						if (scaleSetting.ApplyRecipeScalerTo != CYOSPartSlot.invalid)
 						{
                             // add 0.1 as a hack to make negative numbers not go to zero
-                            float percentValue = (((SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().GetParameterValue(scaleSetting.ApplyRecipeScalerTo) + 0.1f) / 9f));
+                            float percentValue = (((CreaturesManager.Instance.GetCurrentCreatureRecipe().GetParameterValue(scaleSetting.ApplyRecipeScalerTo) + 0.1f) / 9f));
 							offsetX += percentValue*scaleSetting.RecipeOffsetX;
 							offsetY += percentValue*scaleSetting.RecipeOffsetY;
 							offsetZ += percentValue*scaleSetting.RecipeOffsetZ;
@@ -991,7 +991,7 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
 		// ID returns at once even if the retrieval fails.
 		CurrentPartID                = ID;
 		string      fullAssetPath    = Path.Combine(TextureQualityPath, part._assetPath );
-		SingletonBehavior<AssetManager>.Instance.Retrieve<UnityEngine.GameObject>(fullAssetPath, (prefab, context) =>
+		AssetManager.Instance.Retrieve<UnityEngine.GameObject>(fullAssetPath, (prefab, context) =>
 		{
 			if (prefab == null)
 			{
@@ -1016,7 +1016,7 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
 				SoundPlayer.Play(part);
 			}
 			
-			SingletonBehavior<AssetManager>.Instance.AssetCleanup(0);
+			AssetManager.Instance.AssetCleanup(0);
 
 		}, null);
 	}
@@ -1030,7 +1030,7 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
     {
         if (runTimeController == null)
         {
-            SingletonBehavior<AnimationCacheManager>.Instance.GetController(PartModel.FightingClass, cc =>
+            AnimationCacheManager.Instance.GetController(PartModel.FightingClass, cc =>
             {
                 SetClassController(cc, part);
             });
@@ -1079,7 +1079,7 @@ public class CYOSBodyPart : MonoBehaviour, IPartFactory
         foreach (var anim in AnimationHeadAnims)
         {
             var animName = anim;
-            SingletonBehavior<AssetManager>.Instance.Retrieve<UnityEngine.AnimationClip>(path, animName, (eyeClip, context) =>
+            AssetManager.Instance.Retrieve<UnityEngine.AnimationClip>(path, animName, (eyeClip, context) =>
             {
                 if (eyeClip != null)
                 {

@@ -28,7 +28,7 @@ public class CYOSColor
     public CYOSColor(int r, int g, int b, int id, string name)
     {
         // The three-argument Color constructor sets alpha to 1.
-        m_Color = new Color((float)r / DENOMINATOR, (float)g / DENOMINATOR, (float)b / DENOMINATOR);
+        m_Color = new Color(r / DENOMINATOR, g / DENOMINATOR, b / DENOMINATOR);
         m_ID    = id;
         m_Name  = name;
 

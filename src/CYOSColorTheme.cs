@@ -33,11 +33,11 @@ public class CYOSColorTheme
     /// </summary>
     public CYOSColorTheme(int a, int b, int c, int d, int e, string name = "Custom")
     {
-        m_Colors.Add(SingletonBehavior<ColorDatabase>.Instance.GetColor(a));
-        m_Colors.Add(SingletonBehavior<ColorDatabase>.Instance.GetColor(b));
-        m_Colors.Add(SingletonBehavior<ColorDatabase>.Instance.GetColor(c));
-        m_Colors.Add(SingletonBehavior<ColorDatabase>.Instance.GetColor(d));
-        m_Colors.Add(SingletonBehavior<ColorDatabase>.Instance.GetColor(e));
+        m_Colors.Add(ColorDatabase.Instance.GetColor(a));
+        m_Colors.Add(ColorDatabase.Instance.GetColor(b));
+        m_Colors.Add(ColorDatabase.Instance.GetColor(c));
+        m_Colors.Add(ColorDatabase.Instance.GetColor(d));
+        m_Colors.Add(ColorDatabase.Instance.GetColor(e));
         m_Name      = name;
         m_Element   = string.Empty;
     }
@@ -147,11 +147,11 @@ public class CYOSColorTheme
     private static CYOSColorTheme generateRandomTheme()
     {
         return new CYOSColorTheme(
-            SingletonBehavior<ColorDatabase>.Instance.GetColor(UnityEngine.Random.Range(0, SingletonBehavior<ColorDatabase>.Instance.Colors.Count)),
-            SingletonBehavior<ColorDatabase>.Instance.GetColor(UnityEngine.Random.Range(0, SingletonBehavior<ColorDatabase>.Instance.Colors.Count)),
-            SingletonBehavior<ColorDatabase>.Instance.GetColor(UnityEngine.Random.Range(0, SingletonBehavior<ColorDatabase>.Instance.Colors.Count)),
-            SingletonBehavior<ColorDatabase>.Instance.GetColor(UnityEngine.Random.Range(0, SingletonBehavior<ColorDatabase>.Instance.Colors.Count)),
-            SingletonBehavior<ColorDatabase>.Instance.GetColor(UnityEngine.Random.Range(0, SingletonBehavior<ColorDatabase>.Instance.Colors.Count)),
+            ColorDatabase.Instance.GetColor(UnityEngine.Random.Range(0, ColorDatabase.Instance.Colors.Count)),
+            ColorDatabase.Instance.GetColor(UnityEngine.Random.Range(0, ColorDatabase.Instance.Colors.Count)),
+            ColorDatabase.Instance.GetColor(UnityEngine.Random.Range(0, ColorDatabase.Instance.Colors.Count)),
+            ColorDatabase.Instance.GetColor(UnityEngine.Random.Range(0, ColorDatabase.Instance.Colors.Count)),
+            ColorDatabase.Instance.GetColor(UnityEngine.Random.Range(0, ColorDatabase.Instance.Colors.Count)),
             "Custom", string.Empty);
     }
 

@@ -48,7 +48,7 @@ public class CharacterModel
         Head.Parent = Torso;
         // The part id stored in the current creature's characterclass slot is cast straight to
         // FightingClass, so the ids in that slot must equal the enum's values.
-        FightingClass fClass = (FightingClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass);
+        FightingClass fClass = (FightingClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass);
 
         // Thrown fighters carry the backpack on the head; every other class mounts it on the
         // torso.
@@ -61,8 +61,8 @@ public class CharacterModel
         
         // The weapon list file and the class flags both come from the fighting class, so weaponr
         // is the only slot whose list file varies, and all slots share the same flags.
-        string weaponPartlist = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassWeaponList(fClass);
-        int classFlags = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassFlags(fClass);
+        string weaponPartlist = PartsManager.Instance.FightingClassList.GetFightingClassWeaponList(fClass);
+        int classFlags = PartsManager.Instance.FightingClassList.GetFightingClassFlags(fClass);
 
         PartsInfo.Add(CYOSPartSlot.head, new PartModel(){ ClassFlags = classFlags, FightingClass = fClass, PartType = CYOSPartSlot.head, PartsListFile = "CYOS_Heads_List", Part = Head});
         PartsInfo.Add(CYOSPartSlot.eyematerial, new PartModel(){ ClassFlags = classFlags, FightingClass = fClass, PartType = CYOSPartSlot.eyematerial, PartsListFile = "Eyes", Part = Eyes});

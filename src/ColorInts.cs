@@ -29,6 +29,6 @@ public class ColorInts {
 	/// black.
 	/// </summary>
 	public Color GetColor() {
-		return new Color((float) red/255.0f, (float) green/255.0f, (float) blue/255.0f, (float) alpha/255.0f);
+		return new Color(red/255.0f, green/255.0f, blue/255.0f, alpha/255.0f);
 	}
 }

@@ -81,7 +81,7 @@ public class ColorPalette : MonoBehaviour
         Vector3 offset = ICON_OFFSET + new Vector3( j * ( ICON_WIDTH + ICON_PADDING ), -i * ( ICON_WIDTH + ICON_PADDING ), 0.0f );
         Vector3 translation = new Vector3( screenScale.x * offset.x, screenScale.y * offset.y, 0.0f );
         go.transform.Translate( translation );
-        button.SetColor( SingletonBehavior<ColorDatabase>.Instance.GetColor( i * PALETTE_UNIT_WIDTH + j ) );
+        button.SetColor( ColorDatabase.Instance.GetColor( i * PALETTE_UNIT_WIDTH + j ) );
         button.SetColorPalette( this );
         // Swatch 0 is crossed out; it is also what an empty custom slot maps to.
         if ( j == 0 && i == 0 )
@@ -311,7 +311,7 @@ public class ColorPalette : MonoBehaviour
 
   public int GetCurrentColorThemeIndex()
   {
-    return SingletonBehavior<ColorDatabase>.Instance.GetColorThemeIndexFromColors(
+    return ColorDatabase.Instance.GetColorThemeIndexFromColors(
       CustomColorButtons[0].GetCurrentColor().ID,
       CustomColorButtons[1].GetCurrentColor().ID,
       CustomColorButtons[2].GetCurrentColor().ID,

@@ -88,7 +88,7 @@ public class Eyes : IPartFactory {
     /// </summary>
     private void parent_OnPostChange() {
         LoadPart(CurrentPartID, Creature.PartChangeScope.SinglePart, () => {
-            SetColors(SingletonBehavior<CreaturesManager>.Instance.GetColorThemeFromColorGroup(SingletonBehavior<CreaturesManager>.Instance.EyeColors, "Custom"), SingletonBehavior<CreaturesManager>.Instance.EyeColors);
+            SetColors(CreaturesManager.Instance.GetColorThemeFromColorGroup(CreaturesManager.Instance.EyeColors, "Custom"), CreaturesManager.Instance.EyeColors);
         });
     }
     /// <summary>
@@ -98,7 +98,7 @@ public class Eyes : IPartFactory {
     /// </summary>
     private IGXMaterial getDefaultEyeMaterial(IPartFactory headPart) {
         IGXMaterial igxMaterial = null;
-        PartsList partsList = SingletonBehavior<PartsManager>.Instance.FindPartsList(CYOSPartSlot.head, -1);
+        PartsList partsList = PartsManager.Instance.FindPartsList(CYOSPartSlot.head, -1);
         Part part = partsList.FindPart(headPart.CurrentPartID);
         foreach (IGXMaterial iSGMaterial in part._materials) {
             if (iSGMaterial._name == "CYOS_Eyes_Skin") {
@@ -138,7 +138,7 @@ public class Eyes : IPartFactory {
         currentPart = PartModel.PartsList.FindPart(ID);
         // Eyes is not a MonoBehaviour, so the coroutine runs on the CreaturesManager. LoadPart
         // returns before the textures are set, and onComplete runs later, from the coroutine.
-        SingletonBehavior<CreaturesManager>.Instance.StartCoroutine(switchPart(currentPart, partScope, onComplete));
+        CreaturesManager.Instance.StartCoroutine(switchPart(currentPart, partScope, onComplete));
     }
     private IEnumerator switchPart(Part currentPart, Creature.PartChangeScope changeScope, Action onComplete) {
         // A missing or destroyed Unity object tests false, so this waits frame by frame until the
@@ -194,7 +194,7 @@ public class Eyes : IPartFactory {
             onComplete();
         }
         if (changeScope == Creature.PartChangeScope.SinglePart) {
-            SingletonBehavior<AudioUIManager>.Instance.PlaySound("NewEyes", null);
+            AudioUIManager.Instance.PlaySound("NewEyes", null);
         }
     }
     private void CleanUpPrevious() {
@@ -276,9 +276,9 @@ public class Eyes : IPartFactory {
     /// written here do not reach other renderers.
     /// </summary>
     public void SetColors(CYOSColorTheme theme, ColorGroup colorGroup) {
-        Part part = partModel.PartsList.FindPart(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().EyeMaterial);
+        Part part = partModel.PartsList.FindPart(CreaturesManager.Instance.GetCurrentCreatureRecipe().EyeMaterial);
         if (part == null) {
-            Debug.LogError("Failed to set part color because the recipe had an invalid value of: " + SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().EyeMaterial);
+            Debug.LogError("Failed to set part color because the recipe had an invalid value of: " + CreaturesManager.Instance.GetCurrentCreatureRecipe().EyeMaterial);
             return;
         }
         GameObject mesh = CYOSBodyPart.FindMesh(parent.GetInstantiatedGameObject());
@@ -317,7 +317,7 @@ public class Eyes : IPartFactory {
                 if (material.PaletIndexes.Count > 0) {
                     int palette = material.PaletIndexes[0];
                     if (palette > 0) {
-                        int index = SingletonBehavior<ColorDatabase>.Instance.PaletteIndexToThemeIndex[palette];
+                        int index = ColorDatabase.Instance.PaletteIndexToThemeIndex[palette];
                         // A theme index whose slot in this colour group is invalid is left
                         // unchanged.
                         if (colorGroup.PartSlots[index] != CYOSPartSlot.invalid) {
@@ -351,7 +351,7 @@ public class Eyes : IPartFactory {
                 if (material.PaletIndexes.Count > 1) {
                     int palette2 = material.PaletIndexes[1];
                     if (palette2 > 0) {
-                        int index2 = SingletonBehavior<ColorDatabase>.Instance.PaletteIndexToThemeIndex[palette2];
+                        int index2 = ColorDatabase.Instance.PaletteIndexToThemeIndex[palette2];
                         if (colorGroup.PartSlots[index2] != CYOSPartSlot.invalid) {
                             if (index2 < theme.Count) {
                                 Color32 c2 = theme[index2].Color;

@@ -194,7 +194,7 @@ public abstract class GearBase : IPartFactory
 
         // GearBase is not a MonoBehaviour and cannot start coroutines, so switchPart runs on the
         // CreaturesManager singleton.
-        SingletonBehavior<CreaturesManager>.Instance.StartCoroutine( switchPart( currentPart, partScope, onPartDoneSwitching ) );
+        CreaturesManager.Instance.StartCoroutine( switchPart( currentPart, partScope, onPartDoneSwitching ) );
     }
 
     /// <summary>
@@ -351,7 +351,7 @@ public abstract class GearBase : IPartFactory
         {
             // The asset path gets the "256/" prefix. The item is passed as the last argument and
             // comes back as itemScope, and the callback reads its attach points from there.
-            SingletonBehavior<AssetManager>.Instance.Retrieve<GameObject>( "256/" + item.AssetPath,
+            AssetManager.Instance.Retrieve<GameObject>( "256/" + item.AssetPath,
             ( prefab, itemScope ) => {
 
                 if (prefab == null)
@@ -408,7 +408,7 @@ public abstract class GearBase : IPartFactory
                     soundPlayer.Play( part );
 				}
 
-				SingletonBehavior<AssetManager>.Instance.AssetCleanup();
+				AssetManager.Instance.AssetCleanup();
 
 			}, item);
 		}

@@ -39,7 +39,7 @@ public class PartModel
         if (Part != null)
         {
             Part.PartModel = this;
-            PartsList = SingletonBehavior<PartsManager>.Instance.FindPartsList( PartsListFile, this.ClassFlags );
+            PartsList = PartsManager.Instance.FindPartsList( PartsListFile, this.ClassFlags );
             if (PartsList == null)
             {
                 // PartsList stays null here; LoadPart then logs this and completes without

@@ -484,28 +484,28 @@ public class Attributes
 
     public int Armor
     {
-        get { return this.eCA_CyosArmor.HasValue ? this.eCA_CyosArmor.Value : (int)0; }
+        get { return this.eCA_CyosArmor.HasValue ? this.eCA_CyosArmor.Value : 0; }
     }
 
     public int? eCA_CyosSpeed { get; set; }
 
     public int Speed
     {
-        get { return this.eCA_CyosSpeed.HasValue ? this.eCA_CyosSpeed.Value : (int)0; }
+        get { return this.eCA_CyosSpeed.HasValue ? this.eCA_CyosSpeed.Value : 0; }
     }
 
     public int? eCA_CyosLuck { get; set; }
 
     public int Luck
     {
-        get { return this.eCA_CyosLuck.HasValue ? this.eCA_CyosLuck.Value : (int)0; }
+        get { return this.eCA_CyosLuck.HasValue ? this.eCA_CyosLuck.Value : 0; }
     }
 
     public int? eCA_CyosAttack { get; set; }
 
     public int Attack
     {
-        get { return this.eCA_CyosAttack.HasValue ? this.eCA_CyosAttack.Value : (int)0; }
+        get { return this.eCA_CyosAttack.HasValue ? this.eCA_CyosAttack.Value : 0; }
     }
 }
 
