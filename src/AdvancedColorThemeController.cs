@@ -74,30 +74,30 @@ public class AdvancedColorThemeController : MonoBehaviour {
         // CanHeadEyeColorBeModified allows it.
         if (AdvancedSelectionMode)
         {
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.HeadColors);
-            if (SingletonBehavior<CreaturesManager>.Instance.CanHeadEyeColorBeModified())
+            theme_selector_slots.Add(CreaturesManager.Instance.HeadColors);
+            if (CreaturesManager.Instance.CanHeadEyeColorBeModified())
             {
-                theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.EyeColors);
+                theme_selector_slots.Add(CreaturesManager.Instance.EyeColors);
             }
 
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.EarColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.TorsoColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.ArmColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.LegsColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.TailColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.EarColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.TorsoColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.ArmColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.LegsColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.TailColors);
 
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.HeadGearColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.ShoulderGuardsColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.ArmGuardsColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.LegGuardsColors);
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.BackpackColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.HeadGearColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.ShoulderGuardsColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.ArmGuardsColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.LegGuardsColors);
+            theme_selector_slots.Add(CreaturesManager.Instance.BackpackColors);
         }
         else
         {
-            theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.MainColors);
-            if (SingletonBehavior<CreaturesManager>.Instance.CanHeadEyeColorBeModified())
+            theme_selector_slots.Add(CreaturesManager.Instance.MainColors);
+            if (CreaturesManager.Instance.CanHeadEyeColorBeModified())
             {
-                theme_selector_slots.Add(SingletonBehavior<CreaturesManager>.Instance.EyeColors);
+                theme_selector_slots.Add(CreaturesManager.Instance.EyeColors);
             }
         }
 
@@ -106,8 +106,8 @@ public class AdvancedColorThemeController : MonoBehaviour {
         // no selector.
         foreach (var colorGroup in theme_selector_slots)
         {
-            if (SingletonBehavior<CreaturesManager>.Instance.IsPartSlotEquipped(colorGroup.ParentPartSlot) &&
-                SingletonBehavior<CreaturesManager>.Instance.CanPartColorBeModified(colorGroup.ParentPartSlot))
+            if (CreaturesManager.Instance.IsPartSlotEquipped(colorGroup.ParentPartSlot) &&
+                CreaturesManager.Instance.CanPartColorBeModified(colorGroup.ParentPartSlot))
             {
                 GameObject newThemeSelector = (GameObject)Instantiate(ColorThemeSelectorPrefab);
                 // Passing false keeps the prefab's local layout values instead of preserving its
@@ -124,7 +124,7 @@ public class AdvancedColorThemeController : MonoBehaviour {
                 string colorNameString = colorGroup.Name;
                 // For the legs group, when the current recipe's Class is 8, the localisation key
                 // "Tasset" is used instead of the group's name.
-                if (colorGroup.ParentPartSlot == CYOSPartSlot.legs && SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().Class == 8)
+                if (colorGroup.ParentPartSlot == CYOSPartSlot.legs && CreaturesManager.Instance.GetCurrentCreatureRecipe().Class == 8)
                 {
                     colorNameString = "Tasset";
                 }
@@ -134,7 +134,7 @@ public class AdvancedColorThemeController : MonoBehaviour {
                 // GetCurrentColorThemeFromColorGroup fills themeIndex through ref, and the
                 // selector receives both the theme and that index.
                 int themeIndex = 0;
-                var theme = SingletonBehavior<CreaturesManager>.Instance.GetCurrentColorThemeFromColorGroup(colorGroup, ref themeIndex);
+                var theme = CreaturesManager.Instance.GetCurrentColorThemeFromColorGroup(colorGroup, ref themeIndex);
 
                 themeSelectorComponent.SetTheme(theme, themeIndex, true);
             }
@@ -196,23 +196,23 @@ public class AdvancedColorThemeController : MonoBehaviour {
         switch (m_SceneState)
         {
             case SceneState.SelectingTheme:     // Go back to CYOS
-                SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
+                CreaturesManager.Instance.SaveCurrentCreature();
                 GameObject.Find("CYOSSceneController").GetComponent<CYOSSceneController>().GoBack();
                 break;
             case SceneState.SelectingColor:             // Back to theme selection
-                SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+                AudioUIManager.Instance.ButtonClick();
                 Palette.SetActive(false);
 
                 ThemeSelectorGroup.SetActive(true);
                 int themeIndex = 0;
                 // m_CurrentColorGroup was set by OnThemeIconClick when the palette was opened.
-                var theme = SingletonBehavior<CreaturesManager>.Instance.GetCurrentColorThemeFromColorGroup(m_CurrentColorGroup, ref themeIndex);
+                var theme = CreaturesManager.Instance.GetCurrentColorThemeFromColorGroup(m_CurrentColorGroup, ref themeIndex);
 
                 var colorThemeSelector = findColorThemeSelector(m_CurrentColorGroup);
                 colorThemeSelector.SetTheme(theme, themeIndex, true);
 
                 m_SceneState = SceneState.SelectingTheme;
-                SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
+                CreaturesManager.Instance.SaveCurrentCreature();
                 break;
         }
     }
@@ -226,18 +226,18 @@ public class AdvancedColorThemeController : MonoBehaviour {
         switch (m_SceneState)
         {
             case SceneState.SelectingTheme:     // Go back to CYOS
-                SingletonBehavior<CreaturesManager>.Instance.RevertTempCreatureToCurrent();
+                CreaturesManager.Instance.RevertTempCreatureToCurrent();
                 GameObject.Find("CYOSSceneController").GetComponent<CYOSSceneController>().GoBack();
                 break;
             case SceneState.SelectingColor:             // Back to theme selection
-                SingletonBehavior<AudioUIManager>.Instance.BackClick();
+                AudioUIManager.Instance.BackClick();
                 ThemeSelectorGroup.SetActive(true);          // Turn this on so color selectors stay on until theme selection turned off.
                 m_SceneState = SceneState.SelectingTheme;
 
                 Palette.SetActive(false);
                 m_SceneState = SceneState.SelectingTheme;
 
-                SingletonBehavior<CreaturesManager>.Instance.RevertTempCreatureToCurrent();
+                CreaturesManager.Instance.RevertTempCreatureToCurrent();
 
                 break;
         }
@@ -255,7 +255,7 @@ public class AdvancedColorThemeController : MonoBehaviour {
             case SceneState.SelectingTheme:     // Randomize theme
                 foreach (GameObject gobj in colorSelectorList)
                 {
-                    gobj.GetComponent<ColorThemeSelector>().RandomizeSelection(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureElementName());
+                    gobj.GetComponent<ColorThemeSelector>().RandomizeSelection(CreaturesManager.Instance.GetCurrentCreatureElementName());
                 }
                 break;
             case SceneState.SelectingColor:     // Randomize colors in current palette
@@ -271,7 +271,7 @@ public class AdvancedColorThemeController : MonoBehaviour {
     /// </summary>
     private void OnThemeIconClick(ColorGroup colorGroup, CYOSColorTheme theme)
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
 
         ThemeSelectorGroup.SetActive(false);
@@ -302,7 +302,7 @@ public class AdvancedColorThemeController : MonoBehaviour {
         {
             if (colorGroup.ParentPartSlot == CYOSPartSlot.invalid)  // Set the complete theme
             {
-                SingletonBehavior<CreaturesManager>.Instance.SetSingleThemeToAllParts(theme);
+                CreaturesManager.Instance.SetSingleThemeToAllParts(theme);
             }
             else
             {
@@ -314,11 +314,11 @@ public class AdvancedColorThemeController : MonoBehaviour {
                         // ThemeIndexPartSlotDictionary maps a part slot to the theme entry it
                         // takes. For example, if it maps a slot to 2, that part receives
                         // theme[2].ID.
-                        int index = SingletonBehavior<CreaturesManager>.Instance.ThemeIndexPartSlotDictionary[colorGroup.PartSlots[partIndex]];
-                        SingletonBehavior<CreaturesManager>.Instance.SetPartToCurrentCreature(colorGroup.PartSlots[partIndex], theme[index].ID, Creature.PartChangeScope.SinglePart, null);
+                        int index = CreaturesManager.Instance.ThemeIndexPartSlotDictionary[colorGroup.PartSlots[partIndex]];
+                        CreaturesManager.Instance.SetPartToCurrentCreature(colorGroup.PartSlots[partIndex], theme[index].ID, Creature.PartChangeScope.SinglePart, null);
                     }
                 }
-                SingletonBehavior<CreaturesManager>.Instance.SetThemeForPart(colorGroup.ParentPartSlot, theme);
+                CreaturesManager.Instance.SetThemeForPart(colorGroup.ParentPartSlot, theme);
             }
             // The sound plays only when every step above succeeded.
             playThemeChangeSound();
@@ -333,6 +333,6 @@ public class AdvancedColorThemeController : MonoBehaviour {
 
     private void playThemeChangeSound()
     {
-        SingletonBehavior<AudioUIManager>.Instance.PlaySound("ColorChange");
+        AudioUIManager.Instance.PlaySound("ColorChange");
     }
 }

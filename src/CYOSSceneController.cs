@@ -240,12 +240,12 @@ public class CYOSSceneController : MonoBehaviour {
     {
         if (UnityEngine.Input.GetKey(KeyCode.D))
         {
-            Debug.Log(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().Dump(false));
+            Debug.Log(CreaturesManager.Instance.GetCurrentCreatureRecipe().Dump(false));
         }
 
         if (UnityEngine.Input.GetKey(KeyCode.U))
         {
-            if (!SingletonBehavior<CreaturesManager>.Instance.SettingPart)
+            if (!CreaturesManager.Instance.SettingPart)
             {
                 ButtonCreator.RandomizeButtonClicked();
             }
@@ -254,14 +254,14 @@ public class CYOSSceneController : MonoBehaviour {
 
     IEnumerator Start()
     {
-        while (!SingletonBehavior<CreaturesManager>.Instance.IsLoaded)
+        while (!CreaturesManager.Instance.IsLoaded)
         {
             Debug.Log("CyosSceneController is waiting on CreaturesManager");
             yield return new WaitForEndOfFrame();
             yield return null;
         }
 
-        while (!SingletonBehavior<AnimationCacheManager>.Instance.IsDoneLoading)
+        while (!AnimationCacheManager.Instance.IsDoneLoading)
         {
             Debug.Log("CyosSceneController is waiting on AnimationCacheManager");
             yield return new WaitForEndOfFrame();
@@ -275,13 +275,13 @@ public class CYOSSceneController : MonoBehaviour {
         characterRoot.transform.SetParent(Camera.main.transform, false);
 
         creatureBehaviour = characterRoot.transform.Find(Character).GetComponent<SkylanderCreatureBehaviour>();
-        SingletonBehavior<CreaturesManager>.Instance.Behaviour = creatureBehaviour;
+        CreaturesManager.Instance.Behaviour = creatureBehaviour;
         creatureBehaviour.LandscapeRotationRegion = LandscapeRotationRegion;
         characterRoot.SetActive(true);
 
-        SingletonBehavior<CreaturesManager>.Instance.RotateCharacterToFaceCamera();
+        CreaturesManager.Instance.RotateCharacterToFaceCamera();
 
-        SingletonBehavior<OrientationNotificationManager>.Instance.OrientationChange += OnOrientationChange;
+        OrientationNotificationManager.Instance.OrientationChange += OnOrientationChange;
 
         rootMenuPage = new MenuPage("IMAGINATOR CREATOR", EditShareOrderMenuPanel, true, true);
 
@@ -381,18 +381,18 @@ public class CYOSSceneController : MonoBehaviour {
 
         ThrobberCanvas.gameObject.SetActive(true);
 
-        SingletonBehavior<CreaturesManager>.Instance.RefreshAllParts(OnCompleteCharacterRefresh);
+        CreaturesManager.Instance.RefreshAllParts(OnCompleteCharacterRefresh);
 
         previousMenuPage = string.Empty;
 
         editNameText.onEndEdit.AddListener(delegate { EditNameFieldEndEdit (editNameText.text); } );
 
         ChestsSceneController.Sender = "CYOSScene";
-        if (SingletonBehavior<CreaturesManager>.Instance.WasJustChirped)
+        if (CreaturesManager.Instance.WasJustChirped)
         {
             HelpModal.Show("CONGRATULATIONS!", "ImaginatorTransferredMessage", null, "Ok, got it.");
-            SingletonBehavior<CreaturesManager>.Instance.WasJustChirped = false;
-            SingletonBehavior<CreaturesManager>.Instance.SaveCreatures(true);
+            CreaturesManager.Instance.WasJustChirped = false;
+            CreaturesManager.Instance.SaveCreatures(true);
         }
     }
 
@@ -433,10 +433,10 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void OnDynamicMenuClick(int ID, int previousPartID)
     {
-        if (!SingletonBehavior<CreaturesManager>.Instance.SettingPart)
+        if (!CreaturesManager.Instance.SettingPart)
         {
-            bool partSettable = SingletonBehavior<CreaturesManager>.Instance.SetPartToCurrentCreature(
-                currentMenuPage.PartSlot, ID, Creature.PartChangeScope.SinglePart, SingletonBehavior<CreaturesManager>.Instance.RefreshSize);
+            bool partSettable = CreaturesManager.Instance.SetPartToCurrentCreature(
+                currentMenuPage.PartSlot, ID, Creature.PartChangeScope.SinglePart, CreaturesManager.Instance.RefreshSize);
 
             GearNotVisibleTextPanel.SetActive(!partSettable);
 
@@ -453,8 +453,8 @@ public class CYOSSceneController : MonoBehaviour {
     public void OnTreasureChestClicked()
     {
         TakeCreatureSelfie();
-        SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
-        SingletonBehavior<CreaturesManager>.Instance.SaveCreatures(false);
+        CreaturesManager.Instance.SaveCurrentCreature();
+        CreaturesManager.Instance.SaveCreatures(false);
         Resources.UnloadUnusedAssets();
     }
 
@@ -474,8 +474,8 @@ public class CYOSSceneController : MonoBehaviour {
             {
                 m_OrientationReady = false;
 
-                SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
-                SingletonBehavior<CreaturesManager>.Instance.SaveCreatures(false);
+                CreaturesManager.Instance.SaveCurrentCreature();
+                CreaturesManager.Instance.SaveCreatures(false);
                 currentMenuPage.SetActive(false);
                 currentMenuPage = currentMenuPage.Parent;
 
@@ -485,7 +485,7 @@ public class CYOSSceneController : MonoBehaviour {
                 displayStatsPanel();
 
                 // kind of a hack -- when going back digging down one level has to play the back click
-                SingletonBehavior<AudioUIManager>.Instance.BackClick();
+                AudioUIManager.Instance.BackClick();
 
                 TakeCreatureSelfie();
             }
@@ -515,7 +515,7 @@ public class CYOSSceneController : MonoBehaviour {
 
             displayStatsPanel();
 
-            SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+            AudioUIManager.Instance.ButtonClick();
             Resources.UnloadUnusedAssets();
         }
     }
@@ -535,7 +535,7 @@ public class CYOSSceneController : MonoBehaviour {
 
         displayStatsPanel();
 
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         Resources.UnloadUnusedAssets();
     }
 
@@ -637,7 +637,7 @@ public class CYOSSceneController : MonoBehaviour {
         int partID = -1;
         if (currentMenuPage.PartSlot != CYOSPartSlot.invalid)
         {
-            partID = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(currentMenuPage.PartSlot);
+            partID = CreaturesManager.Instance.GetPartIDFromCurrentCreature(currentMenuPage.PartSlot);
         }
 
         return partID;
@@ -660,7 +660,7 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void EditNameFieldEndEdit(string newName)
     {
-        string filtered = SingletonBehavior<LanguageManager>.Instance.FilterCharacters(editNameText.text);
+        string filtered = LanguageManager.Instance.FilterCharacters(editNameText.text);
         if (filtered != editNameText.text)
         {
             editNameText.text = filtered;
@@ -679,7 +679,7 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void EditNameOKButtonSuccess()
     {
-        SingletonBehavior<CreaturesManager>.Instance.SetNameToCurrentCreature(editNameText.text);
+        CreaturesManager.Instance.SetNameToCurrentCreature(editNameText.text);
 
         // and go back
         GoBack();
@@ -687,7 +687,7 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void SetCurrentCreatureIndex(int index)
     {
-        SingletonBehavior<CreaturesManager>.Instance.CurrentCreatureIndex = index;
+        CreaturesManager.Instance.CurrentCreatureIndex = index;
     }
 
     void displayStatsPanel()
@@ -696,7 +696,7 @@ public class CYOSSceneController : MonoBehaviour {
         CharacterInfoPanel .SetActive(currentMenuPage.ShowNamePanel);
         StatsPanel.SetActive(currentMenuPage.ShowStatsPanel);
         GearNotVisibleTextPanel.SetActive(
-        !SingletonBehavior<CreaturesManager>.Instance.CheckIfPartCanBeEquipped(currentMenuPage.PartSlot));
+        !CreaturesManager.Instance.CheckIfPartCanBeEquipped(currentMenuPage.PartSlot));
     }
 
     public void UpdateStatsPanel(int newPartID = -1, int previousPartID = -1)
@@ -760,7 +760,7 @@ public class CYOSSceneController : MonoBehaviour {
         ThrobberCanvas.gameObject.SetActive(true);
         ErrorModal em = ErrorModalCanvas.GetComponent<ErrorModal>();
 
-        string creatureName = SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureName();
+        string creatureName = CreaturesManager.Instance.GetCurrentCreatureName();
 
         CSServices.Instance.VetContent(new string[]{creatureName,PlayerInfo.Instance.CreatorName}, (RESTStatus status, CSServices.FilterResult filter, bool[] accepted)=>{            
             if (status.IsSuccess && accepted != null)
@@ -800,7 +800,7 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void ShareButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         Resources.UnloadUnusedAssets();
         Resources.UnloadUnusedAssets();
         m_ShareImageFileName = string.Format("{0}.png", Guid.NewGuid());
@@ -808,13 +808,13 @@ public class CYOSSceneController : MonoBehaviour {
         m_ShareImageName = LocalizationManager.GetText("SHARING_TEXT");
         ShareImageCamera toTake = shareImageCamera.GetComponent<ShareImageCamera>();
         toTake.TakeHighResBodyShot(m_ShareImageFileName);
-        SingletonBehavior<SharingBridge>.Instance.ShareWithImageAndText(Path.Combine(Application.persistentDataPath, m_ShareImageFileName), m_ShareImageName);
+        SharingBridge.Instance.ShareWithImageAndText(Path.Combine(Application.persistentDataPath, m_ShareImageFileName), m_ShareImageName);
 
         string eventName = "ImaginatorShared";
         var eventArgs = new Dictionary<string, object> {
             { "userName", DWServices.Instance.Username },
             { "creatorName", PlayerInfo.Instance.CreatorName },
-            { "recipe", SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().GetSerialized() }
+            { "recipe", CreaturesManager.Instance.GetCurrentCreatureRecipe().GetSerialized() }
         };
         Analytics.CustomEvent (eventName, eventArgs);
 
@@ -824,7 +824,7 @@ public class CYOSSceneController : MonoBehaviour {
     public void PlaceOrderButtonClicked()
     {
         ErrorModal em = ErrorModalCanvas.GetComponent<ErrorModal>();
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
         ThrobberCanvas.gameObject.SetActive(true);
         Resources.UnloadUnusedAssets();
@@ -855,9 +855,9 @@ public class CYOSSceneController : MonoBehaviour {
     public void PlaceOrderTests()
     {
         ErrorModal em = ErrorModalCanvas.GetComponent<ErrorModal>();
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
-        DWServices.Instance.StartSession(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe(),
+        DWServices.Instance.StartSession(CreaturesManager.Instance.GetCurrentCreatureRecipe(),
         PlayerInfo.Instance.CreatorName, delegate(RESTStatus dwstat) {
             IfCreatureAndUserNamesOk(delegate()
             {
@@ -875,7 +875,7 @@ public class CYOSSceneController : MonoBehaviour {
                                 { "userName", DWServices.Instance.Username },
                                 { "sessionID", DWServices.Instance.SessionID },
                                 { "creatorName", PlayerInfo.Instance.CreatorName },
-                                { "recipe", SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().GetSerialized() }
+                                { "recipe", CreaturesManager.Instance.GetCurrentCreatureRecipe().GetSerialized() }
                             };
                             Analytics.CustomEvent (eventName, eventArgs);
 
@@ -895,7 +895,7 @@ public class CYOSSceneController : MonoBehaviour {
                         em.gameObject.SetActive(true);
                     }
 
-                }, SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe());
+                }, CreaturesManager.Instance.GetCurrentCreatureRecipe());
             }, true);
         });
     }
@@ -903,20 +903,20 @@ public class CYOSSceneController : MonoBehaviour {
     public void GoBackToMyCreationsList()
     {
         TakeCreatureSelfie();
-        SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
-        SingletonBehavior<CreaturesManager>.Instance.SaveCreatures(true);
+        CreaturesManager.Instance.SaveCurrentCreature();
+        CreaturesManager.Instance.SaveCreatures(true);
 
         string eventName = "ImaginatorSaved";
         var eventArgs = new Dictionary<string, object> {
             { "userName", DWServices.Instance.Username },
             { "creatorName", PlayerInfo.Instance.CreatorName },
-            { "recipe", SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().GetSerialized() }
+            { "recipe", CreaturesManager.Instance.GetCurrentCreatureRecipe().GetSerialized() }
         };
         
         Analytics.CustomEvent (eventName, eventArgs);
 
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("MyCreations");
+        AudioUIManager.Instance.BackClick();
+        WELRITECSceneManager.Instance.SwitchScene("MyCreations");
     }
 
     private void OnOrientationChange(DeviceOrientation orientation)
@@ -956,7 +956,7 @@ public class CYOSSceneController : MonoBehaviour {
     public void TakeCreatureSelfie()
     {
         SelfieCamera toTake = selfieCamera.GetComponent<SelfieCamera>();
-        toTake.TakeSelfieImage(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureImageFileName());
+        toTake.TakeSelfieImage(CreaturesManager.Instance.GetCurrentCreatureImageFileName());
     }
 
     private bool checkForNewLookItem()
@@ -997,7 +997,7 @@ public class CYOSSceneController : MonoBehaviour {
 
     private bool checkForNewPartsListPart(string partsListName)
     {
-        return SingletonBehavior<PartsManager>.Instance.CheckForNewPart(partsListName, SingletonBehavior<UnlocksManager>.Instance);
+        return PartsManager.Instance.CheckForNewPart(partsListName, UnlocksManager.Instance);
     }
 
     string getStatString(int stat, string description)
@@ -1088,7 +1088,7 @@ public class CYOSSceneController : MonoBehaviour {
             displayStatsPanel();
 
             // play the correct sound from here (Hack)
-            SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+            AudioUIManager.Instance.ButtonClick();
         }
 
         return (searchResult != null);
@@ -1107,7 +1107,7 @@ public class CYOSSceneController : MonoBehaviour {
 
     public void SwitchToCreature(ulong id)
     {
-        SingletonBehavior<CreaturesManager>.Instance.SwitchToCreature(id);
+        CreaturesManager.Instance.SwitchToCreature(id);
 
         // and go to root
         JumpToMenuRoot();
@@ -1157,8 +1157,8 @@ public class CYOSSceneController : MonoBehaviour {
 
         // should happen now since we don't have OnApplicationPause(true) - but if we do, move these to OnApplicationPause(true)
         TakeCreatureSelfie();
-        SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
-        SingletonBehavior<CreaturesManager>.Instance.SaveCreatures(true);
+        CreaturesManager.Instance.SaveCurrentCreature();
+        CreaturesManager.Instance.SaveCreatures(true);
     }
 
     private void OnDestroy()
@@ -1170,7 +1170,7 @@ public class CYOSSceneController : MonoBehaviour {
         // this can be hit when the application gets quit and the vuforia singleton manager gets lost
         if (!m_IsQuitting)
         {
-            SingletonBehavior<OrientationNotificationManager>.Instance.OrientationChange -= OnOrientationChange;
+            OrientationNotificationManager.Instance.OrientationChange -= OnOrientationChange;
 
             // Some project may not give enough time before destruction for this to run
             // so maybe if it does run it might be sending some messages to an invalid target.
@@ -1185,8 +1185,8 @@ public class CYOSSceneController : MonoBehaviour {
 
             // turn it off first so that all the objects get destroyed, then destroy the character root for the final cleanup
             characterRoot.SetActive(false);
-            SingletonBehavior<CreaturesManager>.Instance.Behaviour.CleanUp();
-            SingletonBehavior<CreaturesManager>.Instance.Behaviour = null;
+            CreaturesManager.Instance.Behaviour.CleanUp();
+            CreaturesManager.Instance.Behaviour = null;
             Destroy(characterRoot);
         }
     }

@@ -23,7 +23,7 @@ public class CYOSStoreSceneController : MonoBehaviour
     private const string LightName = "Directional Light";
     public void GoBackButtonClicked()
     {
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("CYOSScene");
+        WELRITECSceneManager.Instance.SwitchScene("CYOSScene");
     }
     #endregion
 
@@ -58,8 +58,8 @@ public class CYOSStoreSceneController : MonoBehaviour
         characterRoot.SetActive (true);
         StartCoroutine(creatureBehaviour.PlayAnimation("PrintPoses"));
 
-        SingletonBehavior<CreaturesManager>.Instance.Behaviour = creatureBehaviour;
-		SingletonBehavior<CreaturesManager>.Instance.RefreshAllParts();
+        CreaturesManager.Instance.Behaviour = creatureBehaviour;
+		CreaturesManager.Instance.RefreshAllParts();
 
         //Set up 3D print shell and base
         ShellBuilder.CreateShell(characterRoot);

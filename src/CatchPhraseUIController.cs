@@ -148,7 +148,7 @@ public class CatchPhraseUIController : MonoBehaviour
             try { safeStyle = Personality.sStyles[m_CurrentStyleIndex]; }
             catch { safeStyle = Personality.sStyles[0]; }
             AudioController.PlayCatchPhrase(m_PlayCatchPhraseInTime.Value
-                                          , (Personality.CatchPhrasePrefix)((int)m_PrefixValueArray.GetValue(m_CurrentPrefixIndex))
+                                          , (Personality.CatchPhrasePrefix)m_PrefixValueArray.GetValue(m_CurrentPrefixIndex)
                                           , (Personality.CatchPhraseSuffix)m_SuffixValueArray.GetValue(m_CurrentSuffixIndex)
                                           , Personality.sVoices[m_CurrentVoiceIndex]
                                           , safeStyle);

@@ -19,7 +19,7 @@ public class CharacterInfoPanelController : MonoBehaviour
 
 	public void SetElementIcon(ElementClass elementClass)
 	{
-		string iconPath = SingletonBehavior<PartsManager>.Instance.ElementList.GetElementIconPath(elementClass);
+		string iconPath = PartsManager.Instance.ElementList.GetElementIconPath(elementClass);
 		// An empty icon path keeps whatever icon was shown before.
 		if (iconPath.Length > 0)
 		{
@@ -29,7 +29,7 @@ public class CharacterInfoPanelController : MonoBehaviour
 
 	public void SetFightingClassIcon(FightingClass fightingClass)
 	{
-		string iconPath = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassIconPath(fightingClass);
+		string iconPath = PartsManager.Instance.FightingClassList.GetFightingClassIconPath(fightingClass);
 		if (iconPath.Length > 0)
 		{
 			FightingClassIconImage.sprite = Resources.Load<Sprite>(iconPath);
@@ -41,8 +41,8 @@ public class CharacterInfoPanelController : MonoBehaviour
 	{
 		// The part ID stored in each slot is cast straight to the enum, so these IDs must match
 		// the enum values.
-		SetElementIcon((ElementClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.element));
-		SetFightingClassIcon((FightingClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass));
-		SetCharacterName(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureName());
+		SetElementIcon((ElementClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.element));
+		SetFightingClassIcon((FightingClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass));
+		SetCharacterName(CreaturesManager.Instance.GetCurrentCreatureName());
 	}
 }

@@ -20,9 +20,9 @@ public class ColorSelector : MonoBehaviour
   // Initialize
   void Start()
   {
-    for ( int i = 0; i < SingletonBehavior<ColorDatabase>.Instance.ColorThemes.Count; ++i )
+    for ( int i = 0; i < ColorDatabase.Instance.ColorThemes.Count; ++i )
     {
-      Slider.AddOption( LocalizationManager.GetText( SingletonBehavior<ColorDatabase>.Instance.ColorThemes[i].GetThemeName() ) );
+      Slider.AddOption( LocalizationManager.GetText( ColorDatabase.Instance.ColorThemes[i].GetThemeName() ) );
     }
     // Custom comes last, at an index equal to the theme count, which AddOption makes the slider
     // maximum.
@@ -35,9 +35,9 @@ public class ColorSelector : MonoBehaviour
   public void SelectionCallback( Int32 index )
   {
     // The Custom index falls outside this range, so the icon keeps its current theme.
-    if ( index >= 0 && index < SingletonBehavior<ColorDatabase>.Instance.ColorThemes.Count )
+    if ( index >= 0 && index < ColorDatabase.Instance.ColorThemes.Count )
     {
-      Icon.SetColorTheme( SingletonBehavior<ColorDatabase>.Instance.ColorThemes[index] );
+      Icon.SetColorTheme( ColorDatabase.Instance.ColorThemes[index] );
     }
 
     if( m_ThemeChangedCallback != null )
@@ -82,7 +82,7 @@ public class ColorSelector : MonoBehaviour
   {
     // Only a name match with the first database theme selects index 0; any other theme puts the
     // slider on Custom, while the icon still shows the given theme.
-    if ( theme.Name == SingletonBehavior<ColorDatabase>.Instance.ColorThemes[0].Name )
+    if ( theme.Name == ColorDatabase.Instance.ColorThemes[0].Name )
     {
       SetCurrentIndex( 0 );
     }

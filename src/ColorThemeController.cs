@@ -70,7 +70,7 @@ public class ColorThemeController : MonoBehaviour {
         m_MainSelector = Instantiate(ColorThemeSelectorPrefab);
         m_MainSelector.transform.SetParent(ThemeSelectorHolder.transform, false);
         ColorThemeSelector selector = m_MainSelector.GetComponent<ColorThemeSelector>();
-        selector.SetColorGroup(SingletonBehavior<CreaturesManager>.Instance.HeadColors);
+        selector.SetColorGroup(CreaturesManager.Instance.HeadColors);
 
         selector.SetButtonClickCallback(OnMainThemeIconClick);
         // The main selector applies a picked theme to every part, not only to the head colour
@@ -79,7 +79,7 @@ public class ColorThemeController : MonoBehaviour {
         selector.SetTitleText(LocalizationManager.GetText("Main"));
 
         int themeIndex = 0;
-        CYOSColorTheme theme = SingletonBehavior<CreaturesManager>.Instance.GetCurrentColorThemeFromColorGroup(SingletonBehavior<CreaturesManager>.Instance.HeadColors, ref themeIndex);
+        CYOSColorTheme theme = CreaturesManager.Instance.GetCurrentColorThemeFromColorGroup(CreaturesManager.Instance.HeadColors, ref themeIndex);
         selector.SetTheme(theme, themeIndex, true); // Don't animate when restarting
 
         colorSelectorList.Add(m_MainSelector);
@@ -87,14 +87,14 @@ public class ColorThemeController : MonoBehaviour {
         m_EyesSelector = Instantiate(ColorThemeSelectorPrefab);
         m_EyesSelector.transform.SetParent(ThemeSelectorHolder.transform, false);
         selector = m_EyesSelector.GetComponent<ColorThemeSelector>();
-        selector.SetColorGroup(SingletonBehavior<CreaturesManager>.Instance.EyeColors);
+        selector.SetColorGroup(CreaturesManager.Instance.EyeColors);
 
         selector.SetButtonClickCallback(OnThemeIconClick);
         selector.SetValueChangedBallback(setColorThemeToEyes);
         selector.SetTitleText(LocalizationManager.GetText("Eyes"));
 
         int eyeThemeIndex = 0;
-        CYOSColorTheme eyeTheme = SingletonBehavior<CreaturesManager>.Instance.GetCurrentColorThemeFromColorGroup(SingletonBehavior<CreaturesManager>.Instance.EyeColors, ref eyeThemeIndex);
+        CYOSColorTheme eyeTheme = CreaturesManager.Instance.GetCurrentColorThemeFromColorGroup(CreaturesManager.Instance.EyeColors, ref eyeThemeIndex);
         selector.SetTheme(eyeTheme, eyeThemeIndex, true); // Don't animate when restarting
 
         m_EyesSelector.transform.Translate(Vector3.down * THEME_SELECTOR_HEIGHT); // Offset to overlap 1/2 instead of being below the main selector
@@ -102,7 +102,7 @@ public class ColorThemeController : MonoBehaviour {
         colorSelectorList.Add(m_EyesSelector);
 
         // Check for sparkles head, hide eyes
-        bool isSparklesHead = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.head) == CYOSDefaultPartValues.SPARKLE_HEAD_VALUE;
+        bool isSparklesHead = CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.head) == CYOSDefaultPartValues.SPARKLE_HEAD_VALUE;
         // A hidden eyes selector is still in colorSelectorList, so it is destroyed along with the
         // rest.
         m_EyesSelector.SetActive(!isSparklesHead);
@@ -126,7 +126,7 @@ public class ColorThemeController : MonoBehaviour {
 
     // Called when the user taps a color theme change button. Shows the palette with the currently active theme highlighted.
     public virtual void OnMainThemeIconClick(ColorGroup colorGroup, CYOSColorTheme theme) {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
         ThemeSelectorHolder.SetActive(false);
         Palette.SetActive(true);
@@ -142,7 +142,7 @@ public class ColorThemeController : MonoBehaviour {
 
     // Called when the user taps a color theme change button. Shows the palette with the currently active theme highlighted.
     public virtual void OnThemeIconClick(ColorGroup colorGroup, CYOSColorTheme theme) {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
 
         ThemeSelectorHolder.SetActive(false);
         Palette.SetActive(true);
@@ -163,10 +163,10 @@ public class ColorThemeController : MonoBehaviour {
         // mapped to index 2 receives theme[2].ID. The parent slot's theme is then recorded.
         for (int i = 0; i < 5; i++) {
             if (colorGroup.PartSlots[i] != CYOSPartSlot.invalid) {
-                int themeIndex = SingletonBehavior<CreaturesManager>.Instance.ThemeIndexPartSlotDictionary[colorGroup.PartSlots[i]];
+                int themeIndex = CreaturesManager.Instance.ThemeIndexPartSlotDictionary[colorGroup.PartSlots[i]];
                 // We are changing the color for only one attachment
-                SingletonBehavior<CreaturesManager>.Instance.SetPartToCurrentCreature(colorGroup.PartSlots[i], theme[themeIndex].ID, Creature.PartChangeScope.SinglePart);
-                SingletonBehavior<CreaturesManager>.Instance.SetThemeForPart(colorGroup.ParentPartSlot, theme);
+                CreaturesManager.Instance.SetPartToCurrentCreature(colorGroup.PartSlots[i], theme[themeIndex].ID, Creature.PartChangeScope.SinglePart);
+                CreaturesManager.Instance.SetThemeForPart(colorGroup.ParentPartSlot, theme);
             }
         }
 
@@ -179,19 +179,19 @@ public class ColorThemeController : MonoBehaviour {
     /// and ignores colorGroup.
     /// </summary>
     protected void setColorThemeToEyes(ColorGroup colorGroup, CYOSColorTheme theme) {
-        SingletonBehavior<CreaturesManager>.Instance.SetThemeToEyes(theme);
+        CreaturesManager.Instance.SetThemeToEyes(theme);
         playThemeChangeSound();
     }
 
     private void playThemeChangeSound() {
-        SingletonBehavior<AudioUIManager>.Instance.PlaySound("ColorChange");
+        AudioUIManager.Instance.PlaySound("ColorChange");
     }
 
     /// <summary>
     /// Unlike the other appliers, this one plays no sound and ignores colorGroup.
     /// </summary>
     void setThemeToAllParts(ColorGroup colorGroup, CYOSColorTheme theme) { //Called when the user picks a theme to set to the entire currently spawned creature
-        SingletonBehavior<CreaturesManager>.Instance.SetSingleThemeToAllParts(theme);
+        CreaturesManager.Instance.SetSingleThemeToAllParts(theme);
     }
 
     // Called when the user taps the check mark on the main screen
@@ -200,15 +200,15 @@ public class ColorThemeController : MonoBehaviour {
         // the list and rebuilds the selectors so they show the newly chosen themes.
         switch (m_SceneState) {
             case SceneState.SelectingTheme:
-                SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
+                CreaturesManager.Instance.SaveCurrentCreature();
                 SceneController.GoBack();
                 break;
             case SceneState.SelectingColor:
-                SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+                AudioUIManager.Instance.ButtonClick();
                 Palette.SetActive(false);
                 ThemeSelectorHolder.SetActive(true);
                 refreshColorSelectorList();
-                SingletonBehavior<CreaturesManager>.Instance.SaveCurrentCreature();
+                CreaturesManager.Instance.SaveCurrentCreature();
                 m_SceneState = SceneState.SelectingTheme;
                 break;
         }
@@ -220,13 +220,13 @@ public class ColorThemeController : MonoBehaviour {
         // one; only the list state also leaves the screen.
         switch (m_SceneState) {
             case SceneState.SelectingTheme:
-                SingletonBehavior<CreaturesManager>.Instance.RevertTempCreatureToCurrent();
+                CreaturesManager.Instance.RevertTempCreatureToCurrent();
                 SceneController.GoBack();
                 break;
             case SceneState.SelectingColor:
-                SingletonBehavior<AudioUIManager>.Instance.BackClick();
+                AudioUIManager.Instance.BackClick();
                 ThemeSelectorHolder.SetActive(true);
-                SingletonBehavior<CreaturesManager>.Instance.RevertTempCreatureToCurrent();
+                CreaturesManager.Instance.RevertTempCreatureToCurrent();
                 m_SceneState = SceneState.SelectingTheme;
                 Palette.SetActive(false);
                 m_SceneState = SceneState.SelectingTheme;
@@ -239,9 +239,9 @@ public class ColorThemeController : MonoBehaviour {
     /// eyes selector when it is hidden.
     /// </summary>
     public virtual void OnRandomButtonClick() {
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 
-        string currentElement = SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureElementName();
+        string currentElement = CreaturesManager.Instance.GetCurrentCreatureElementName();
         m_MainSelector.GetComponent<ColorThemeSelector>().RandomizeSelection(currentElement);
         m_EyesSelector.GetComponent<ColorThemeSelector>().RandomizeSelection(currentElement);
     }

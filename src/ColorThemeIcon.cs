@@ -20,11 +20,11 @@ public class ColorThemeIcon : MonoBehaviour {
 	void Start() {
 		SetColorTheme( 
 			new CYOSColorTheme( 
-				SingletonBehavior<ColorDatabase>.Instance.GetColor(0),
-                SingletonBehavior<ColorDatabase>.Instance.GetColor(0),
-                SingletonBehavior<ColorDatabase>.Instance.GetColor(0),
-                SingletonBehavior<ColorDatabase>.Instance.GetColor(0),
-                SingletonBehavior<ColorDatabase>.Instance.GetColor(0),
+				ColorDatabase.Instance.GetColor(0),
+                ColorDatabase.Instance.GetColor(0),
+                ColorDatabase.Instance.GetColor(0),
+                ColorDatabase.Instance.GetColor(0),
+                ColorDatabase.Instance.GetColor(0),
                 "Start",
                 string.Empty ) );
 	}

@@ -43,14 +43,14 @@ public class ColorThemeSelector : MonoBehaviour
   private void OnEnable()
   {
     colorThemeList.Clear();
-    string elementName = SingletonBehavior<PartsManager>.Instance.ElementList.GetElementName( (ElementClass)SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().Element );
-    for ( int i = 0; i < SingletonBehavior<ColorDatabase>.Instance.ColorThemes.Count; i++ )
+    string elementName = PartsManager.Instance.ElementList.GetElementName( (ElementClass)CreaturesManager.Instance.GetCurrentCreatureRecipe().Element );
+    for ( int i = 0; i < ColorDatabase.Instance.ColorThemes.Count; i++ )
     {
       // Themes with no element fit every creature; others must match the element name after the
       // theme's element is upper-cased.
-      if ( string.IsNullOrEmpty( SingletonBehavior<ColorDatabase>.Instance.ColorThemes[i].Element ) || SingletonBehavior<ColorDatabase>.Instance.ColorThemes[i].Element.ToUpper() == elementName )
+      if ( string.IsNullOrEmpty( ColorDatabase.Instance.ColorThemes[i].Element ) || ColorDatabase.Instance.ColorThemes[i].Element.ToUpper() == elementName )
       {
-        colorThemeList.Add( new ColorThemeNameIndex( i, SingletonBehavior<ColorDatabase>.Instance.ColorThemes[i].GetThemeName() ) );
+        colorThemeList.Add( new ColorThemeNameIndex( i, ColorDatabase.Instance.ColorThemes[i].GetThemeName() ) );
       }
     }
     // With three matching themes the slider runs 0 to 3, and 3 is Custom.
@@ -71,7 +71,7 @@ public class ColorThemeSelector : MonoBehaviour
     }
     else
     {
-      m_CurrentTheme = SingletonBehavior<ColorDatabase>.Instance.ColorThemes[colorThemeList[(int)Slider.value].Index ];
+      m_CurrentTheme = ColorDatabase.Instance.ColorThemes[colorThemeList[(int)Slider.value].Index ];
       setThemeToButton( m_CurrentTheme );
       if ( m_ValueCallback != null )
       {
@@ -93,13 +93,13 @@ public class ColorThemeSelector : MonoBehaviour
     {
       List<int> valid_color_indices = new List<int>();
 
-      var creaturePartIndex = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature( m_ColorGroup.ParentPartSlot );
+      var creaturePartIndex = CreaturesManager.Instance.GetPartIDFromCurrentCreature( m_ColorGroup.ParentPartSlot );
       // A default eye part falls back to the head part for its materials.
       if ( creaturePartIndex == CYOSDefaultPartValues.DEFAULT_EYE_ID )
       {
-        creaturePartIndex = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.head );
+        creaturePartIndex = CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.head );
       }
-      m_Part = SingletonBehavior<PartsManager>.Instance.FindPartFromPartID( creaturePartIndex );
+      m_Part = PartsManager.Instance.FindPartFromPartID( creaturePartIndex );
       if ( m_Part != null )
       {
         foreach( var material in m_Part._materials )
@@ -116,7 +116,7 @@ public class ColorThemeSelector : MonoBehaviour
                 if ( colorGroup.ContainsPartSlot( pi_slot ) )
                 {
                   // Records which of the five theme slots this part's materials use.
-                  var id = SingletonBehavior<CreaturesManager>.Instance.ThemeIndexPartSlotDictionary[ pi_slot ];
+                  var id = CreaturesManager.Instance.ThemeIndexPartSlotDictionary[ pi_slot ];
                   valid_color_indices.Add( id );
                 }
               }
@@ -193,17 +193,17 @@ public class ColorThemeSelector : MonoBehaviour
     int rdm = 0;
     elementName = elementName.ToUpper();
     // With no listed theme of that element, no draw can match, so the selection stays.
-    if ( !colorThemeList.Exists( t => SingletonBehavior<ColorDatabase>.Instance.ColorThemes[ t.Index ].Element.ToUpper() == elementName ) )
+    if ( !colorThemeList.Exists( t => ColorDatabase.Instance.ColorThemes[ t.Index ].Element.ToUpper() == elementName ) )
       return;
     while ( true )
     {
       // Integer Random.Range excludes the upper bound, so any list entry can be drawn; draws
       // repeat until the theme's upper-cased element equals the given name.
       rdm = colorThemeList[ UnityEngine.Random.Range( 0, colorThemeList.Count ) ].Index;
-      if ( SingletonBehavior<ColorDatabase>.Instance.ColorThemes[ rdm ].Element.ToUpper() == elementName )
+      if ( ColorDatabase.Instance.ColorThemes[ rdm ].Element.ToUpper() == elementName )
         break;
     }
-    CYOSColorTheme secondaryTheme = SingletonBehavior<ColorDatabase>.Instance.ColorThemes[ rdm ];
+    CYOSColorTheme secondaryTheme = ColorDatabase.Instance.ColorThemes[ rdm ];
     SetTheme(secondaryTheme, rdm );
   }
 

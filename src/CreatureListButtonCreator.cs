@@ -54,7 +54,7 @@ public class CreatureListButtonCreator : MonoBehaviour
 		
 		// The image arrives later; it is applied on Success or RemoteOnlyFailure, and any other
 		// status leaves the button without a creature image.
-		SingletonBehavior<AsyncFS>.Instance.LoadQuick(filename, delegate(AsyncFS.OperationStatus stat, byte[] data)
+		AsyncFS.Instance.LoadQuick(filename, delegate(AsyncFS.OperationStatus stat, byte[] data)
 		{
 			if(stat == AsyncFS.OperationStatus.Success || stat == AsyncFS.OperationStatus.RemoteOnlyFailure)
 			{
@@ -68,7 +68,7 @@ public class CreatureListButtonCreator : MonoBehaviour
     {
         clearButtonList();
 
-		CreaturesManager creatureMan = SingletonBehavior<CreaturesManager>.Instance;
+		CreaturesManager creatureMan = CreaturesManager.Instance;
 
         for (int i = 0; i < creatureMan.CreatureCount; i++)
         {
@@ -87,11 +87,11 @@ public class CreatureListButtonCreator : MonoBehaviour
 			getButtonImageAsync(msbc, creatureMan.GetCreatureImageFileName(i));
 
 			//Magical stuff with the elements
-			string icon = SingletonBehavior<PartsManager>.Instance.ElementList.GetElementIconPath((ElementClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCreature(i, CYOSPartSlot.element));
+			string icon = PartsManager.Instance.ElementList.GetElementIconPath((ElementClass)CreaturesManager.Instance.GetPartIDFromCreature(i, CYOSPartSlot.element));
 			msbc.SetElementIconImage(icon);
 
             //Magical stuff with the fighting class
-            string fcIcon = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassIconPath((FightingClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCreature(i, CYOSPartSlot.characterclass));
+            string fcIcon = PartsManager.Instance.FightingClassList.GetFightingClassIconPath((FightingClass)CreaturesManager.Instance.GetPartIDFromCreature(i, CYOSPartSlot.characterclass));
             msbc.SetFightingClassIconImage(fcIcon);
 
             // shortclick callback
@@ -99,7 +99,7 @@ public class CreatureListButtonCreator : MonoBehaviour
             {
                 if (deleteMode)
                 {
-                    SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+                    AudioUIManager.Instance.ButtonClick();
                     msbc.Selected = !msbc.Selected;
                     // The interactable state of Delete is updated at the end of the frame by the
                     // coroutine, not here.
@@ -118,7 +118,7 @@ public class CreatureListButtonCreator : MonoBehaviour
             {
                 if (deleteMode)
                 {
-                    SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+                    AudioUIManager.Instance.ButtonClick();
                     msbc.Selected = !msbc.Selected;
                     StartCoroutine(refreshDeleteButton());
                 }
@@ -163,7 +163,7 @@ public class CreatureListButtonCreator : MonoBehaviour
         {
             return;
         }
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         deleteMode = true;
         MyCreationsTitle.SetActive(false);
         DeleteCreationsTitle.SetActive(true);
@@ -203,7 +203,7 @@ public class CreatureListButtonCreator : MonoBehaviour
         // With nothing selected, the confirmation panel is not shown and no sound plays.
         if (getSelectedButtonCount() > 0)
         {
-            SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+            AudioUIManager.Instance.ButtonClick();
             CreatureListPanel.SetActive(false);
             ConfirmDeletePanel.SetActive(true);
         }
@@ -236,7 +236,7 @@ public class CreatureListButtonCreator : MonoBehaviour
 
     public void DeleteConfirmed()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         
         string toDeleteSerializedCharacters = string.Empty;
         ConfirmDeletePanel.SetActive(false);
@@ -251,10 +251,10 @@ public class CreatureListButtonCreator : MonoBehaviour
             {
                 // The recipe is read before the creature is removed so it can go into the
                 // analytics event.
-                toDeleteSerializedCharacters = SingletonBehavior<CreaturesManager>.Instance.GetCreature(i - numDeleted).GetSerialized();
+                toDeleteSerializedCharacters = CreaturesManager.Instance.GetCreature(i - numDeleted).GetSerialized();
 
                 // Delete the currently selected creature
-                SingletonBehavior<CreaturesManager>.Instance.DeleteCreature(i - numDeleted);
+                CreaturesManager.Instance.DeleteCreature(i - numDeleted);
 
                 Analytics.CustomEvent("ImaginatorDeleted", new Dictionary<string, object>
                 {
@@ -272,11 +272,11 @@ public class CreatureListButtonCreator : MonoBehaviour
         if (numDeleted > 0)
         {
             // Saved once after the loop rather than after each deletion.
-            SingletonBehavior<CreaturesManager>.Instance.SaveCreatures();
+            CreaturesManager.Instance.SaveCreatures();
         }
 
         //No need to check deletion from the list if creature count is 0, because it's just an empty list by then.
-        if (SingletonBehavior<CreaturesManager>.Instance.CreatureCount == 0)
+        if (CreaturesManager.Instance.CreatureCount == 0)
         {
             EmptyListPanel.SetActive(true);
         }
@@ -291,7 +291,7 @@ public class CreatureListButtonCreator : MonoBehaviour
     /// </summary>
     public void DeleteCanceled()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         ConfirmDeletePanel.SetActive(false);
         CreatureListPanel.SetActive(true);
     }
@@ -302,7 +302,7 @@ public class CreatureListButtonCreator : MonoBehaviour
     /// </summary>
     public void CancelDelete()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         ExitDeleteMode();
     }
 }

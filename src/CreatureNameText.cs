@@ -8,6 +8,6 @@ public class CreatureNameText : MonoBehaviour {
     public void OnEnable()
     {
         Text text = GetComponent<Text>();
-        text.text = SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureName();
+        text.text = CreaturesManager.Instance.GetCurrentCreatureName();
     }
 }

@@ -39,7 +39,7 @@ public class EditNamePanel : MonoBehaviour {
         Screen.autorotateToPortrait = false;
         Screen.autorotateToPortraitUpsideDown = false;
 
-        nameEdit.text = SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureName();
+        nameEdit.text = CreaturesManager.Instance.GetCurrentCreatureName();
     }
 
     public void OnDisable()

@@ -140,7 +140,7 @@ public class ElementFightingClassSceneController : MonoBehaviour {
 	
 	public void PrintElementName(int elementID)
 	{				
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound("Spin");
+		AudioUIManager.Instance.PlaySound("Spin");
 		m_CurrentElement = elementID;
 		m_CurrentElementName = PartsManager.Instance.ElementList.GetElementName((ElementClass)elementID);
 		// The caption key joins the element and class names and then trims them, so with only an
@@ -150,7 +150,7 @@ public class ElementFightingClassSceneController : MonoBehaviour {
 	
 	public void PrintClassName(int fightingClassID)
 	{
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound("Spin");
+		AudioUIManager.Instance.PlaySound("Spin");
 		m_CurrentClass = fightingClassID;
 		m_CurrentClassName = PartsManager.Instance.FightingClassList.GetFightingClassName((FightingClass)fightingClassID);
 		elementClassText.text = LocalizationManager.GetText((m_CurrentElementName + " " + m_CurrentClassName).Trim());		
@@ -158,7 +158,7 @@ public class ElementFightingClassSceneController : MonoBehaviour {
 	
 	public void CreateMySkylanderClicked()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+		AudioUIManager.Instance.ButtonClick();
 		// The buttons and both selectors are disabled before the creature is added, so no further
 		// selection can change the values passed.
 		_createButtonComponent.interactable = false;
@@ -185,7 +185,7 @@ public class ElementFightingClassSceneController : MonoBehaviour {
 	
 	public void BackButtonClicked()
 	{
-		SingletonBehavior<AudioUIManager>.Instance.BackClick();
+		AudioUIManager.Instance.BackClick();
 		WELRITECSceneManager.Instance.SwitchScene("StartScene");
 	}
 	

@@ -115,7 +115,7 @@ public class MenuListButtonCreator : MonoBehaviour
                     PartNameText.text = LocalizationManager.GetText(getPartName(localID)).ToUpper();
                     PartStatsText.text = SceneController.GetPartStatsString(localID, previousPartID);
                     pbc.SetNewItem(false);
-                    SingletonBehavior<UnlocksManager>.Instance.SetPartAsViewed(localID);
+                    UnlocksManager.Instance.SetPartAsViewed(localID);
 
 
                 }
@@ -128,11 +128,11 @@ public class MenuListButtonCreator : MonoBehaviour
                 // Clears listeners before adding ours; locked parts get none, so they cannot be
                 // selected.
                 bton.onClick.RemoveAllListeners();
-                if (SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(part._id))
+                if (UnlocksManager.Instance.IsPartUnlocked(part._id))
                 {
                     bton.onClick.AddListener(() => { partsListButtonClick(localID, newButton); });
                     pbc.SetUnlocked(true);
-                    pbc.SetNewItem(!SingletonBehavior<UnlocksManager>.Instance.HasPartBeenViewed(part._id));
+                    pbc.SetNewItem(!UnlocksManager.Instance.HasPartBeenViewed(part._id));
                     // A NONE part, in any letter case, is not counted as found.
                     foundCount += pbc.ButtonName.ToUpper() == "NONE" ? 0 : 1;
                 }
@@ -276,7 +276,7 @@ public class MenuListButtonCreator : MonoBehaviour
             PanelButtonController pbc = buttonObject.GetComponent<PanelButtonController>();
             pbc.SetSelected(true);
             pbc.SetNewItem(false);
-            SingletonBehavior<UnlocksManager>.Instance.SetPartAsViewed(id);
+            UnlocksManager.Instance.SetPartAsViewed(id);
 
 
             PartNameText.text = LocalizationManager.GetText(getPartName(id)).ToUpper();
@@ -314,13 +314,13 @@ public class MenuListButtonCreator : MonoBehaviour
     private int getRandomPartID(CYOSPartSlot partSlot, int classFlags = -1)
     {
         int retVal = -1;
-        PartsList partsList = SingletonBehavior<CreaturesManager>.Instance.GetCurrentPartsList(partSlot);
+        PartsList partsList = CreaturesManager.Instance.GetCurrentPartsList(partSlot);
         if (partsList != null)
         {
             List<Part> availableParts = new List<Part>();
             foreach (Part part in partsList)
             {
-                if (SingletonBehavior<UnlocksManager>.Instance.IsPartUnlocked(part._id))
+                if (UnlocksManager.Instance.IsPartUnlocked(part._id))
                 {
                     availableParts.Add(part);
                 }
@@ -348,7 +348,7 @@ public class MenuListButtonCreator : MonoBehaviour
         if (partSlots != null)
         {
             // Grab the color theme first
-            CYOSColorTheme randomTheme = SingletonBehavior<ColorDatabase>.Instance.GetRandomColorTheme(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureElementName());
+            CYOSColorTheme randomTheme = ColorDatabase.Instance.GetRandomColorTheme(CreaturesManager.Instance.GetCurrentCreatureElementName());
 
             foreach (CYOSPartSlot partSlot in partSlots)
             {
@@ -358,7 +358,7 @@ public class MenuListButtonCreator : MonoBehaviour
             // The throbber stays up until RefreshAllParts calls back; the stats panel updates at
             // once without waiting.
             ThrobberController.Instance.gameObject.SetActive(true);
-            SingletonBehavior<CreaturesManager>.Instance.RefreshAllParts(() =>
+            CreaturesManager.Instance.RefreshAllParts(() =>
             {
                 ThrobberController.Instance.gameObject.SetActive(false);
             });
@@ -417,7 +417,7 @@ public class MenuListButtonCreator : MonoBehaviour
             case (CYOSPartSlot.weaponl):
             case (CYOSPartSlot.weaponr):
                 // A -1 from getRandomPartID is stored as it is.
-                SingletonBehavior<CreaturesManager>.Instance.SetPartIDForCurrentCreature(partSlot, getRandomPartID(partSlot));
+                CreaturesManager.Instance.SetPartIDForCurrentCreature(partSlot, getRandomPartID(partSlot));
                 break;
             // Random Parts that correspond to the Element's Color Theme
             case (CYOSPartSlot.armsaux1):
@@ -473,7 +473,7 @@ public class MenuListButtonCreator : MonoBehaviour
             case (CYOSPartSlot.torsoaux3):
             case (CYOSPartSlot.torsoskinprimary):
             case (CYOSPartSlot.torsoskinsecondary):
-                SingletonBehavior<CreaturesManager>.Instance.SetPartIDForCurrentCreature(partSlot, colorTheme[SingletonBehavior<CreaturesManager>.Instance.ThemeIndexPartSlotDictionary[partSlot]].ID);
+                CreaturesManager.Instance.SetPartIDForCurrentCreature(partSlot, colorTheme[CreaturesManager.Instance.ThemeIndexPartSlotDictionary[partSlot]].ID);
                 break;
         }
 

@@ -45,9 +45,9 @@ public class PowersMenuController : MonoBehaviour
 		PowerDescriptionPanel.SetActive(false);
 		// The element and fighting-class IDs are cast to their enums to get the names that key the
 		// power lists in PowersDatabase.
-		selectedButtonID = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(SceneController.GetCurrentPartSlot());
-		string elementName = SingletonBehavior<PartsManager>.Instance.ElementList.GetElementName((ElementClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.element));
-		string fightingClassName = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassName((FightingClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass));
+		selectedButtonID = CreaturesManager.Instance.GetPartIDFromCurrentCreature(SceneController.GetCurrentPartSlot());
+		string elementName = PartsManager.Instance.ElementList.GetElementName((ElementClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.element));
+		string fightingClassName = PartsManager.Instance.FightingClassList.GetFightingClassName((FightingClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass));
 
         // The invalid slot is the top-level menu, which shows one button per category using the
         // icon of the power currently chosen there. Soul gems get no category button and are
@@ -55,9 +55,9 @@ public class PowersMenuController : MonoBehaviour
         switch (SceneController.GetCurrentPartSlot())
 		{
             case CYOSPartSlot.invalid:
-				addPowerCategoryButton("Weapon Power", PartsManager.PowersDatabase.GetWeaponPowers(fightingClassName).FindPower(SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.primarypower)).IconPath, 0);
-				addPowerCategoryButton("Elemental Power", PartsManager.PowersDatabase.GetElementalPowers(elementName).FindPower(SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.secondarypower)).IconPath, 1);
-				addPowerCategoryButton("Secret Technique", PartsManager.PowersDatabase.GetSecretTechniques(fightingClassName).FindPower(SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.tertiarypower)).IconPath, 2);
+				addPowerCategoryButton("Weapon Power", PartsManager.PowersDatabase.GetWeaponPowers(fightingClassName).FindPower(CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.primarypower)).IconPath, 0);
+				addPowerCategoryButton("Elemental Power", PartsManager.PowersDatabase.GetElementalPowers(elementName).FindPower(CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.secondarypower)).IconPath, 1);
+				addPowerCategoryButton("Secret Technique", PartsManager.PowersDatabase.GetSecretTechniques(fightingClassName).FindPower(CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.tertiarypower)).IconPath, 2);
 				break;
             case CYOSPartSlot.primarypower:
 				buildPowerListMenu(PartsManager.PowersDatabase.GetWeaponPowers(fightingClassName));
@@ -152,7 +152,7 @@ public class PowersMenuController : MonoBehaviour
                 displayPowerDescriptionText(selectedButtonID);
                 button.onClick.AddListener(() => 
 				{
-					SingletonBehavior<AudioUIManager>.Instance.PlaySound("Button");
+					AudioUIManager.Instance.PlaySound("Button");
 					displayPowerDescriptionText(localID);
                 });
 			}
@@ -162,7 +162,7 @@ public class PowersMenuController : MonoBehaviour
 				buttonController.Locked = true;
                 button.onClick.AddListener(()=>
                 {
-                    SingletonBehavior<AudioUIManager>.Instance.PlaySound("Button");
+                    AudioUIManager.Instance.PlaySound("Button");
 					displayPowerDescriptionText(localID);
                     HelpModal.Show("Greetings, Portal Master!", "PlaySkylandersToUnlockPowers" , new UnityEngine.Events.UnityAction(delegate { }), "OK!");
                 });

@@ -40,7 +40,7 @@ public class RandomButtonController : MonoBehaviour
                 // State is reset before invoking, so a later release finds mouseDown false and
                 // does not stop the charge sound again.
                 ResetState();
-                SingletonBehavior<AudioUIManager>.Instance.PlaySound("RandomComplete");
+                AudioUIManager.Instance.PlaySound("RandomComplete");
                 OnClickEvent.Invoke();
             }
             else
@@ -56,14 +56,14 @@ public class RandomButtonController : MonoBehaviour
         mouseDown = true;
         BackgroundImage.fillAmount = 1f;
         mouseDownTime = 0f;
-        SingletonBehavior<AudioUIManager>.Instance.PlaySound("RandomCharge");
+        AudioUIManager.Instance.PlaySound("RandomCharge");
     }
 
     public void MouseUp()
     {
         if (mouseDown)
         {
-            SingletonBehavior<AudioUIManager>.Instance.StopSound("RandomCharge");
+            AudioUIManager.Instance.StopSound("RandomCharge");
         }
         ResetState();
     }

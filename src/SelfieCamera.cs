@@ -29,11 +29,11 @@ public class SelfieCamera : MonoBehaviour
     public void TakeSelfieImage(string fileName)
     {
         // When the recipe's Class is 4, NinjaCameraDistance is used instead.
-        float cameraDistance = SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().Class != 4
+        float cameraDistance = CreaturesManager.Instance.GetCurrentCreatureRecipe().Class != 4
             ? CameraDistance
             : NinjaCameraDistance;
         var leftShoulder = GameObject.Find("Bone_Chest");
-        SingletonBehavior<CreaturesManager>.Instance.RotateCharacterToFaceCamera();
+        CreaturesManager.Instance.RotateCharacterToFaceCamera();
         // Without the chest bone, nothing is captured.
         if (leftShoulder != null)
         {
@@ -85,7 +85,7 @@ public class SelfieCamera : MonoBehaviour
         byte[] bytes = image.EncodeToPNG();
         // The pixels live on in the PNG bytes, so the texture is freed at once.
         Destroy(image);
-        SingletonBehavior<AsyncFS>.Instance.Save(fileName, bytes, (AsyncFS.OperationStatus stat) => { });
+        AsyncFS.Instance.Save(fileName, bytes, (AsyncFS.OperationStatus stat) => { });
 
         camera.enabled = false;
         flash.SetActive(false);

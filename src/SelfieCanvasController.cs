@@ -22,7 +22,7 @@ public class SelfieCanvasController : MonoBehaviour
 
     public void SetElementIcon(ElementClass elementClass)
     {
-        string iconPath = SingletonBehavior<PartsManager>.Instance.ElementList.GetElementIconPath(elementClass);
+        string iconPath = PartsManager.Instance.ElementList.GetElementIconPath(elementClass);
         // An empty icon path leaves the current sprite; the class icon setter does the same.
         if (iconPath.Length > 0)
             ElementIconImage.sprite = Resources.Load<Sprite>(iconPath);
@@ -30,17 +30,17 @@ public class SelfieCanvasController : MonoBehaviour
 
     public void SetFightingClassIcon(FightingClass fightingClass)
     {
-        string iconPath = SingletonBehavior<PartsManager>.Instance.FightingClassList.GetFightingClassIconPath(fightingClass);
+        string iconPath = PartsManager.Instance.FightingClassList.GetFightingClassIconPath(fightingClass);
         if (iconPath.Length > 0)
             FightingClassIconImage.sprite = Resources.Load<Sprite>(iconPath);
     }
 
     public void UpdateStats()
     {
-        SetCharacterName(SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureName());
+        SetCharacterName(CreaturesManager.Instance.GetCurrentCreatureName());
         // The part IDs stored in the element and class slots are cast straight to their enums.
-        SetElementIcon((ElementClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.element));
-        SetFightingClassIcon((FightingClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass));
+        SetElementIcon((ElementClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.element));
+        SetFightingClassIcon((FightingClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature(CYOSPartSlot.characterclass));
     }
 
     void OnEnable()

@@ -43,10 +43,10 @@ public class ShareImageCamera : MonoBehaviour {
         {
             Vector3 topOfHead;
             // When headgear is equipped, its vertices set the top instead of the head's.
-            if (SingletonBehavior<CreaturesManager>.Instance.IsPartSlotEquipped(CYOSPartSlot.headgear))
+            if (CreaturesManager.Instance.IsPartSlotEquipped(CYOSPartSlot.headgear))
             {
                 List<Vector3> allPoints = new List<Vector3>();
-                List<GameObject> allHats = SingletonBehavior<CreaturesManager>.Instance.Behaviour.CharacterModel.Helmet.GetInstantiatedGameObjects();
+                List<GameObject> allHats = CreaturesManager.Instance.Behaviour.CharacterModel.Helmet.GetInstantiatedGameObjects();
 
                 foreach (GameObject hat in allHats)
                 {
@@ -72,7 +72,7 @@ public class ShareImageCamera : MonoBehaviour {
             }
             else
             {
-                var headObject = SingletonBehavior<CreaturesManager>.Instance.Behaviour.CharacterModel.Head.GetInstantiatedGameObject();
+                var headObject = CreaturesManager.Instance.Behaviour.CharacterModel.Head.GetInstantiatedGameObject();
                 var skinnedMeshRenderer = headObject.GetComponentInChildren<SkinnedMeshRenderer>();
                 Mesh mesh = skinnedMeshRenderer.sharedMesh;
 
@@ -85,7 +85,7 @@ public class ShareImageCamera : MonoBehaviour {
                 }
             }
 
-            var legsObject = SingletonBehavior<CreaturesManager>.Instance.Behaviour.CharacterModel.Legs.GetInstantiatedGameObject();
+            var legsObject = CreaturesManager.Instance.Behaviour.CharacterModel.Legs.GetInstantiatedGameObject();
             var skinnedMeshRenderer2 = legsObject.GetComponentInChildren<SkinnedMeshRenderer>();
             Mesh mesh2 = skinnedMeshRenderer2.sharedMesh;
 
@@ -104,7 +104,7 @@ public class ShareImageCamera : MonoBehaviour {
             // This is the distance at which a span of this height fills the vertical field of
             // view; height 2 with a 60 degree FOV gives 1 / tan 30°, about 1.73.
             float perspectiveOffset = height * .5f / Mathf.Tan(shareImageCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
-            if (SingletonBehavior<CreaturesManager>.Instance.IsPartSlotEquipped(CYOSPartSlot.headgear) == false)
+            if (CreaturesManager.Instance.IsPartSlotEquipped(CYOSPartSlot.headgear) == false)
             {
                 // Without headgear, the fit distance is cut to 40% and the framing point dropped
                 // by one unit.
@@ -114,7 +114,7 @@ public class ShareImageCamera : MonoBehaviour {
             // Only the position is set, so the camera keeps its current orientation. Class 4 adds
             // NinjaDistance to the distance.
             Vector3 cameraPoint = midPoint + Vector3.back * (CameraDistance + perspectiveOffset + 
-                (SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe().Class != 4
+                (CreaturesManager.Instance.GetCurrentCreatureRecipe().Class != 4
                     ? 0f
                     : NinjaDistance));
 

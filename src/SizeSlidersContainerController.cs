@@ -33,10 +33,10 @@ public class SizeSlidersContainerController : MonoBehaviour
 	{
 		// The class slot holds a numeric part ID, which is cast to FightingClass to decide whether
 		// the head slider is shown.
-		FightingClass charClass = (FightingClass)SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.characterclass);
+		FightingClass charClass = (FightingClass)CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.characterclass);
 		this.headSlider.SetActive (charClass != FightingClass.Thrown);
-		this.tailSlider.SetActive (SingletonBehavior<CreaturesManager>.Instance.IsPartSlotEquipped (CYOSPartSlot.tail));
-		SetCreatureCurrentSize (SingletonBehavior<CreaturesManager>.Instance.GetCurrentCreatureRecipe ());
+		this.tailSlider.SetActive (CreaturesManager.Instance.IsPartSlotEquipped (CYOSPartSlot.tail));
+		SetCreatureCurrentSize (CreaturesManager.Instance.GetCurrentCreatureRecipe ());
 	}
 
 	#region Local Methods
@@ -84,43 +84,43 @@ public class SizeSlidersContainerController : MonoBehaviour
 	/// </summary>
 	private void setHeadSize (int size)
 	{
-		SingletonBehavior<CreaturesManager>.Instance.SetSizeParameter (CYOSPartSlot.headscale, size);
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound ("SizeChange");
+		CreaturesManager.Instance.SetSizeParameter (CYOSPartSlot.headscale, size);
+		AudioUIManager.Instance.PlaySound ("SizeChange");
 		Debug.Log (string.Format ("Head size set to: {0}", size));
 	}
 
 	private void setHeightSize (int size)
 	{
-		SingletonBehavior<CreaturesManager>.Instance.SetSizeParameter (CYOSPartSlot.parametricheight, size);
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound ("SizeChange");
+		CreaturesManager.Instance.SetSizeParameter (CYOSPartSlot.parametricheight, size);
+		AudioUIManager.Instance.PlaySound ("SizeChange");
 		Debug.Log (string.Format ("Height size set to: {0}", size));
 	}
 
 	private void setUpperBodySize (int size)
 	{
-		SingletonBehavior<CreaturesManager>.Instance.SetSizeParameter (CYOSPartSlot.parametricupperbodymass, size);
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound ("SizeChange");
+		CreaturesManager.Instance.SetSizeParameter (CYOSPartSlot.parametricupperbodymass, size);
+		AudioUIManager.Instance.PlaySound ("SizeChange");
 		Debug.Log (string.Format ("Upper body size set to: {0}", size));
 	}
 
 	private void setMusclesSize (int size)
 	{
-		SingletonBehavior<CreaturesManager>.Instance.SetSizeParameter (CYOSPartSlot.musclescale, size);
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound ("SizeChange");
+		CreaturesManager.Instance.SetSizeParameter (CYOSPartSlot.musclescale, size);
+		AudioUIManager.Instance.PlaySound ("SizeChange");
 		Debug.Log (string.Format ("Muscles size set to: {0}", size));
 	}
 
 	private void setLowerBodySize (int size)
 	{
-		SingletonBehavior<CreaturesManager>.Instance.SetSizeParameter (CYOSPartSlot.parametriclowerbodymass, size);
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound ("SizeChange");
+		CreaturesManager.Instance.SetSizeParameter (CYOSPartSlot.parametriclowerbodymass, size);
+		AudioUIManager.Instance.PlaySound ("SizeChange");
 		Debug.Log (string.Format ("Lower body size set to: {0}", size));
 	}
 
 	private void setTailSize (int size)
 	{
-		SingletonBehavior<CreaturesManager>.Instance.SetSizeParameter (CYOSPartSlot.tailscale, size);
-		SingletonBehavior<AudioUIManager>.Instance.PlaySound ("SizeChange");
+		CreaturesManager.Instance.SetSizeParameter (CYOSPartSlot.tailscale, size);
+		AudioUIManager.Instance.PlaySound ("SizeChange");
 		Debug.Log (string.Format ("Tail size set to: {0}", size));
 	}
 	#endregion
@@ -173,12 +173,12 @@ public class SizeSlidersContainerController : MonoBehaviour
 	/// </summary>
 	public void SetCreatureCurrentSize(CreatureRecipe creatureRecipe)
 	{
-		SetCurrentHeadSize (SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.headscale));
-		SetCurrentHeightSize (SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.parametricheight));
-		SetCurrentUpperBodySize (SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.parametricupperbodymass));
-		SetCurrentLowerBodySize (SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.parametriclowerbodymass));
-		SetCurrentMusclesSize (SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.musclescale));
-		SetCurrentTailSize (SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.tailscale));
+		SetCurrentHeadSize (CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.headscale));
+		SetCurrentHeightSize (CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.parametricheight));
+		SetCurrentUpperBodySize (CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.parametricupperbodymass));
+		SetCurrentLowerBodySize (CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.parametriclowerbodymass));
+		SetCurrentMusclesSize (CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.musclescale));
+		SetCurrentTailSize (CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.tailscale));
 	}
 	#endregion
 

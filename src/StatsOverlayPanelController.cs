@@ -69,7 +69,7 @@ public class StatsOverlayPanelController : MonoBehaviour
 	public void UpdateStats (CharacterModel characterModel, int newPartID = -1, int previousPartID = -1)
     {
 		// Get the stats of the default character, in this case the character class.
-		FightingClass charClass = (FightingClass) SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.characterclass);
+		FightingClass charClass = (FightingClass) CreaturesManager.Instance.GetPartIDFromCurrentCreature (CYOSPartSlot.characterclass);
 		Attributes currentCharacterAttributes = new Attributes ();
 		currentCharacterAttributes.eCA_CyosArmor = PartsManager.GetDefaultCharacterStat (charClass, "eCA_CyosArmor");
 		currentCharacterAttributes.eCA_CyosAttack = PartsManager.GetDefaultCharacterStat (charClass, "eCA_CyosAttack");
@@ -93,7 +93,7 @@ public class StatsOverlayPanelController : MonoBehaviour
                 continue;
             }
 
-			int equippedPartID = SingletonBehavior<CreaturesManager>.Instance.GetPartIDFromCurrentCreature (partSlot);
+			int equippedPartID = CreaturesManager.Instance.GetPartIDFromCurrentCreature (partSlot);
 			// Slots whose equipped ID is the unknown marker add nothing. The swap branch runs only
 			// when the new part is already equipped, and the base total is built as if the
 			// previous part were still in place.
@@ -102,10 +102,10 @@ public class StatsOverlayPanelController : MonoBehaviour
 				if (equippedPartID == newPartID && newPartID > 0) {
 					// This means we are doing a change to a different part, and need to check stat modifiers.
 					Attributes previousPartAttributes = new Attributes();
-					SingletonBehavior<PartsManager>.Instance.GetPartAttributes(partSlotListFile, previousPartID, previousPartAttributes);
+					PartsManager.Instance.GetPartAttributes(partSlotListFile, previousPartID, previousPartAttributes);
 
 					Attributes newPartAttributes = new Attributes();
-					SingletonBehavior<PartsManager>.Instance.GetPartAttributes(partSlotListFile, newPartID, newPartAttributes);
+					PartsManager.Instance.GetPartAttributes(partSlotListFile, newPartID, newPartAttributes);
 
 					// Modifiers are assigned rather than summed, so only the last slot that
 					// matches newPartID sets them. Example: previous attack 3 and new attack 5 add
@@ -121,7 +121,7 @@ public class StatsOverlayPanelController : MonoBehaviour
 					currentCharacterAttributes.eCA_CyosSpeed += previousPartAttributes.Speed;
 				} else {
 					Attributes equippedPartAttributes = new Attributes ();
-					SingletonBehavior<PartsManager>.Instance.GetPartAttributes (partSlotListFile, equippedPartID, equippedPartAttributes);
+					PartsManager.Instance.GetPartAttributes (partSlotListFile, equippedPartID, equippedPartAttributes);
 
 					currentCharacterAttributes.eCA_CyosArmor += equippedPartAttributes.Armor;
 					currentCharacterAttributes.eCA_CyosAttack += equippedPartAttributes.Attack;
