@@ -44,7 +44,7 @@ public static class Driver
         }
         if (verb == "slide" && !Slide(name, words.Length > 2 ? float.Parse(words[2]) : 0)) return "no slider named " + name;
         // A button that the scene wired to the scene manager.
-        if (verb == "open") SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene(name);
+        if (verb == "open") WELRITECSceneManager.Instance.SwitchScene(name);
         if (verb == "wait") EngineHost.Run((int)(float.Parse(name) * 60));
         Settle();
         return Show();

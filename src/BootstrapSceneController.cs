@@ -123,18 +123,18 @@ public class BootstrapSceneController : SingletonBehavior<BootstrapSceneControll
         string sceneToPush = "StartScene";    // By default, we launch to the StartScene;
         
         //wait until the cloud bridge finishes loading or times out.
-        yield return WaitForTest( () => SingletonBehavior<CloudBridge>.Instance.IsLoaded || SingletonBehavior<CloudBridge>.Instance.DisableCloud, "Cloud Bridge", CloudBridgeTimeoutSeconds, 15);
-        yield return WaitForTest( () => SingletonBehavior<DeviceTagManager>.Instance.IsLoaded , "Device Tag Manager", 5.0f, 15);
+        yield return WaitForTest( () => CloudBridge.Instance.IsLoaded || CloudBridge.Instance.DisableCloud, "Cloud Bridge", CloudBridgeTimeoutSeconds, 15);
+        yield return WaitForTest( () => DeviceTagManager.Instance.IsLoaded , "Device Tag Manager", 5.0f, 15);
 
         // Creature loading starts only after the cloud and device tag waits have finished.
-        SingletonBehavior<CreaturesManager>.Instance.EnableStart();
-        yield return WaitForTest( () => SingletonBehavior<CreaturesManager>.Instance.IsLoaded , "Creatures Manager", CloudBridgeTimeoutSeconds, 15);
+        CreaturesManager.Instance.EnableStart();
+        yield return WaitForTest( () => CreaturesManager.Instance.IsLoaded , "Creatures Manager", CloudBridgeTimeoutSeconds, 15);
 
-        yield return WaitForTest( () => SingletonBehavior<LocalizationManager>.Instance.IsLoaded , "Localization Manager", 5.0f, 15);
+        yield return WaitForTest( () => LocalizationManager.Instance.IsLoaded , "Localization Manager", 5.0f, 15);
 
         Debug.Log("BOOTSTRAP: Adding Quit Watchers");
-        SingletonBehavior<QuitWatcher>.Instance.Add( PlayerInfo.Instance );
-        SingletonBehavior<QuitWatcher>.Instance.Add( FileCache.Instance );
+        QuitWatcher.Instance.Add( PlayerInfo.Instance );
+        QuitWatcher.Instance.Add( FileCache.Instance );
 
         Debug.Log("BOOTSTRAP: Choosing Opening Scene");
         // Checked in priority order: EULA, then creator name, then a queued creature that still
@@ -150,17 +150,17 @@ public class BootstrapSceneController : SingletonBehavior<BootstrapSceneControll
             // request the device tag before going on.
             sceneToPush = "PlayerInfoScene";
         }
-        else if (_creatureid != 0 && SingletonBehavior<CreaturesManager>.Instance.CreatureExists(_creatureid))
+        else if (_creatureid != 0 && CreaturesManager.Instance.CreatureExists(_creatureid))
         {   // We want to return to our previous creature
             // if we weren't on the cloud.
             sceneToPush = "CYOSScene";
             // The creature is selected before the switch, so CYOSScene opens on it.
-            SingletonBehavior<CreaturesManager>.Instance.SwitchToCreature(_creatureid);
+            CreaturesManager.Instance.SwitchToCreature(_creatureid);
         }
         
         Debug.Log("BOOTSTRAP: Push next scene");
         // Splash and throbber stay visible until the switch invokes this callback.
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene(sceneToPush, 0.0f, () => {
+        WELRITECSceneManager.Instance.SwitchScene(sceneToPush, 0.0f, () => {
             SplashScreenCanvas.SetActive(false);
             Throbber.SetActive(false);
         });

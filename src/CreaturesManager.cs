@@ -69,7 +69,7 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
             if (m_ThemeIndexPartSlotDictionary == null)
             {
                 var dictionary = new Dictionary<CYOSPartSlot, int>();
-                var paletteToTheme = SingletonBehavior<ColorDatabase>.Instance.PaletteIndexToThemeIndex;
+                var paletteToTheme = ColorDatabase.Instance.PaletteIndexToThemeIndex;
                 for (int index = 0; index < CYOSBodyPart.CYOSPartSlotForPaletIndex.Count; index++)
                 {
                     CYOSPartSlot slot = CYOSBodyPart.CYOSPartSlotForPaletIndex[index];
@@ -258,7 +258,7 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
         {
             return Behaviour.CharacterModel.PartsInfo[partSlot].PartsList;
         }
-        return SingletonBehavior<PartsManager>.Instance.FindPartsList(partSlot);
+        return PartsManager.Instance.FindPartsList(partSlot);
     }
 
     public bool CanPartColorBeModified(CYOSPartSlot partSlot)
@@ -267,7 +267,7 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
         {
             return true;
         }
-        Part part = SingletonBehavior<PartsManager>.Instance.FindPartFromPartID(m_TempCreature.GetParameterValue(partSlot));
+        Part part = PartsManager.Instance.FindPartFromPartID(m_TempCreature.GetParameterValue(partSlot));
         return part != null && part.ColorCanBeModified();
     }
 
@@ -301,7 +301,7 @@ public class CreaturesManager : SingletonBehavior<CreaturesManager>
                 wanted[ThemeIndexPartSlotDictionary[slot]] = ids[ThemeIndexPartSlotDictionary[slot]];
             }
         }
-        ColorDatabase colorDatabase = SingletonBehavior<ColorDatabase>.Instance;
+        ColorDatabase colorDatabase = ColorDatabase.Instance;
         themeIndex = colorDatabase.GetColorThemeIndexFromColors(wanted[0], wanted[1], wanted[2], wanted[3], wanted[4]);
         if (themeIndex >= 0)
         {

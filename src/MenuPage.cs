@@ -100,7 +100,7 @@ public class MenuPage
 
         // The predicate captures the list file name and, on each call, asks PartsManager, together
         // with the unlocks manager, whether that list has a new part.
-        System.Func<bool> isNewPredicate = delegate { return SingletonBehavior<PartsManager>.Instance.CheckForNewPart(partName2, SingletonBehavior<UnlocksManager>.Instance); };
+        System.Func<bool> isNewPredicate = delegate { return PartsManager.Instance.CheckForNewPart(partName2, UnlocksManager.Instance); };
 
         MenuPage slotPage = null;
         if(string.IsNullOrEmpty(iconPath))
@@ -121,6 +121,6 @@ public class MenuPage
     {
         MenuPanelObject.SetActive(active);
         if(PartSlot != CYOSPartSlot.invalid)
-            SingletonBehavior<CreaturesManager>.Instance.Behaviour.RequestLookAt(PartSlot, active);
+            CreaturesManager.Instance.Behaviour.RequestLookAt(PartSlot, active);
     }
 }

@@ -40,8 +40,8 @@ public class SettingsSceneController : MonoBehaviour
 
     public void UpdateNameButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("PlayerInfoScene");
+        AudioUIManager.Instance.ButtonClick();
+        WELRITECSceneManager.Instance.SwitchScene("PlayerInfoScene");
     }
 
     public void SoundEffectsButtonClicked()
@@ -50,7 +50,7 @@ public class SettingsSceneController : MonoBehaviour
         // state.
         PlayerInfo.Instance.PlaySoundEffects = !PlayerInfo.Instance.PlaySoundEffects;
         PlayerInfo.Instance.Save();
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         updateSoundButtonsText();
     }
 
@@ -58,13 +58,13 @@ public class SettingsSceneController : MonoBehaviour
     {
         PlayerInfo.Instance.PlayMusic = !PlayerInfo.Instance.PlayMusic;
         PlayerInfo.Instance.Save();
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         updateSoundButtonsText();
     }
 
     public void PrivacyTermsButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         // Swaps panels within the scene and leaves EULAAccepted as it is, so a player who already
         // accepted can read the terms again.
         SettingsPanel.SetActive(false);
@@ -73,25 +73,25 @@ public class SettingsSceneController : MonoBehaviour
 
     public void HelpAndSupportButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         Application.OpenURL("http://support.example/siapp");
     }
 
     public void GoBackButtonClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
-        SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("StartScene");
+        AudioUIManager.Instance.BackClick();
+        WELRITECSceneManager.Instance.SwitchScene("StartScene");
     }
 
     public void PrivacyPolicyLinkClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         Application.OpenURL("http://hyperurl.co/87fdql");
     }
 
     public void EULALinkClicked()
     {
-        SingletonBehavior<AudioUIManager>.Instance.ButtonClick();
+        AudioUIManager.Instance.ButtonClick();
         Application.OpenURL("http://hyperurl.co/1o66ft");
     }
 
@@ -100,16 +100,16 @@ public class SettingsSceneController : MonoBehaviour
         PlayerInfo.Instance.EULAAccepted = true;
         PlayerInfo.Instance.Save();
 
-        SingletonBehavior<AudioUIManager>.Instance.BackClick();
+        AudioUIManager.Instance.BackClick();
         // Acceptance is saved before navigating, so the next Start skips the terms panel; a null
         // or empty CreatorName sends the player to name entry first.
         if (string.IsNullOrEmpty(PlayerInfo.Instance.CreatorName))
         {
-            SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("PlayerInfoScene");
+            WELRITECSceneManager.Instance.SwitchScene("PlayerInfoScene");
         }
         else
         {
-            SingletonBehavior<WELRITECSceneManager>.Instance.SwitchScene("StartScene");
+            WELRITECSceneManager.Instance.SwitchScene("StartScene");
         }
     }
 }
