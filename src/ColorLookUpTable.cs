@@ -49,7 +49,7 @@ public class ColorLookUpTable : List<ColorDescription> {
     public bool ReadJSONFile(string fileName) {
         var success = false;
         try {
-            TextAsset settingsText = (TextAsset)Resources.Load(fileName) as TextAsset;
+            TextAsset settingsText = (TextAsset)Resources.Load(fileName);
             var table = Newtonsoft.Json.JsonConvert.DeserializeObject<ColorLookUpTable>(settingsText.text);
 
             foreach (ColorDescription col in table) {

@@ -132,7 +132,7 @@ public abstract class GearBase : IPartFactory
         // invoked.
         if( isLoadingPart )
         {
-            Debug.LogError( string.Concat( "We are aborting this Gear loadPart call since once is running concurrently. This probably shouldn't ever happen. Part was: ", PartModel.PartsList.FindPart( ID ) ) );
+            Debug.LogError( "We are aborting this Gear loadPart call since once is running concurrently. This probably shouldn't ever happen. Part was: " + PartModel.PartsList.FindPart( ID ) );
             return;
         }
 
