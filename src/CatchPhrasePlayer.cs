@@ -103,8 +103,8 @@ public class CatchPhrasePlayer : MonoBehaviour {
         // Get the catchphrase IDs
         int prefixIndex = voice.Index + (int)prefix;
         // The prefix and suffix indexes share the voice's base index, and the suffix adds
-        // CatchPhraseSuffixOffset (59). For example, voice.Index 10 gives a prefix index of 12 for prefix value 2, and a
-        // suffix index of 71 for suffix value 2.
+        // CatchPhraseSuffixOffset (59). For example, voice.Index 10 gives a prefix index of 12 for
+        // prefix value 2, and a suffix index of 71 for suffix value 2.
         int suffixIndex = Personality.CatchPhraseSuffixOffset + voice.Index + (int)suffix;
 
         // When playing an audio clip for playing something new, kill the previous one.
